@@ -1,0 +1,14 @@
+using Fenratro.Data;
+using Fenratro.Template;
+using Fenratro.Utility;
+
+namespace Fenratro.Features
+{
+    /// <summary>
+    /// Adds no behaviour to NpcSchedulerComponent.
+    /// </summary>
+    public class NpcSpecificSchedulerComponent : NpcSchedulerComponent
+    {
+        public NpcSpecificSchedulerComponent(UpdaterManager.Updater updater) : base(updater) { }
+    }
+}
