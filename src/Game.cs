@@ -3,10 +3,11 @@ using Fenratro.Controller;
 using Fenratro.Data;
 using Fenratro.Events;
 using Fenratro.Features;
+using Fenratro.Creator;
+using Fenratro.FSM.Main;
 using Fenratro.Manager;
 using Fenratro.Platform;
 using Fenratro.Resource;
-using Fenratro.Serialization;
 using Fenratro.UI;
 using Fenratro.Utility;
 using Newtonsoft.Json;
@@ -662,4 +663,159 @@ namespace Fenratro
         #endregion
     }
 
+    /// <summary>
+    /// The program's start: the component on the main "Game" object. Awake builds the kernel from
+    /// the two binding modules, fills the shared services below and sets the main state machine
+    /// going, which opens the title. Saves go to SaveData/ under the persistent data path.
+    /// </summary>
+    public class Game : MonoBehaviour
+    {
+        public const string MainStateMachinePath = "FSM/MainStateMachine";
+
+        public static IKernel Kernel { get; private set; }
+        public static IResourceProvider Resource { get; private set; }
+        public static IDataProvider Data { get; private set; }
+        public static GameData GameData { get; set; }
+        public static EventRouter Event { get; private set; }
+        public static IEntityManager EntityManager { get; private set; }
+        public static ICullingManager Culler { get; private set; }
+        public static GameWorldPool WorldPool { get; private set; }
+        public static UpdaterManager Updater { get; private set; }
+        public static InputManager Input { get; private set; }
+        public static UIManager UI { get; private set; }
+        public static MusicPlayer MusicPlayer { get; private set; }
+        public static IPlatform Platform { get; private set; }
+        public static AudioMixer AudioMixer { get; private set; }
+        public static MainStateMachine FSM { get; private set; }
+        public static Fenratro.FSM.Battle.BattleStateMachine BattleStateMachine { get; set; }
+        public static Fenratro.Components.GameCamera MainCamera { get; set; }
+        public static GameListener GameListener { get; set; }
+
+        private void Awake()
+        {
+            LoadConfig();
+            Kernel = new StandardKernel(new GlobalBindingModule(), new MonoBehaviourBindingModule());
+            Updater = Kernel.Get<UpdaterManager>();
+            Resource = Kernel.Get<IResourceProvider>();
+            Data = Kernel.Get<IDataProvider>();
+            Event = Kernel.Get<IEventRouter>() as EventRouter;
+            EntityManager = Kernel.Get<IEntityManager>();
+            Culler = Kernel.Get<ICullingManager>();
+            WorldPool = Kernel.Get<GameWorldPool>();
+            Platform = Kernel.Get<IPlatform>();
+            AudioMixer = Resource.Load<AudioMixer>("Audio/AudioMixer");
+            MusicPlayer = Kernel.Get<MusicPlayer>();
+            Input = Kernel.Get<InputManager>();
+            GameData = Kernel.Get<GameData>();
+            UI = Kernel.Get<UIManager>();
+            Kernel.Get<GameCursor>();
+            OnGameSet();
+
+            GameObject fsm = Resource.Load<GameObject>(MainStateMachinePath).Instantiate();
+            DontDestroyOnLoad(fsm);
+            FSM = fsm.GetComponent<MainStateMachine>();
+        }
+
+        private void Update()
+        {
+            Input.Update();
+        }
+
+        /// <summary>
+        /// Reads Config.json into GameConfig's settings when the file exists.
+        /// </summary>
+        private static void LoadConfig()
+        {
+            if (File.Exists(GameConfig.ConfigName))
+                JsonConvert.DeserializeObject<GameConfig>(File.ReadAllText(GameConfig.ConfigName));
+        }
+
+        /// <summary>
+        /// Applies GameConfig's settings to the running game.
+        /// </summary>
+        public static void OnGameSet()
+        {
+            Time.timeScale = GameConfig.TimeScale_Common;
+            QualitySettings.vSyncCount = GameConfig.vSyncCount;
+            if (MusicPlayer != null)
+                MusicPlayer.Current_Volume = 1;
+        }
+
+        /// <summary>
+        /// Starts a new game's state again, as the title expects after the end of a game.
+        /// </summary>
+        public static void ReBoot()
+        {
+            GameData = GameData.GetDefault(Kernel);
+            GameData.Initialize();
+        }
+
+        private static string SavePath(string fileName)
+        {
+            return Path.Combine(Application.persistentDataPath, string.Format(GameConfig.SaveFilePath, fileName));
+        }
+
+        /// <summary>
+        /// Writes the header and the game data to the named save file, then calls onFinish; an
+        /// auto-save shows its notice.
+        /// </summary>
+        public static async void SaveAsync(string fileName, Action onFinish = null)
+        {
+            var header = new PathOfWuxiaSaveHeader
+            {
+                Name = GameData.Exterior.ContainsKey(GameConfig.Player) ? GameData.Exterior[GameConfig.Player].FullName() : string.Empty,
+                HasData = true,
+                GameVersion = GameConfig.GameVersion,
+                Year = GameData.Round.CurrentYear,
+                Month = (GameData.Round.CurrentRound - 1) % RoundManager.RoundsPerYear / 2 + 1,
+                RoundOfMonth = (GameData.Round.CurrentRound - 1) % 2 + 1,
+                CurrentTime = GameData.Round.CurrentTime,
+                SaveTime = DateTime.Now,
+                TotalTime = GameData.TotalTime,
+            };
+            string path = SavePath(fileName);
+            Directory.CreateDirectory(Path.GetDirectoryName(path));
+            byte[] bytes = SaveFile.Write(header, GameData);
+            await System.Threading.Tasks.Task.Run(() => File.WriteAllBytes(path, bytes));
+            Logger.Log($"Saved {fileName}", Logger.LogLevel.DEBUG);
+            if (fileName.EndsWith(SteamPlatform.Extension(GameSaveType.Auto)))
+                UI.Open<UIAutoSave>();
+            onFinish?.Invoke();
+        }
+
+        /// <summary>
+        /// Reads the named save file into GameData and sends the main state machine to load its
+        /// map; a missing or unreadable file leaves the game as it is.
+        /// </summary>
+        public static async void LoadAsync(string fileName, Action onFinish = null)
+        {
+            string path = SavePath(fileName);
+            if (!File.Exists(path))
+            {
+                Logger.Log($"No save file {fileName}", Logger.LogLevel.ERROR);
+                return;
+            }
+            byte[] bytes = await System.Threading.Tasks.Task.Run(() => File.ReadAllBytes(path));
+            GameData data = SaveFile.ReadData(bytes);
+            if (data == null)
+                return;
+            GameData = data;
+            GameData.Initialize();
+            FSM.SendEvent("LOADING", new LoadingEventArgs
+            {
+                MapId = GameData.MapId,
+                PlayerPosition = GameData.PlayerPostioion,
+                PlayerForward = GameData.PlayerForward,
+                LoadType = LoadType.Default,
+            });
+            onFinish?.Invoke();
+        }
+
+        public static void DeleteSaveFile(string fileName)
+        {
+            string path = SavePath(fileName);
+            if (File.Exists(path))
+                File.Delete(path);
+        }
+    }
 }

@@ -5,7 +5,7 @@ namespace Fenratro.Actor
 {
     public class WeaponAnimController : MonoBehaviour
     {
-        public Animation anim;
+        public UnityEngine.Animation anim;
         private string openClipName = "";
         private string closeClipName = "";
 

@@ -1,5 +1,4 @@
 using Fenratro.Data;
-using Fenratro.FlowChart;
 using Fenratro.Utility;
 using MoonSharp.Interpreter;
 using System.Collections.Generic;

@@ -3,8 +3,6 @@ using System;
 using Fenratro;
 using Fenratro.Data;
 using Fenratro.Utility;
-using Fenratro.Interfaces;
-using Fenratro.Behaviours;
 using Fenratro.Hexagon;
 using DG.Tweening;
 using Fenratro.UI;

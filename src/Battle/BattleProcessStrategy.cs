@@ -553,7 +553,7 @@ namespace Fenratro.Battle
         protected virtual async Task<float> ProcessAnimation(DamageInfo damageInfo, float attackAnimationLength = 0)
         {
             var name = damageInfo.Skill.Item.Effect;
-            var anim = damageInfo.Attacker.Actor.PlayAnimation(name);
+            var anim = damageInfo.Attacker.Actor.PlayAnimation(name, null);
             // Yields once so the animation has started before its length is read.
             await 0;
             // A missing clip counts as 1 second. Dividing by timeScale gives real seconds; a

@@ -3,7 +3,6 @@ using UnityEngine;
 using Fenratro.Data;
 using Fenratro.Utility;
 using Fenratro.Flow;
-using Fenratro.Behaviours;
 
 namespace Fenratro.Battle
 {

@@ -1,6 +1,4 @@
-using CergenciaCore;
 using Fenratro.Data;
-using Fenratro.Interface;
 using Fenratro.Utility;
 using MoonSharp.Interpreter;
 using UnityEngine;

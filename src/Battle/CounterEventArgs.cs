@@ -1,4 +1,3 @@
-using CergenciaCore;
 using Fenratro.Data;
 using MoonSharp.Interpreter;
 using System;

@@ -1,4 +1,3 @@
-using CergenciaCore;
 using System;
 using System.Threading.Tasks;
 using Fenratro.Data;
@@ -55,7 +54,7 @@ namespace Fenratro.Battle
         {
             // Caster buffs go on before the damage info is built, so they can affect the heal
             // amount.
-            AddBuffer(e.Attacker, e.Skill, Vision: true);
+            AddBuffer(e.Attacker, e.Skill, is_self: true);
             damageInfo = CreateDamageInfo(e.Attacker, e.Defender, e.Skill);
 
             manager.OnBattleEvent(BattleEventToggleTime.BeforeAttack);

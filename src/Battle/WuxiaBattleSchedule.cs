@@ -1,10 +1,8 @@
-using Fenratro.Battle.Movies;
 using Fenratro.Data;
 using Fenratro.FSM.Battle;
 using Fenratro.Flow;
 using Fenratro.Flow.Battle;
 using Fenratro.Resource;
-using Fenratro.UI.ContinuousGalleryViewer;
 using Fenratro.Utility;
 using System.Collections.Generic;
 using System.Text;

@@ -53,7 +53,7 @@ namespace Fenratro.Controller
 
         public bool IsPS4 = false;
 
-        internal bool anyKeydown;
+        internal bool anyKeyDown;
 
         /// <summary>
         /// The keyboard bindings are always loaded. The gamepad slot gets exactly one set of
@@ -106,6 +106,7 @@ namespace Fenratro.Controller
             var maxD = 0f;
             var maxH = 0f;
             var index = 0;
+            anyKeyDown = Input.anyKeyDown;
 
             for (int i = 0; i < inputControls.Length; i++)
             {

@@ -7,8 +7,6 @@ using Fenratro.Features;
 using Fenratro.Features.Wearing;
 using Fenratro.FSM;
 using Fenratro.FSM.Player;
-using Fenratro.FSM.World;
-using Fenratro.Terrain;
 using Fenratro.Utility;
 using UnityEngine;
 

@@ -1,7 +1,6 @@
 using System;
 using FileHelpers;
 using Fenratro.Data.Converter;
-using Fenratro.Integration;
 using Newtonsoft.Json;
 
 namespace Fenratro.Data

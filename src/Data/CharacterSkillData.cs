@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using Newtonsoft.Json;
 using Fenratro.Utility;
 using FileHelpers;
-using TriggerHappy;
 using Fenratro.Data.Converter;
 using MessagePack;
 using MessagePack.Formatters;

@@ -2,7 +2,6 @@ using System;
 using Newtonsoft.Json;
 using Fenratro.Utility;
 using FileHelpers;
-using TriggerHappy;
 using Fenratro.Flow;
 
 namespace Fenratro.Data

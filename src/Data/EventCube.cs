@@ -1,7 +1,6 @@
 using FileHelpers;
 using Fenratro.Data.Converter;
 using Fenratro.Flow;
-using Fenratro.Logging;
 using Fenratro.Resource;
 using UnityEngine;
 

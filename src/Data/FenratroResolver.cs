@@ -19,6 +19,7 @@ namespace Fenratro.Data
         private static readonly IFormatterResolver[] resolvers = new IFormatterResolver[]
         {
             NativeDateTimeResolver.Instance, // .NET builtin time format
+            UnityTypeResolver.Instance,
             ContractlessStandardResolver.Instance
         };
 

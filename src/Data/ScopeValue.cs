@@ -1,7 +1,6 @@
 using Newtonsoft.Json;
 using Fenratro.Utility;
 using FileHelpers;
-using TriggerHappy;
 using System.ComponentModel;
 using Fenratro.Flow;
 using MessagePack;

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using FileHelpers;
 using Fenratro.Data.Converter;
 using Fenratro.Flow;
-using Fenratro.Integration;
 using Fenratro.Resource;
 using Fenratro.Utility;
 using UnityEngine;

@@ -4,7 +4,6 @@ using System.Diagnostics;
 using Newtonsoft.Json;
 using Fenratro.Utility;
 using FileHelpers;
-using TriggerHappy;
 using Fenratro.Battle;
 using Fenratro.Flow;
 using MessagePack;

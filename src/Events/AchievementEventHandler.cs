@@ -2,7 +2,6 @@ using Fenratro;
 using Fenratro.Data;
 using Fenratro.Events;
 using Fenratro.Resource;
-using Fenratro.UI.Animation;
 using System;
 using UnityEngine;
 using UnityEngine.UI;

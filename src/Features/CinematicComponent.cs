@@ -1,9 +1,6 @@
 using Fenratro;
 using Fenratro.Data;
 using Fenratro.FSM;
-using Fenratro.FSM.Action;
-using Fenratro.FSM.CinematicAction;
-using Fenratro.Template;
 using Fenratro.Utility;
 
 

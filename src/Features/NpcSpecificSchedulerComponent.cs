@@ -1,5 +1,4 @@
 using Fenratro.Data;
-using Fenratro.Template;
 using Fenratro.Utility;
 
 namespace Fenratro.Features

@@ -11,6 +11,8 @@ namespace Fenratro.Flow
 
 		public bool Horizontal { get; set; }
 
+		public bool required { get; set; }
+
 		/// <summary>
 		/// This can only be set through the constructor.
 		/// </summary>

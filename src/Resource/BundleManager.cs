@@ -38,7 +38,7 @@ namespace Fenratro.Resource
                 if (arry[0] == '{')
                     bundleSheet = JsonConvert.DeserializeObject<AssetBundleSheet>(Encoding.UTF8.GetString(arry));
                 else
-                    bundleSheet = LZ4MessagePackSerializer.Deserialize<AssetBundleSheet>(arry, ContractlessStandardResolverAllowPrivate.Instance);
+                    bundleSheet = MessagePackSerializer.Deserialize<AssetBundleSheet>(arry, MessagePackSerializerOptions.Standard.WithResolver(ContractlessStandardResolverAllowPrivate.Instance).WithCompression(MessagePackCompression.Lz4Block));
             }
             else
             {

@@ -4,7 +4,6 @@ using Fenratro.Data;
 using Fenratro.Utility;
 using Fenratro.Controller;
 using Fenratro.Battle;
-using Fenratro.Battle.UI;
 using Newtonsoft.Json;
 
 namespace Fenratro.UI

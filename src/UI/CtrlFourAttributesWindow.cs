@@ -1,6 +1,5 @@
 using Fenratro.Battle;
 using Fenratro.Data;
-using Fenratro.FlowChart;
 
 namespace Fenratro.UI
 {

@@ -5,7 +5,6 @@ using Fenratro.Data;
 using Fenratro.Utility;
 using Fenratro.Controller;
 using Fenratro.Battle;
-using Fenratro.Battle.UI;
 using System.Linq;
 using Newtonsoft.Json;
 

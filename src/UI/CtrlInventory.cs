@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using UnityEngine;
 using Fenratro.Controller;
 using Fenratro.Data;
-using Fenratro.Event;
 using Fenratro.FSM;
 using Fenratro.UI;
 using Fenratro.Utility;

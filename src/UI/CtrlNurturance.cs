@@ -12,7 +12,7 @@ using Fenratro.Tree;
 using Fenratro.UI;
 using Fenratro.Utility;
 
-using static UINurturance;
+using static Fenratro.UI.UINurturance;
 
 namespace Fenratro.UI
 {

@@ -3,10 +3,7 @@ using Fenratro.Data;
 using System.Collections.Generic;
 using Fenratro.Controller;
 using Fenratro.Utility;
-using Game.Controller;
 using System;
-using Game.Data;
-using WhiteCat;
 
 namespace Fenratro.UI
 {

@@ -1,6 +1,5 @@
 using Fenratro.Controller;
 using Fenratro.Data;
-using Fenratro.Logical;
 using Fenratro.Utility;
 using System;
 using System.Collections.Generic;

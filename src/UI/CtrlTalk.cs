@@ -5,7 +5,6 @@ using Fenratro.Global;
 using Fenratro.Utility;
 using System;
 using System.Collections.Generic;
-using TriggerHappy;
 using UnityEngine;
 
 namespace Fenratro.UI

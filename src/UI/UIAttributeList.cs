@@ -134,7 +134,7 @@ namespace Fenratro.UI
 			StringTable str = Game.Data.Get<StringTable>(tipid);
 			if (str != null)
 			{
-				var context = abilityInfo.CreateTipInfo(WGTip.TipType.Context, str.Text);
+				var context = abilityInfo.CreateTipInfo(WGTip.TipType.Context, str.Text, "");
 				infos.Add(context);
 				abilityInfo.ShowTip(infos);
 			}

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using Fenratro.Battle;
 using Fenratro.Controller;
 using Fenratro.Data;
-using Fenratro.Data.Container;
 using Fenratro.FSM.Battle;
 using Fenratro.UI;
 using UnityEngine;

@@ -1,9 +1,7 @@
 using System;
 using Fenratro.Controller;
 using Fenratro.Data;
-using Fenratro.Data.Pool;
 using Fenratro.Resource;
-using Fenratro.UI.Animation;
 using UnityEngine;
 
 namespace Fenratro.UI

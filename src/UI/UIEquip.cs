@@ -101,6 +101,6 @@ namespace Fenratro.UI
                 home.UpdateCharacterProperty();
             }
         }
-        public void OpenInventoryEmptyWindow(string message) => UI.OpenMessageWindow(message: message, hasYesButton: true);
+        public void OpenInventoryEmptyWindow(string message) => UI.OpenMessageWindow(message: message, isSingleBtn: true);
     }
 }

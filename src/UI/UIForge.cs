@@ -4,7 +4,6 @@ using Fenratro.Controller;
 using Fenratro.Data;
 using Fenratro.Flow;
 using Fenratro.Resource;
-using Fenratro.UI.Table;
 using UnityEngine;
 using UnityEngine.EventSystems;
 

@@ -2,9 +2,7 @@ using UnityEngine;
 using Fenratro.Data;
 using Fenratro.Utility;
 using Fenratro.Resource;
-using Fenratro.Story;
 using Fenratro.FSM;
-using Fenratro.Tweening;
 
 namespace Fenratro.UI
 {

@@ -11,16 +11,16 @@ namespace Fenratro.UI
         [SerializeField]
         private WGMantraIntroduction mantraIntroduction;
 
-        protected CtrlFormMartialArts Ctrl;
+        protected CtrlFormMartialArts controller;
 
         /// <summary>
         /// The controller is made on first show and reused afterwards.
         /// </summary>
         public override void Show()
         {
-            if (Ctrl == null)
+            if (controller == null)
             {
-                Ctrl = new CtrlFormMartialArts(this);
+                controller = new CtrlFormMartialArts(this);
             }
             base.Show();
         }

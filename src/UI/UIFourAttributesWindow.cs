@@ -1,4 +1,3 @@
-using Fenratro.BattleSystem;
 using Fenratro.Data;
 using Fenratro.UI;
 using UnityEngine;

@@ -2,7 +2,6 @@ using System;
 using UnityEngine;
 using Fenratro.Controller;
 using Fenratro.Data;
-using Fenratro.Event;
 using UnityEngine.EventSystems;
 
 namespace Fenratro.UI
@@ -18,8 +17,8 @@ namespace Fenratro.UI
         /// </summary>
         protected new CtrlGiftInvertoryWindow controller
         {
-            get { return ctrl as CtrlGiftInvertoryWindow; }
-            set { ctrl = value; }
+            get { return ctrlFormInventory as CtrlGiftInvertoryWindow; }
+            set { ctrlFormInventory = value; }
         }
 
         private event Action<bool, string> onResult;

@@ -1,4 +1,3 @@
-using Fenratro.Common;
 using Fenratro.Controller;
 using System;
 using UnityEngine;

@@ -291,7 +291,7 @@ namespace Fenratro.UI
             prompt_message.AddPromptMessage(text, type);
         }
 
-        public void SetSpeechBubble(Transform _target, float _height, bool _isShow)
+        public void SetSpeechBubble(Transform _target, float _height, bool _isShow = true)
         {
             if (speech_bubble == null)
             {

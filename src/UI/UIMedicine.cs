@@ -10,10 +10,10 @@ namespace Fenratro.UI
 
         protected CtrlMedicine controller {
             get {
-                return inventoryController as CtrlMedicine;
+                return ctrlFormInventory as CtrlMedicine;
             }
             set {
-                inventoryController = value;
+                ctrlFormInventory = value;
             }
         }
 

@@ -1,5 +1,4 @@
 using Artemis;
-using Artemis.Systems;
 using Fenratro.Controller;
 using Fenratro.Data;
 using Fenratro.Utility;
@@ -393,7 +392,7 @@ namespace Fenratro.UI
                                 // only codes below that range.
                                 if (k >= KeyCode.JoystickButton0)
                                 {
-                                    if (Controller.Input.IsPS4)
+                                    if (Input.IsPS4)
                                         if (k == KeyCode.JoystickButton6 || k == KeyCode.JoystickButton7 || k == KeyCode.Joystick1Button12) continue;
                                     pressed = true;
                                 }
@@ -846,7 +845,7 @@ namespace Fenratro.UI
 
         private void ShowJoystickBtnHint()
         {
-            if (Controller.Input.CurrentInputType == InputType.Joystick)
+            if (Input.CurrentInputType == InputType.Joystick)
             {
                 RestoreKeyTip.gameObject.SetActive(true);
                 ApplyKeyTip.gameObject.SetActive(true);

@@ -1,7 +1,6 @@
 using System;
 using UnityEngine;
 using Fenratro.Controller;
-using Fenratro.Event;
 using UnityEngine.EventSystems;
 
 namespace Fenratro.UI

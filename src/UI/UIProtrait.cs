@@ -1,4 +1,3 @@
-using Fenratro.Common;
 using Fenratro.Data;
 using UnityEngine;
 using UnityEngine.UI;

@@ -1,6 +1,5 @@
 using Fenratro.Data;
 using UnityEngine;
-using WG.RxFramework;
 using System;
 
 namespace Fenratro.UI

@@ -1,7 +1,6 @@
 using Fenratro.Controller;
 using Fenratro.Data;
 using Fenratro.Manager;
-using Fenratro.UI.Animation;
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.EventSystems;
@@ -83,6 +82,31 @@ namespace Fenratro.UI
         #endregion
 
         #region External Public Methods
+
+        /// <summary>
+        /// Shows the character's picture, name and introduction, its liked items and its
+        /// favorability levels, each slot past the lists' end hidden, and the progress bar.
+        /// </summary>
+        public void UpdateRelationship(RelationshipInfo info) {
+            community_attribute.sprite = info.CommunityAttribute;
+            community_name.text = info.CommunityName;
+            community_head.sprite = info.CommunityHead;
+            community_introduction.text = info.CommunityIntroduction;
+            for (int i = 0; i < community_fav_item.Length; i++) {
+                bool has = info.FavItemInfos != null && i < info.FavItemInfos.Count;
+                community_fav_item[i].gameObject.SetActive(has);
+                if (has) community_fav_item[i].SetFavItem(info.FavItemInfos[i].Name, info.FavItemInfos[i].Icon);
+            }
+            for (int i = 0; i < community_fav_level.Length; i++) {
+                bool has = info.FavLevelInfos != null && i < info.FavLevelInfos.Count;
+                community_fav_level[i].gameObject.SetActive(has);
+                if (!has) continue;
+                community_fav_level[i].LockFavorability(info.FavLevelInfos[i].IsLock);
+                community_fav_level[i].SetFavorability(info.FavLevelInfos[i].IsCurrent, info.FavLevelInfos[i].Title, info.FavLevelInfos[i].Content);
+            }
+            expbar.value = info.FavValue;
+        }
+
 
         /// <summary>
         /// The arguments are cached before being forwarded, so PropsWindow_OnResult can replay this

@@ -7,7 +7,6 @@ using Fenratro.Components;
 using Fenratro.Manager;
 using Fenratro.FSM.Battle;
 using UnityEngine;
-using UnityEngine.Diagnostics;
 using UnityEngine.EventSystems;
 using Fenratro.Events;
 

@@ -2,7 +2,6 @@ using DG.Tweening;
 using Fenratro.Controller;
 using Fenratro.Data;
 using Fenratro.FSM.Battle;
-using Fenratro.Logical;
 using Fenratro.Utility;
 using System;
 using System.Collections.Generic;

@@ -1,6 +1,5 @@
 using System;
 using Fenratro.Features;
-using Fenratro.System;
 using UnityEngine;
 using UnityEngine.UI;
 

@@ -7,9 +7,7 @@ using Fenratro.Resource;
 using Fenratro.Utility;
 using Fenratro.FSM;
 using Fenratro.Controller;
-using Fenratro.Story;
 using Fenratro.Manager;
-using Fenratro.Logic;
 
 namespace Fenratro.UI {
     /// <summary>

@@ -36,14 +36,14 @@ namespace Fenratro.UI
                     OnPropertyChange(BattleProperty.HP, 0);
                     switch (unit.faction)
                     {
-                        case Data.Faction.Enemy:
+                        case Fenratro.Data.Faction.Enemy:
                             hp_fill.color = Enemy;
                             break;
-                        case Data.Faction.Player:
-                        case Data.Faction.Teamofplayer:
+                        case Fenratro.Data.Faction.Player:
+                        case Fenratro.Data.Faction.Teamofplayer:
                             hp_fill.color = Player;
                             break;
-                        case Data.Faction.Single:
+                        case Fenratro.Data.Faction.Single:
                             hp_fill.color = Single;
                             break;
                         // Factions not listed keep the current fill colour.

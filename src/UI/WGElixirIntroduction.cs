@@ -1,5 +1,4 @@
 using Fenratro.Controller;
-using Fenratro.Logic;
 using Fenratro.Resource;
 using Fenratro.Utility;
 using UnityEngine;

@@ -101,6 +101,18 @@ namespace Fenratro.UI
 
         }
 
+        /// <summary>
+        /// Shows value out of max, with nothing pending.
+        /// </summary>
+        public void InitValue(float value, float max)
+        {
+            this.max = max;
+            ratio = 1f / max;
+            SetFromValue(value);
+            SetToValue(value);
+            SetCurrentValue(value);
+        }
+
         public void SetCurrentValue(float _value)
         {
             // The shown value is clamped to 0..max and printed as "value /  max".

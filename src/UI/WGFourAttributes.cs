@@ -1,7 +1,6 @@
 using Fenratro.Data;
 using Fenratro.UI;
 using UnityEngine;
-using UnityEngine.Assertions;
 using UnityEngine.UI;
 
 namespace Fenratro.UI

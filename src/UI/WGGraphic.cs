@@ -19,5 +19,11 @@ namespace Fenratro.UI
                 graphic.raycastTarget = value;
             }
         }
+
+        public Color Color
+        {
+            get { return graphic.color; }
+            set { graphic.color = value; }
+        }
     }
 }

@@ -30,6 +30,11 @@ namespace Fenratro.UI
         protected List<string> filterList;
 
         /// <summary>
+        /// Init without a controller, as the editors call it.
+        /// </summary>
+        public void Init() => Init(null);
+
+        /// <summary>
         /// Does not call base.Init. It sets up the lists and listeners itself, and input and drop
         /// must already be assigned.
         /// </summary>

@@ -4,6 +4,7 @@ using System.Collections.Generic;
 using UnityEngine;
 
 using Fenratro.Controller;
+using Fenratro.Data;
 
 namespace Fenratro.UI
 {

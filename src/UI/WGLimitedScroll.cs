@@ -1,4 +1,3 @@
-using UnitySceneExtension;
 using UnityEngine;
 using UnityEngine.UI;
 

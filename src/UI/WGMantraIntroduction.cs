@@ -1,5 +1,4 @@
 using UnityEngine;
-using Fenratro.UI.Animation;
 
 namespace Fenratro.UI
 {/// <summary>

@@ -1,7 +1,6 @@
 using Fenratro.Data;
 using System.Collections.Generic;
 using UnityEngine;
-using UnityEngine.Assertions;
 using UnityEngine.UI;
 
 namespace Fenratro.UI

@@ -1,9 +1,6 @@
-using Fenratro.Audio;
 using Fenratro.Controller;
 using Fenratro.Data;
-using Fenratro.Data.Loader;
 using Fenratro.Flow;
-using Fenratro.Plot;
 using Fenratro.UI;
 using Fenratro.Utility;
 using UnityEngine;

@@ -2,7 +2,6 @@ using Fenratro.Resource;
 using Fenratro.Data;
 using UnityEngine;
 using UnityEngine.UI;
-using Fenratro.Data.Pool;
 
 namespace Fenratro.UI
 {
@@ -24,7 +23,7 @@ namespace Fenratro.UI
         /// A null skill clears the cooldown and hides the button; a skill with no Item only hides
         /// it. The lock overlay is set in every case.
         /// </summary>
-        public void SetSkill(SkillData _skill, bool _lock)
+        public void SetSkill(SkillData _skill = null, bool _lock = false)
         {
             SkillData = _skill;
             if (_skill != null)

@@ -1,5 +1,4 @@
 using Fenratro.Controller;
-using Fenratro.Extentions.EventSystems;
 using Fenratro.UI;
 using UnityEngine;
 using UnityEngine.Events;

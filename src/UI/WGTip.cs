@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using Fenratro.FSM.Camping;
 using UnityEngine;
 using UnityEngine.UI;
 

@@ -28,7 +28,7 @@ namespace Fenratro.UI
         /// <summary>
         /// Applies text and style, then sets visibility last; hidden titles still get their text.
         /// </summary>
-        public void TitleFormat(string title, bool isShow, Vector2 pos, Color textcolor, TextAnchor ali, int fontsize)
+        public void TitleFormat(string title, bool isShow, Vector2 pos, Color textcolor, TextAnchor ali = TextAnchor.MiddleLeft, int fontsize = 24)
         {
 
             SetTitle(title);
@@ -40,7 +40,7 @@ namespace Fenratro.UI
             Title.gameObject.SetActive(isShow);
 
         }
-        public void ValueFromat(string value, bool isShow, Vector2 pos, Color textcolor, TextAnchor ali, int fontsize)
+        public void ValueFromat(string value, bool isShow, Vector2 pos, Color textcolor, TextAnchor ali = TextAnchor.MiddleLeft, int fontsize = 24)
         {
             SetValue(value);
             Value.rectTransform.anchoredPosition = pos;

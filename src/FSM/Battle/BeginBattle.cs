@@ -1,11 +1,8 @@
-using Fenratro.Components.GameCamera;
+using static Fenratro.Components.GameCamera;
 using Fenratro.Data;
-using Fenratro.FSM.Event;
 using Fenratro.FSM.Main;
-using Fenratro.Sound;
 using Fenratro.UI;
 using BehaviourMachine;
-using TriggerHappy;
 using DG.Tweening;
 using System;
 using System.Collections.Generic;

@@ -3,7 +3,6 @@ using Fenratro.Data;
 using Fenratro.Battle;
 using Fenratro.Controller;
 using UnityEngine;
-using Fenratro.Sound;
 using Fenratro.UI;
 using System;
 

@@ -8,9 +8,7 @@ using UnityEngine.EventSystems;
 using Fenratro.FSM.Main;
 using Fenratro.UI;
 using Random = UnityEngine.Random;
-using Fenratro.Sound;
 using BehaviourMachine;
-using TriggerHappy;
 using Fenratro.Flow;
 
 namespace Fenratro.FSM.Battle
@@ -112,7 +110,7 @@ namespace Fenratro.FSM.Battle
                 if (SelectedUnit[BattleRestrictedState.Daze] >= 1)
                 {
                     string message = Game.Data.Get<StringTable>("SecondaryInterface1215").Text;
-                    Game.UI.AddMessage(message);
+                    Game.UI.AddMessage(message, UIPromptMessage.PromptType.Normal);
                 }
                 else
                 {
@@ -124,12 +122,12 @@ namespace Fenratro.FSM.Battle
                         if (SelectedUnit.Number_Of_Movements == 0)
                         {
                             string message = Game.Data.Get<StringTable>("SecondaryInterface1214").Text;
-                            Game.UI.AddMessage(message);
+                            Game.UI.AddMessage(message, UIPromptMessage.PromptType.Normal);
                         }
                         else
                         {
                             string message = Game.Data.Get<StringTable>("SecondaryInterface1217").Text;
-                            Game.UI.AddMessage(message);
+                            Game.UI.AddMessage(message, UIPromptMessage.PromptType.Normal);
                         }
                     }
                     // 確認是否被「沉默」限制行動
@@ -137,7 +135,7 @@ namespace Fenratro.FSM.Battle
                     {
                         // "已被限制行動！"
                         string message = Game.Data.Get<StringTable>("SecondaryInterface1218").Text;
-                        Game.UI.AddMessage(message);
+                        Game.UI.AddMessage(message, UIPromptMessage.PromptType.Normal);
                     }
                 }
 

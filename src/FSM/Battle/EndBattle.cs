@@ -1,10 +1,8 @@
 using Fenratro.Data;
 using Fenratro.FSM.Main;
-using Fenratro.Sound;
 using Fenratro.UI;
 using BehaviourMachine;
 using Fenratro.Utility;
-using Fenratro.Utility.Data;
 using Fenratro.Flow;
 using System;
 using UnityEngine;

@@ -1,8 +1,5 @@
 using Fenratro.Data;
-using Fenratro.Display;
-using Fenratro.Display.Effect;
 using Fenratro.Flow;
-using Fenratro.Sound;
 using Fenratro.UI;
 using DG.Tweening;
 using BehaviourMachine;

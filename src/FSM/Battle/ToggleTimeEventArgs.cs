@@ -1,6 +1,5 @@
 using BehaviourMachine;
 using Fenratro.Controller;
-using TriggerHappy;
 using UnityEngine;
 
 namespace Fenratro.FSM.Battle

@@ -4,7 +4,6 @@ using Artemis.System;
 using Fenratro.Actor;
 using Fenratro.Data;
 using Fenratro.Features;
-using QuickGraph;
 using System;
 using UnityEngine;
 using Random = UnityEngine.Random;
@@ -14,6 +13,7 @@ using Fenratro.FSM.Battle;
 using System.Collections.Generic;
 using Fenratro.Components;
 using Fenratro.Manager;
+using Fenratro.UI;
 
 namespace Fenratro.FSM.Main
 {

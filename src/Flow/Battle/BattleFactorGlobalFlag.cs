@@ -1,4 +1,4 @@
-using Game;
+using static Fenratro.Game;
 
 namespace Fenratro.Flow.Battle
 {

@@ -1,0 +1,12 @@
+using UnityEngine;
+
+namespace Fenratro.Actor
+{
+    /// <summary>
+    /// Marks the part of a character model that shows its emotion; the actor controller finds it
+    /// among its children.
+    /// </summary>
+    public class ActorEmotion : MonoBehaviour
+    {
+    }
+}

@@ -1,0 +1,94 @@
+using System;
+using System.Collections.Generic;
+using System.Runtime.CompilerServices;
+using UnityEngine;
+
+namespace Fenratro
+{
+    /// <summary>
+    /// Makes numbers and asynchronous operations awaitable on the frame loop: `await 0.5f` resumes
+    /// once that many real seconds have passed (unscaled, so it also runs while the game is paused),
+    /// `await n` once n frames have run (at least one, so `await 0` waits for the next frame), and
+    /// `await operation` once the operation is done. Continuations run at the end of a frame.
+    /// </summary>
+    public static class AwaitExtensions
+    {
+        public static FrameAwaiter GetAwaiter(this float seconds)
+        {
+            float until = Time.unscaledTime + seconds - 0.0001f;
+            return new FrameAwaiter(() => Time.unscaledTime >= until);
+        }
+
+        public static FrameAwaiter GetAwaiter(this int frames)
+        {
+            int until = Time.frameCount + Math.Max(1, frames);
+            return new FrameAwaiter(() => Time.frameCount >= until);
+        }
+
+        public static FrameAwaiter GetAwaiter(this AsyncOperation operation)
+        {
+            return new FrameAwaiter(() => operation == null || operation.isDone);
+        }
+    }
+
+    /// <summary>
+    /// Awaiter that resumes its continuation at the end of the first frame in which its condition
+    /// holds. The pending continuations are checked by one frame hook, which reports busy while any
+    /// is waiting.
+    /// </summary>
+    public class FrameAwaiter : INotifyCompletion
+    {
+        private static readonly List<FrameAwaiter> pending = new List<FrameAwaiter>();
+        private static int hookId;
+        private static int lastTickFrame = int.MinValue;
+
+        private readonly Func<bool> condition;
+        private Action continuation;
+
+        public FrameAwaiter(Func<bool> condition)
+        {
+            this.condition = condition;
+        }
+
+        /// <summary>
+        /// Always false, so that awaiting always yields to the frame loop.
+        /// </summary>
+        public bool IsCompleted => false;
+
+        public void GetResult() { }
+
+        public void OnCompleted(Action continuation)
+        {
+            this.continuation = continuation;
+            // A new hook replaces the last one when nothing waits, or when the last one has not run
+            // in this or the last frame (Host.Reset dropped it; what waited before the reset is dropped too).
+            int frame = Time.frameCount;
+            if (pending.Count == 0 || frame > lastTickFrame + 1 || frame < lastTickFrame)
+            {
+                if (frame < lastTickFrame)
+                    pending.Clear();
+                int id = ++hookId;
+                lastTickFrame = frame;
+                Host.AddFrameHook(() => id == hookId && Tick());
+            }
+            pending.Add(this);
+        }
+
+        private static bool Tick()
+        {
+            lastTickFrame = Time.frameCount;
+            foreach (var awaiter in pending.ToArray())
+            {
+                bool done;
+                try { done = awaiter.condition(); }
+                catch (Exception e) { Debug.LogException(e); done = true; }
+                if (!done)
+                    continue;
+                pending.Remove(awaiter);
+                try { awaiter.continuation(); }
+                catch (Exception e) { Debug.LogException(e); }
+            }
+            return pending.Count > 0;
+        }
+    }
+}

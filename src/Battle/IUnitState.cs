@@ -1,0 +1,14 @@
+namespace Fenratro.Battle
+{
+    /// <summary>
+    /// Lifecycle hooks of a battle unit's state.
+    /// </summary>
+    public interface IUnitState
+    {
+        void OnEnable();
+
+        void OnDisable();
+
+        void Update();
+    }
+}

@@ -1,0 +1,135 @@
+using System.Collections.Generic;
+using UnityEngine;
+
+namespace Fenratro.Controller
+{
+    /// <summary>
+    /// A group of navigation entries that takes a form's keys: the direction keys move the
+    /// selection (an entry's own neighbour first, else the next or previous entry of the list,
+    /// skipping inactive or disabled ones), Submit submits the selected entry and Cancel cancels it.
+    /// </summary>
+    public class InputSelectable : MonoBehaviour
+    {
+        public List<InputNavigation> InputNavigations = new List<InputNavigation>();
+
+        /// <summary>
+        /// While set, the direction keys leave the selection where it is (a text field has the
+        /// keys).
+        /// </summary>
+        public bool LockCurrentInput;
+
+        private InputNavigation currentSelected;
+
+        public InputNavigation CurrentSelected
+        {
+            get => currentSelected;
+            set
+            {
+                if (currentSelected == value)
+                    return;
+                if (currentSelected != null)
+                    currentSelected.OnDeselect();
+                currentSelected = value;
+                if (currentSelected != null)
+                    currentSelected.OnSelect();
+            }
+        }
+
+        /// <summary>
+        /// Selects the given entry, or the first usable one.
+        /// </summary>
+        public void SetFirstSelected(InputNavigation first = null)
+        {
+            CurrentSelected = first ?? InputNavigations.Find(IsUsable);
+        }
+
+        /// <summary>
+        /// Rebuilds the list from the navigation entries under this object.
+        /// </summary>
+        public void SetAllChildToInputNavigations(bool includeInactive)
+        {
+            InputNavigations.Clear();
+            InputNavigations.AddRange(GetComponentsInChildren<InputNavigation>(includeInactive));
+        }
+
+        /// <summary>
+        /// The entry next to the selected one in that direction, or the selected one when there
+        /// is none.
+        /// </summary>
+        public InputNavigation FindNavigation(Direction direction)
+        {
+            if (currentSelected == null)
+                return InputNavigations.Find(IsUsable);
+
+            InputNavigation next = currentSelected.Find(direction);
+            if (next != null)
+                return IsUsable(next) ? next : currentSelected;
+
+            int step = direction == Direction.Up || direction == Direction.Left ? -1 : 1;
+            for (int i = InputNavigations.IndexOf(currentSelected) + step; i >= 0 && i < InputNavigations.Count; i += step)
+            {
+                if (IsUsable(InputNavigations[i]))
+                    return InputNavigations[i];
+            }
+            return currentSelected;
+        }
+
+        private static bool IsUsable(InputNavigation navigation)
+        {
+            return navigation != null && navigation.enabled && navigation.gameObject.activeInHierarchy;
+        }
+
+        public void OnKeyDown(Key key)
+        {
+            if (LockCurrentInput && key != Key.Submit && key != Key.Cancel)
+                return;
+            switch (key)
+            {
+                case Key.Up:
+                    CurrentSelected = FindNavigation(Direction.Up);
+                    break;
+                case Key.Down:
+                    CurrentSelected = FindNavigation(Direction.Down);
+                    break;
+                case Key.Left:
+                    CurrentSelected = FindNavigation(Direction.Left);
+                    break;
+                case Key.Right:
+                    CurrentSelected = FindNavigation(Direction.Right);
+                    break;
+                case Key.Submit:
+                    if (currentSelected != null)
+                        currentSelected.OnSubmit();
+                    break;
+                case Key.Cancel:
+                    if (currentSelected != null)
+                        currentSelected.OnCancel();
+                    break;
+            }
+        }
+
+        public void OnKeyUp(Key key)
+        {
+        }
+
+        public void OnKeyHeld(Key key)
+        {
+        }
+
+        public void OnRightAxisMove(Vector2 axis)
+        {
+        }
+
+        public void OnLeftAxisMove(Vector2 axis)
+        {
+        }
+
+        public void OnDPadAxisMove(Vector2 axis)
+        {
+        }
+
+        public void OnThirdAxisMove(float axis)
+        {
+        }
+    }
+}

@@ -1,0 +1,9 @@
+namespace Fenratro.UI
+{
+    /// <summary>
+    /// The six-arts panel of the information form.
+    /// </summary>
+    public class WGSixArts : UIWidget
+    {
+    }
+}

@@ -1,0 +1,152 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using Fenratro.Data;
+using Fenratro.Start;
+using Xunit;
+
+namespace Fenratro.Tests
+{
+    [CollectionDefinition("Engine", DisableParallelization = true)]
+    public class EngineCollection
+    {
+    }
+
+    /// <summary>
+    /// The front end's jobs, each a script run from the program's start in a fresh working folder
+    /// (Config.json and the hot-key files are written there, saves under its PersistentData).
+    /// </summary>
+    [Collection("Engine")]
+    public class FrontEndTests : IDisposable
+    {
+        private static readonly Dictionary<FieldInfo, object> defaults = typeof(GameConfig)
+            .GetFields(BindingFlags.Public | BindingFlags.Static).Where(f => !f.IsLiteral && !f.IsInitOnly)
+            .ToDictionary(f => f, f => f.GetValue(null));
+
+        private const string ToMainMenu = "wait 120\nReturn\nwait 120\n";
+
+        /// <summary>A new game: dice spend the attributes, the trait point goes to the fourth trait, a surname is typed.</summary>
+        private const string NewGame = ToMainMenu + "click btnNewGame\nwait 30\nclick Dice\nclick StrLess\nclick StrAdd\n" +
+            "click U4\nclick UIRegistration/Confirm\nwait 10\ntype InputLastName 林\nclick UIRegistration/Confirm\nwait 300\n";
+
+        private readonly string oldDirectory = Directory.GetCurrentDirectory();
+        private readonly string directory = Path.Combine(Path.GetTempPath(), "fenratro-front-" + Guid.NewGuid().ToString("N"));
+
+        public FrontEndTests()
+        {
+            foreach (var pair in defaults) pair.Key.SetValue(null, pair.Value);
+            Directory.CreateDirectory(directory);
+            Directory.SetCurrentDirectory(directory);
+            Environment.SetEnvironmentVariable("PERSISTENT_DATA_PATH", Path.Combine(directory, "PersistentData"));
+            string root = AppContext.BaseDirectory;
+            while (!Directory.Exists(Path.Combine(root, "Assets", "Resources"))) root = Path.GetDirectoryName(root);
+            Environment.SetEnvironmentVariable("RESOURCES_ROOT", Path.Combine(root, "Assets", "Resources"));
+            UnityEngine.Host.Reset();
+        }
+
+        public void Dispose()
+        {
+            UnityEngine.Host.Reset();
+            Directory.SetCurrentDirectory(oldDirectory);
+            Directory.Delete(directory, true);
+        }
+
+        /// <summary>A script whose lines named in hooks run code in the test at that point.</summary>
+        private sealed class Script : TextReader
+        {
+            private readonly Queue<string> lines;
+            private readonly Dictionary<string, Action> hooks;
+
+            public Script(string text, Dictionary<string, Action> hooks)
+            {
+                lines = new Queue<string>(text.Split('\n'));
+                this.hooks = hooks ?? new Dictionary<string, Action>();
+            }
+
+            public override string ReadLine()
+            {
+                if (lines.Count == 0) return null;
+                string line = lines.Dequeue();
+                if (!hooks.TryGetValue(line.Trim(), out Action hook)) return line;
+                hook();
+                return "";
+            }
+        }
+
+        private static string Run(string script, Dictionary<string, Action> hooks = null)
+        {
+            var output = new StringWriter();
+            ScriptRunner.Run(new Script(script, hooks), output);
+            return output.ToString();
+        }
+
+        [Fact]
+        public void StartShowsTitleThenMainMenu()
+        {
+            string screen = Run("wait 10\nscreen\n" + ToMainMenu + "screen");
+            int menu = screen.IndexOf("UIMain");
+            Assert.True(screen.IndexOf("UITitle") is int title && title >= 0 && title < menu);
+            Assert.Contains("btnNewGame: \"新遊戲\"", screen.Substring(menu));
+            Assert.Contains("btnQuitGame: \"離開遊戲\"", screen.Substring(menu));
+            Assert.Contains("Version: \"版本 1.036041042\"", screen);
+            Assert.DoesNotContain("btnContinue", screen);
+        }
+
+        [Fact]
+        public void NewGameRefusesUnspentPointsAndEmptyNameThenLoadsFirstMap()
+        {
+            string screen = Run(ToMainMenu + "click btnNewGame\nwait 30\nclick Dice\n" +
+                "click UIRegistration/Confirm\nwait 10\nscreen\nclick Buttons/cancel\nwait 10\n" +
+                "click U4\nclick UIRegistration/Confirm\nwait 10\nclick UIRegistration/Confirm\nwait 10\nscreen\n" +
+                "click Buttons/submit\nwait 10\ntype InputLastName 林\nclick UIRegistration/Confirm\nwait 300");
+
+            Assert.Contains("Message: \"還有 1 點特性點未分配，確定嗎？\"", screen);
+            Assert.Contains("Message: \"請輸入名字\"", screen);
+            Assert.Equal("InGame", Game.FSM.enabledState.stateName);
+            Assert.Equal(GameConfig.DefaultMapId, Game.GameData.MapId);
+            var player = Game.GameData.Character[GameConfig.Player];
+            Assert.Equal(90, new[] { CharacterUpgradableProperty.Str, CharacterUpgradableProperty.Vit, CharacterUpgradableProperty.Dex,
+                CharacterUpgradableProperty.Spi }.Sum(p => player.GetUpgradeablePropertyLevel(p)));
+            Assert.Contains("begin_trait04_shangcai", player.Trait.Values.Select(t => t.Id));
+            Assert.Equal("林", Game.GameData.Exterior[GameConfig.Player].SurName);
+        }
+
+        [Fact]
+        public void SaveInGameThenContinueAndLoadBringBackTheGame()
+        {
+            var saved = new List<(int, int, string)>();
+            var loaded = new List<(int, int, string)>();
+            (int, int, string) State() => (Game.GameData.Money, Game.GameData.Round.CurrentRound, Game.GameData.MapId);
+            // In game: the settings menu's save into slot 2 (a used slot asks first), then back to the title.
+            string Save(string overwrite) => "Alpha2\nwait 60\nclick Buttons/Save\nwait 60\nclick Slot2\nwait 10\n" + overwrite +
+                "wait 60\n#saved\nAlpha2\nwait 60\nAlpha2\nwait 60\nclick Buttons/Title\nwait 30\nclick Buttons/confirm\nwait 200\n#title\n";
+
+            Run(NewGame + "#change\n" + Save("") + "click btnContinue\nwait 300\n#loaded\n" +
+                "#change\n" + Save("click Buttons/confirm\n") + "click btnLoadGame\nwait 30\nclick Slot2\nwait 10\nclick Buttons/confirm\nwait 300\n#loaded",
+                new Dictionary<string, Action>
+                {
+                    ["#change"] = () => { Game.GameData.AddMoney(500); Game.GameData.Round.NextRound(); },
+                    ["#saved"] = () => saved.Add(State()),
+                    ["#title"] = () => Assert.Equal("MainMenu", Game.FSM.enabledState.stateName),
+                    ["#loaded"] = () => loaded.Add(State()),
+                });
+
+            Assert.Equal(2, loaded.Count);
+            Assert.Equal(saved, loaded);
+            Assert.NotEqual(saved[0], saved[1]);
+            Assert.Equal(GameConfig.DefaultMapId, loaded[1].Item3);
+            Assert.True(File.Exists(Path.Combine(directory, "PersistentData", "SaveData", "PathOfWuxia_02.save")));
+        }
+
+        [Fact]
+        public void QuitFromMainMenuThroughConfirmWindow()
+        {
+            string screen = Run(ToMainMenu + "click btnQuitGame\nwait 30\nscreen\nclick Buttons/cancel\nwait 30\n" +
+                "click btnQuitGame\nwait 30\nclick Buttons/confirm\nwait 30");
+            Assert.Contains("Message: \"確定要離開遊戲嗎？\"", screen);
+            Assert.True(UnityEngine.Host.QuitRequested);
+        }
+    }
+}
