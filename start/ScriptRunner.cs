@@ -156,8 +156,10 @@ namespace Fenratro.Start
         }
 
         /// <summary>
-        /// Selects the InputField at the path and types the text into it a character at a time
-        /// (through its validation and character limit, each change reported), then ends the edit.
+        /// Selects the InputField at the path and types the text into it a character at a time:
+        /// focusing selects the whole old text, so the first typed character replaces it; each
+        /// character goes through onValidateInput and the character limit, and each change is
+        /// reported. Then the edit ends (onEndEdit).
         /// </summary>
         public static void TypeText(string path, string text, TextWriter output)
         {
@@ -166,11 +168,15 @@ namespace Fenratro.Start
             if (field == null || !field.IsActive() || !field.IsInteractable()) { output.WriteLine("No input field at " + path); return; }
             field.Select();
             field.ActivateInputField();
+            bool replace = true;
             foreach (char typed in text)
             {
                 char c = field.onValidateInput != null ? field.onValidateInput(field.text, field.text.Length, typed) : typed;
-                if (c == '\0' || (field.characterLimit > 0 && field.text.Length >= field.characterLimit)) continue;
-                field.text += c;
+                if (c == '\0') continue;
+                string kept = replace ? "" : field.text;
+                if (field.characterLimit > 0 && kept.Length >= field.characterLimit) continue;
+                field.text = kept + c;
+                replace = false;
             }
             field.DeactivateInputField();
         }

@@ -25,9 +25,12 @@ namespace Fenratro.Controller
 
         public virtual void Process()
         {
-            foreach (Key key in Enum.GetValues(typeof(Key)))
+            if (Mapping == null)
+                return;
+            foreach (var pair in Mapping)
             {
-                KeyCode[] codes = Mapping?[key]?.KeyCode;
+                Key key = pair.Key;
+                KeyCode[] codes = pair.Value?.KeyCode;
                 if (codes == null)
                     continue;
 

@@ -1,4 +1,5 @@
 using UnityEngine;
+using UnityEngine.Events;
 using UnityEngine.EventSystems;
 
 namespace Fenratro.Controller
@@ -6,9 +7,16 @@ namespace Fenratro.Controller
     /// <summary>
     /// One entry that an InputSelectable moves between by keys. Selecting it sends the select
     /// events to its object (and deselect to the one left); Submit submits it, Cancel cancels.
+    /// A direction key that comes while it is selected also goes to its KeyDown listeners (a
+    /// slider steps its value by it).
     /// </summary>
     public class InputNavigation : MonoBehaviour
     {
+        [System.Serializable]
+        public class KeyEvent : UnityEvent<Key> { }
+
+        public KeyEvent KeyDown = new KeyEvent();
+
         public InputNavigation Up;
         public InputNavigation Down;
         public InputNavigation Left;

@@ -6,7 +6,8 @@ namespace Fenratro.Controller
     /// <summary>
     /// A group of navigation entries that takes a form's keys: the direction keys move the
     /// selection (an entry's own neighbour first, else the next or previous entry of the list,
-    /// skipping inactive or disabled ones), Submit submits the selected entry and Cancel cancels it.
+    /// skipping inactive or disabled ones, and tells the entry that had it), Submit submits the
+    /// selected entry and Cancel cancels it.
     /// </summary>
     public class InputSelectable : MonoBehaviour
     {
@@ -83,19 +84,24 @@ namespace Fenratro.Controller
         {
             if (LockCurrentInput && key != Key.Submit && key != Key.Cancel)
                 return;
+            InputNavigation entry = currentSelected;
             switch (key)
             {
                 case Key.Up:
                     CurrentSelected = FindNavigation(Direction.Up);
+                    entry?.KeyDown.Invoke(key);
                     break;
                 case Key.Down:
                     CurrentSelected = FindNavigation(Direction.Down);
+                    entry?.KeyDown.Invoke(key);
                     break;
                 case Key.Left:
                     CurrentSelected = FindNavigation(Direction.Left);
+                    entry?.KeyDown.Invoke(key);
                     break;
                 case Key.Right:
                     CurrentSelected = FindNavigation(Direction.Right);
+                    entry?.KeyDown.Invoke(key);
                     break;
                 case Key.Submit:
                     if (currentSelected != null)

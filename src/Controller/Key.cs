@@ -2,7 +2,10 @@ namespace Fenratro.Controller
 {
     /// <summary>
     /// The game's logical keys. InputManager maps each to device KeyCodes; the first block follows
-    /// the order of the default bindings, the rest are keys that only some devices or screens use.
+    /// the order of the default bindings. The stick, trigger and battle names share the value of
+    /// the key that stands for them on the keyboard (the left stick is Up/Down/Left/Right, LT and
+    /// RT are ZL and ZR, the skills are First to Sixth), so one binding serves both; the keys after
+    /// None have no binding of their own.
     /// </summary>
     public enum Key
     {
@@ -41,37 +44,38 @@ namespace Fenratro.Controller
         Confirm,
         Cancel2,
         Back,
+        None,
         LeftAxis,
-        LeftAxisUp,
-        LeftAxisDown,
-        LeftAxisLeft,
-        LeftAxisRight,
         RightAxis,
-        RightAxisUp,
-        RightAxisDown,
-        RightAxisLeft,
-        RightAxisRight,
         DPadUp,
         DPadDown,
         DPadLeft,
         DPadRight,
-        LB,
-        RB,
-        LT,
-        RT,
-        Skill01,
-        Skill02,
-        Skill03,
-        Skill04,
-        SpecialSkill,
-        SwitchEquip,
-        UsePotion,
-        Rest,
-        FastMovie,
         Home,
+        FastMovie,
         Apply,
         Default,
-        None,
+
+        LeftAxisUp = Up,
+        LeftAxisDown = Down,
+        LeftAxisLeft = Left,
+        LeftAxisRight = Right,
+        RightAxisUp = PageUp,
+        RightAxisDown = PageDown,
+        RightAxisLeft = Right2,
+        RightAxisRight = Up2,
+        LT = ZL,
+        RT = ZR,
+        LB = Y2,
+        RB = X2,
+        Skill01 = First,
+        Skill02 = Second,
+        Skill03 = Third,
+        Skill04 = Fourth,
+        SpecialSkill = Fifth,
+        SwitchEquip = Sixth,
+        UsePotion = Function3,
+        Rest = Function4,
     }
 
     /// <summary>

@@ -24,7 +24,11 @@ namespace Fenratro.Creator
         private int total;
         private int finished;
 
-        public GameWorldCreator(IEntityManager entityManager, GameWorldPool pool)
+        /// <summary>
+        /// The billboard manager comes with the creator, so the billboards of what it makes
+        /// follow their entities.
+        /// </summary>
+        public GameWorldCreator(IEntityManager entityManager, GameWorldPool pool, IBillboardManager billboards)
         {
             this.entityManager = entityManager;
             this.pool = pool;
@@ -121,6 +125,19 @@ namespace Fenratro.Creator
 
             var exterior = Game.GameData.Exterior[GameConfig.Player];
             entityManager.CreatePlayerEntity(ModelPath(exterior), position, forward, exterior);
+        }
+
+        /// <summary>
+        /// Writes where the player stands and faces into the game data, as a save keeps it.
+        /// </summary>
+        public void RecordPlayer()
+        {
+            var transform = entityManager.GetPlayerEntity()?.GetComponent<TransformComponent>();
+            var model = entityManager.GetPlayerEntity()?.GetComponent<ObjectComponent>()?.Model;
+            if (transform == null || model == null)
+                return;
+            Game.GameData.PlayerPostioion = transform.Position;
+            Game.GameData.PlayerForward = model.transform.forward;
         }
 
         /// <summary>

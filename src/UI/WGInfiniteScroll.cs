@@ -120,10 +120,24 @@ namespace Fenratro.UI
                 Refresh();
         }
 
+        private bool refreshing;
+
+        /// <summary>
+        /// An item's update that asks for a refresh of this same scroll (its own data changed)
+        /// is not re-entered: the items are being filled already.
+        /// </summary>
+        private void Refresh()
+        {
+            if (refreshing) return;
+            refreshing = true;
+            try { Fill(); }
+            finally { refreshing = false; }
+        }
+
         /// <summary>
         /// Places each entry on the row it stands for, from the first row in view.
         /// </summary>
-        private void Refresh()
+        private void Fill()
         {
             lastPosition = rectTransform.anchoredPosition;
             float offset = direction == Direction.Vertical ? lastPosition.y : -lastPosition.x;

@@ -6,7 +6,7 @@ namespace Fenratro.UI
     /// <summary>
     /// The answer choices of the talk view, with the player's portrait. Pressing a choice tells
     /// the talk view its index, then sets the view's "OptionExit" trigger, whose closing animation
-    /// ends the choice (UITalk.OnOptionBtnPressedExit).
+    /// ends the choice (UITalk.OnOptionBtnPressedExit), and closes the choices.
     /// </summary>
     public class WGOption : UIWidget
     {
@@ -69,6 +69,7 @@ namespace Fenratro.UI
             if (talk == null)
                 return;
             talk.OnOptionBtnPressed(index);
+            Hide();
             talk.GetComponent<UIDynamic>()?.SetTrigger("OptionExit");
         }
     }

@@ -36,7 +36,7 @@ namespace Fenratro.Tests
 
         public FrontEndTests()
         {
-            foreach (var pair in defaults) pair.Key.SetValue(null, pair.Value);
+            RestoreConfig();
             Directory.CreateDirectory(directory);
             Directory.SetCurrentDirectory(directory);
             Environment.SetEnvironmentVariable("PERSISTENT_DATA_PATH", Path.Combine(directory, "PersistentData"));
@@ -44,6 +44,11 @@ namespace Fenratro.Tests
             while (!Directory.Exists(Path.Combine(root, "Assets", "Resources"))) root = Path.GetDirectoryName(root);
             Environment.SetEnvironmentVariable("RESOURCES_ROOT", Path.Combine(root, "Assets", "Resources"));
             UnityEngine.Host.Reset();
+        }
+
+        private static void RestoreConfig()
+        {
+            foreach (var pair in defaults) pair.Key.SetValue(null, pair.Value);
         }
 
         public void Dispose()
@@ -138,6 +143,26 @@ namespace Fenratro.Tests
             Assert.NotEqual(saved[0], saved[1]);
             Assert.Equal(GameConfig.DefaultMapId, loaded[1].Item3);
             Assert.True(File.Exists(Path.Combine(directory, "PersistentData", "SaveData", "PathOfWuxia_02.save")));
+        }
+
+        [Fact]
+        public void OptionsHoldAfterRestart()
+        {
+            // Music volume two steps down, the battle grid on, then Up's main key rebound to I.
+            Run(ToMainMenu + "click btnSystem\nwait 30\nAlpha1\nLeftArrow\nLeftArrow\nAlpha2\n" +
+                "click Row3/Controls/Selections/Two/B1\nclick UIOption/Store\nwait 10\nclick Buttons/confirm\nwait 30\n" +
+                "click TabHotKey\nwait 10\nclick Row1/Controls/HotKey/MainBtn\nwait 5\nI\nwait 10\n" +
+                "click UIOption/Store\nwait 10\nclick Buttons/confirm\nwait 30");
+            Assert.True(File.Exists("Config.json") && File.Exists("Hotkey_Keyboard.json"));
+
+            RestoreConfig();
+            UnityEngine.Host.Reset();
+            string screen = Run(ToMainMenu + "click btnSystem\nwait 30\nclick TabHotKey\nwait 10\nscreen");
+
+            Assert.Equal(0.8f, GameConfig.MusicVolume, 3);
+            Assert.True(GameConfig.IsShowNormalGrid);
+            Assert.Equal(UnityEngine.KeyCode.I, Game.Input.GetKeyCode(Controller.InputType.Keyboard, Controller.Key.Up));
+            Assert.Contains("Text: \"I\"", screen);
         }
 
         [Fact]

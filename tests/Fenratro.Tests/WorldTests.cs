@@ -14,6 +14,7 @@ namespace Fenratro.Tests
     /// The world through the program's own wiring: a new game's map with its townsfolk and event
     /// cubes, a talk with a choice, an event cube's cinematic and a map change.
     /// </summary>
+    [Collection("Engine")]
     public class WorldTests
     {
         private static PlayerStateMachine StartOnMap(string mapId)

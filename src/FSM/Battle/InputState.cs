@@ -85,22 +85,18 @@ namespace Fenratro.FSM.Battle
             {
                 case Key.Up:
                 case Key.DPadUp:
-                case Key.LeftAxisUp:
                     MoveCursor(HexDirtion.NorthEast);
                     break;
                 case Key.Down:
                 case Key.DPadDown:
-                case Key.LeftAxisDown:
                     MoveCursor(HexDirtion.SouthWest);
                     break;
                 case Key.Left:
                 case Key.DPadLeft:
-                case Key.LeftAxisLeft:
                     MoveCursor(HexDirtion.West);
                     break;
                 case Key.Right:
                 case Key.DPadRight:
-                case Key.LeftAxisRight:
                     MoveCursor(HexDirtion.East);
                     break;
             }

@@ -1,26 +1,12 @@
-using System.Linq;
-using Artemis;
-using Artemis.Interface;
 using UnityEngine;
 
 namespace Fenratro.Features
 {
     /// <summary>
-    /// Lookups on world entities and placement of their models.
+    /// Placement of the world's models.
     /// </summary>
-    public static class EntityExtensions
+    public static class TerrainExtensions
     {
-        /// <summary>
-        /// The entity's component of type T or of a type derived from it (GetComponent matches the
-        /// exact type only), or null.
-        /// </summary>
-        public static T GetBaseComponent<T>(this Entity entity) where T : class, IComponent
-        {
-            if (entity == null)
-                return null;
-            return entity.GetComponent<T>() ?? entity.Components.OfType<T>().FirstOrDefault();
-        }
-
         /// <summary>
         /// Puts the object at position, dropped onto the ground below or above it when there is
         /// ground there.
