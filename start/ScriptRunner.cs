@@ -1,6 +1,6 @@
 // The host's part of the start program, callable from tests: builds the first scene and runs the
 // frame loop under a script, one command a line:
-//   <KeyCode name>    the key goes down in the next frame and up after it
+//   <KeyCode name>    the key goes down in the next frame and up after it (held while repeated)
 //   click PATH        a pointer click on the active object whose hierarchy path ends with PATH
 //   type PATH TEXT    the InputField at PATH takes TEXT as typed (PATH may be "quoted")
 //   wait N            run N frames (an empty line runs one)

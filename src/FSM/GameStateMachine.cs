@@ -28,12 +28,16 @@ namespace Fenratro.FSM
         }
 
         /// <summary>
-        /// Stores the arguments first, so the next state sees them when it is enabled.
+        /// Stores the arguments first, so the next state sees them when it is enabled; an event
+        /// that no transition takes leaves the arguments of the current state as they were.
         /// </summary>
         public bool SendEvent(string eventName, EventArgs args)
         {
+            EventArgs last = eventArgs;
             eventArgs = args;
-            return base.SendEvent(eventName);
+            bool sent = base.SendEvent(eventName);
+            if (!sent) eventArgs = last;
+            return sent;
         }
 
         protected override void OnDisableState(InternalStateBehaviour childState)

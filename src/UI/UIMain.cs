@@ -61,9 +61,9 @@ namespace Fenratro.UI
             Version.Text = string.Format(text, "1.036041042");
             Game.Input.Push(this);
             uiDynamic.SetTrigger("Main_Opening");
-            // Without progress, the first navigation entry is removed so selection starts on the
-            // next button. This mutates the list, so each such Show removes one more entry.
-            if (!hasProgress)
+            // Without progress, the Continue entry is taken out of the navigation so selection
+            // starts on the next button.
+            if (!hasProgress && Input.InputNavigations[0].gameObject == btnContinue)
             {
                 Input.InputNavigations.RemoveAt(0);
                 Input.CurrentSelected = Input.InputNavigations[0];

@@ -18,7 +18,7 @@ namespace Fenratro.UI
             if (arg == null) return;
             string text = Format(arg);
             if (message != null) message.text = text;
-            Logger.Log("Billboard : " + text);
+            Debug.Log("Billboard : " + text);
         }
 
         /// <summary>

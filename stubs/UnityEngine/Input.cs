@@ -26,7 +26,10 @@ namespace UnityEngine
         /// <summary>Keys still to go down or up.</summary>
         internal static bool Pending => s_Queue.Count > 0 || s_Held.Count > 0;
 
-        /// <summary>Start of a frame: last frame's keys go up, queued keys go down (one press per key per frame).</summary>
+        /// <summary>
+        /// Start of a frame: last frame's keys go up, queued keys go down (one press per key per
+        /// frame); a key pressed again in the frame after it went down stays held instead.
+        /// </summary>
         internal static void BeginFrame()
         {
             s_Down.Clear(); s_Up.Clear();
@@ -36,7 +39,8 @@ namespace UnityEngine
             for (int i = 0; i < s_Queue.Count; i++)
             {
                 var k = s_Queue[i];
-                if (s_Up.Contains(k) || s_Down.Contains(k)) continue;
+                if (s_Up.Remove(k)) { s_Queue.RemoveAt(i--); s_Held.Add(k); continue; }
+                if (s_Down.Contains(k) || s_Held.Contains(k)) continue;
                 s_Queue.RemoveAt(i--);
                 s_Held.Add(k); s_Down.Add(k);
                 if (k >= KeyCode.A && k <= KeyCode.Z || k >= KeyCode.Alpha0 && k <= KeyCode.Alpha9 || k == KeyCode.Space) sb.Append((char)k);

@@ -102,11 +102,12 @@ namespace Fenratro.Tests
         [Fact]
         public void NewGameRefusesUnspentPointsAndEmptyNameThenLoadsFirstMap()
         {
-            string screen = Run(ToMainMenu + "click btnNewGame\nwait 30\nclick Dice\n" +
-                "click UIRegistration/Confirm\nwait 10\nscreen\nclick Buttons/cancel\nwait 10\n" +
+            string screen = Run(ToMainMenu + "click btnNewGame\nwait 30\nclick UIRegistration/Confirm\nwait 10\nscreen\n" +
+                "click Buttons/cancel\nwait 10\nclick Dice\nclick UIRegistration/Confirm\nwait 10\nscreen\nclick Buttons/cancel\nwait 10\n" +
                 "click U4\nclick UIRegistration/Confirm\nwait 10\nclick UIRegistration/Confirm\nwait 10\nscreen\n" +
-                "click Buttons/submit\nwait 10\ntype InputLastName 林\nclick UIRegistration/Confirm\nwait 300");
+                "click Buttons/submit\nwait 10\ntype InputLastName 林\ntype InputFirstName 小雨\nclick UIRegistration/Confirm\nwait 300");
 
+            Assert.Contains("Message: \"還有 50 點屬性點與 1 點特性點未分配，確定嗎？\"", screen);
             Assert.Contains("Message: \"還有 1 點特性點未分配，確定嗎？\"", screen);
             Assert.Contains("Message: \"請輸入名字\"", screen);
             Assert.Equal("InGame", Game.FSM.enabledState.stateName);
@@ -115,7 +116,7 @@ namespace Fenratro.Tests
             Assert.Equal(90, new[] { CharacterUpgradableProperty.Str, CharacterUpgradableProperty.Vit, CharacterUpgradableProperty.Dex,
                 CharacterUpgradableProperty.Spi }.Sum(p => player.GetUpgradeablePropertyLevel(p)));
             Assert.Contains("begin_trait04_shangcai", player.Trait.Values.Select(t => t.Id));
-            Assert.Equal("林", Game.GameData.Exterior[GameConfig.Player].SurName);
+            Assert.Equal("林小雨", Game.GameData.Exterior[GameConfig.Player].SurName + Game.GameData.Exterior[GameConfig.Player].Name);
         }
 
         [Fact]
@@ -149,7 +150,7 @@ namespace Fenratro.Tests
         public void OptionsHoldAfterRestart()
         {
             // Music volume two steps down, the battle grid on, then Up's main key rebound to I.
-            Run(ToMainMenu + "click btnSystem\nwait 30\nAlpha1\nLeftArrow\nLeftArrow\nAlpha2\n" +
+            Run(ToMainMenu + "click btnSystem\nwait 30\nAlpha1\nwait 2\nLeftArrow\nwait 2\nLeftArrow\nwait 2\nAlpha2\nwait 2\n" +
                 "click Row3/Controls/Selections/Two/B1\nclick UIOption/Store\nwait 10\nclick Buttons/confirm\nwait 30\n" +
                 "click TabHotKey\nwait 10\nclick Row1/Controls/HotKey/MainBtn\nwait 5\nI\nwait 10\n" +
                 "click UIOption/Store\nwait 10\nclick Buttons/confirm\nwait 30");

@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using Fenratro.Creator;
 using Fenratro.Data;
+using Fenratro.Manager;
 using Fenratro.UI;
 using Ninject;
 
@@ -30,6 +31,8 @@ namespace Fenratro.FSM.Main
             var loading = UI.Open<UILoading>();
 
             GameData.SetMap(args.MapId);
+            if (args.IsNextTime) GameData.Round.NextTime();
+            if (args.TimeStage != TimeStage.None) GameData.Round.CurrentStage = args.TimeStage;
             GameData.PlayerPostioion = args.PlayerPosition;
             GameData.PlayerForward = args.PlayerForward;
             Map map = Data.Get<Map>(args.MapId);

@@ -75,10 +75,12 @@ namespace Fenratro.FSM.Main
         }
 
         /// <summary>
-        /// The player lets the keys go; pausing also stops its custom action.
+        /// The player lets the keys go (pausing also stops its custom action), and where it stands
+        /// goes into the game data, as a save keeps it.
         /// </summary>
         protected void PlayerPause()
         {
+            WorldCreator.RecordPlayer();
             var player = PlayerFsm;
             if (player != null)
                 player.IsPause = true;

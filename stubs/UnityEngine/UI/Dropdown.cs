@@ -73,33 +73,35 @@ namespace UnityEngine.UI
             RefreshShownValue();
         }
 
-        /// <summary>Opens the list of options with a blocker behind it that closes it on a click.</summary>
+        /// <summary>
+        /// Opens the list of options with a blocker behind it that closes it on a click. The list is
+        /// a copy of the template, which needs a Toggle below it serving as the item.
+        /// </summary>
         public void Show()
         {
             if (!IsActive() || !IsInteractable() || list != null) return;
-            if (template != null)
+            if (template == null || template.GetComponentInChildren<Toggle>(true) == null)
             {
-                list = Instantiate(template.gameObject, transform);
-                list.name = "Dropdown List";
-                list.SetActive(true);
-                Toggle item = list.GetComponentInChildren<Toggle>(true);
-                if (item != null)
-                {
-                    for (int i = 0; i < options.Count; i++)
-                    {
-                        GameObject go = Instantiate(item.gameObject, item.transform.parent);
-                        go.name = "Item " + i + ": " + options[i].text;
-                        go.SetActive(true);
-                        Text label = go.GetComponentInChildren<Text>(true);
-                        if (label != null) label.text = options[i].text;
-                        Toggle toggle = go.GetComponent<Toggle>();
-                        toggle.isOn = i == m_Value;
-                        int index = i;
-                        toggle.onValueChanged.AddListener(on => OnSelectItem(index));
-                    }
-                    item.gameObject.SetActive(false);
-                }
+                Debug.LogError("The dropdown template is not valid: it needs a child with a Toggle serving as the item.", this);
+                return;
             }
+            list = Instantiate(template.gameObject, transform);
+            list.name = "Dropdown List";
+            list.SetActive(true);
+            Toggle item = list.GetComponentInChildren<Toggle>(true);
+            for (int i = 0; i < options.Count; i++)
+            {
+                GameObject go = Instantiate(item.gameObject, item.transform.parent);
+                go.name = "Item " + i + ": " + options[i].text;
+                go.SetActive(true);
+                Text label = go.GetComponentInChildren<Text>(true);
+                if (label != null) label.text = options[i].text;
+                Toggle toggle = go.GetComponent<Toggle>();
+                toggle.isOn = i == m_Value;
+                int index = i;
+                toggle.onValueChanged.AddListener(on => OnSelectItem(index));
+            }
+            item.gameObject.SetActive(false);
             Canvas canvas = GetComponentInParent<Canvas>();
             blocker = CreateBlocker(canvas != null ? canvas.rootCanvas : null);
         }
