@@ -19,12 +19,15 @@ namespace Fenratro.Data
         }
 
         /// <summary>
-        /// Runs the mantra's level-up rewards, if it has any.
+        /// Runs the mantra's level-up rewards, if it has any, with MantraLevel set for them.
         /// </summary>
         public override void OnLevelUp(int level)
         {
             base.OnLevelUp(level);
-            Item?.LevelUpRewards?.GetValue();
+            if (Item?.LevelUpRewards == null)
+                return;
+            Item.LevelUpRewards.SetVariable("MantraLevel", level);
+            Item.LevelUpRewards.GetValue();
         }
 
         /// <summary>

@@ -44,6 +44,25 @@ namespace Fenratro.Flow
         protected abstract GameObject GetObject();
 
         /// <summary>
+        /// Builds the sequence: the move, then the turn, each when switched on; the action
+        /// completes when the sequence ends. False when there is no object to move.
+        /// </summary>
+        public override bool GetValue()
+        {
+            GameObject obj = Application.isPlaying ? GetObject() : null;
+            if (obj == null)
+                return false;
+
+            sequence = DOTween.Sequence();
+            if (isMove)
+                sequence.Append(obj.transform.DOMove(position, moveDuration));
+            if (isRotate)
+                sequence.Append(obj.transform.DORotate(rotation, rotateDuration));
+            sequence.OnComplete(OnComplete);
+            return true;
+        }
+
+        /// <summary>
         /// GetValue is expected to build the sequence; when it returns false the action completes
         /// at once.
         /// </summary>

@@ -1,5 +1,10 @@
+using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
+using System.Reflection;
+using Fenratro.Animation;
+using Fenratro.Data;
 using Newtonsoft.Json;
 using UnityEngine;
 
@@ -7,8 +12,8 @@ namespace Fenratro.UI
 {
     /// <summary>
     /// Controller of the animation-effect editor: an effect is an id (a number), an animation and
-    /// events set at times of it; effects are kept in a file under the persistent data path, so a
-    /// saved effect is listed again when the editor is reopened.
+    /// animator event nodes set at times of it; effects are kept in a file under the persistent
+    /// data path, so a saved effect is listed again when the editor is reopened.
     /// </summary>
     public class CtrlAnimEffectEditor : UIController
     {
@@ -27,16 +32,32 @@ namespace Fenratro.UI
         }
 
         /// <summary>
-        /// Reads the saved effects and shows the playback state.
+        /// Reads the saved effects and fills the lists: the saved effects, the animations the
+        /// animation mappings name, and the kinds of event.
         /// </summary>
         public void RefreshAll()
         {
             effects = File.Exists(FilePath)
-                ? JsonConvert.DeserializeObject<Dictionary<string, ModelAnimEffectEditor.Effect>>(File.ReadAllText(FilePath))
+                ? JsonConvert.DeserializeObject<Dictionary<string, ModelAnimEffectEditor.Effect>>(File.ReadAllText(FilePath), AnimatorEventTrack.SerializeSetting)
                 : new Dictionary<string, ModelAnimEffectEditor.Effect>();
-            Debug.Log($"AnimEffectEditor: {effects.Count} effects: {string.Join(", ", effects.Keys)}");
+            View.UpdateView(effects.Keys.OrderBy(id => id).ToList(), "EffectDesList");
+            View.UpdateView(Game.Data.Get<AnimationMapping>().Values.SelectMany(mapping => mapping.Select(pair => pair.Item2))
+                .Where(clip => !string.IsNullOrEmpty(clip)).Distinct().OrderBy(clip => clip).ToList(), "AnimList");
+            View.UpdateView(ModelAnimEffectEditor.EventTypes.Keys.ToList(), "EventList");
+            ShowEffect();
+        }
+
+        private void ShowEffect()
+        {
+            View.UpdateView(model.Current.Id, "EffectID");
+            if (!string.IsNullOrEmpty(model.Current.Animation)) View.UpdateView(model.Current.Animation, "AnimList");
+            ShowEvents();
             View.PlayBar.UpdatePlayBar(model);
         }
+
+        private void ShowEvents() => View.EventNodePanel.ShowEvents(model.Current.EventList, model.SelectedEvent, SelectedColor);
+
+        private int SelectedColor => model.SelectedEvent != null && model.NodeColors.TryGetValue(model.SelectedEvent, out int color) ? color : 0;
 
         public void OnEffectIDInput(string text) => model.Current.Id = text;
 
@@ -47,44 +68,75 @@ namespace Fenratro.UI
                 View.SetWarringText($"{id} ?");
                 return;
             }
-            model.Current = effect;
-            model.SelectedEvent = null;
+            model.Current = effect.Copy();
+            model.SelectedEvent = model.Current.EventList.FirstOrDefault();
+            model.nowTime = 0;
             View.SetWarringText(string.Empty);
+            ShowEffect();
         }
 
         public void OnAnimSelect(string animation, int index)
         {
+            if (model.Current.Animation == animation) return;
             model.Current.Animation = animation;
             model.nowTime = 0;
+            View.PlayBar.UpdatePlayBar(model);
         }
 
         /// <summary>
-        /// Adds an event of this type at the current time of the animation.
+        /// Adds an event of this kind at the current time of the animation and chooses it.
         /// </summary>
-        public void OnAddEvent(string type, int index)
+        public void OnAddEvent(string name, int index)
         {
-            if (string.IsNullOrEmpty(type)) return;
-            model.SelectedEvent = new ModelAnimEffectEditor.EffectEvent { Type = type, Time = model.nowTime };
-            model.Current.Events.Add(model.SelectedEvent);
+            if (!ModelAnimEffectEditor.EventTypes.TryGetValue(name ?? string.Empty, out Type type)) return;
+            var node = (AnimatorEventNode)Activator.CreateInstance(type);
+            node.time = model.maxTime > 0 ? model.nowTime / model.maxTime : 0;
+            model.Current.EventList.Add(node);
+            model.Current.EventList.Sort((a, b) => a.time.CompareTo(b.time));
+            model.SelectedEvent = node;
+            ShowEvents();
         }
 
+        /// <summary>
+        /// Chooses the event at this index of the effect's events.
+        /// </summary>
         public void OnEventNodePanelChange(string value, int index)
         {
-            if (model.SelectedEvent != null) model.SelectedEvent.Value = value;
+            if (index < 0 || index >= model.Current.EventList.Count) return;
+            model.SelectedEvent = model.Current.EventList[index];
+            View.EventNodePanel.ShowValues(model.SelectedEvent, SelectedColor);
+        }
+
+        /// <summary>
+        /// Sets a value of an event from its text; a text that is no value of its type is refused
+        /// with a warning and the value stays as it was.
+        /// </summary>
+        public void OnValueInput(AnimatorEventNode node, FieldInfo field, string text)
+        {
+            if (!ModelAnimEffectEditor.TrySetValue(node, field, text))
+            {
+                View.SetWarringText($"{ModelAnimEffectEditor.LabelOf(field)}: {text} ?");
+                return;
+            }
+            View.SetWarringText(string.Empty);
+            if (field.Name == nameof(AnimatorEventNode.time))
+                model.Current.EventList.Sort((a, b) => a.time.CompareTo(b.time));
         }
 
         public void OnNodeColorChange(int color)
         {
-            if (model.SelectedEvent != null) model.SelectedEvent.Color = color;
+            if (model.SelectedEvent != null) model.NodeColors[model.SelectedEvent] = color;
         }
 
-        public void OnTryPlayClick() => PlayAnimation(model.SelectedEvent == null ? 0 : model.SelectedEvent.Time / model.maxTime, true);
+        public void OnTryPlayClick() => PlayAnimation(model.SelectedEvent == null ? 0 : model.SelectedEvent.time, true);
 
         public void OnNewBtnClick()
         {
             model.Current = new ModelAnimEffectEditor.Effect();
             model.SelectedEvent = null;
             model.nowTime = 0;
+            View.SetWarringText(string.Empty);
+            ShowEffect();
         }
 
         /// <summary>
@@ -96,19 +148,20 @@ namespace Fenratro.UI
             string id = model.Current.Id;
             if (string.IsNullOrEmpty(id) || !long.TryParse(id, out _))
             {
-                View.SetWarringText($"EffectID: {id}");
+                View.SetWarringText($"EffectID: {id} ?");
                 return;
             }
             if (string.IsNullOrEmpty(model.Current.Animation))
             {
-                View.SetWarringText("Animation");
+                View.SetWarringText("Animation ?");
                 return;
             }
-            effects[id] = model.Current;
+            effects[id] = model.Current.Copy();
             Directory.CreateDirectory(Path.GetDirectoryName(FilePath));
-            File.WriteAllText(FilePath, JsonConvert.SerializeObject(effects, Formatting.Indented));
+            File.WriteAllText(FilePath, JsonConvert.SerializeObject(effects, Formatting.Indented, AnimatorEventTrack.SerializeSetting));
             View.SetWarringText(string.Empty);
-            Debug.Log($"AnimEffectEditor: saved {id} ({model.Current.Animation}, {model.Current.Events.Count} events)");
+            View.UpdateView(effects.Keys.OrderBy(key => key).ToList(), "EffectDesList");
+            Debug.Log($"AnimEffectEditor: saved {id} ({model.Current.Animation}, {model.Current.EventList.Count} events)");
         }
 
         public void OnPlayBarClick(GameObject button)

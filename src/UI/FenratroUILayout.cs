@@ -67,7 +67,7 @@ namespace Fenratro.UI
             return field;
         }
 
-        public static WGInputDropDown InputDropDown(string name, string label = "", string placeholderText = "", Vector3 position = default, Action<string, int> onValueChanged = null)
+        public static WGInputDropDown InputDropDown(string name, string placeholderText = "", string label = "", Vector3 position = default, Action<string, int> onValueChanged = null)
         {
             WGInputDropDown drop = Create<WGInputDropDown>("WGInputDropDown", name, position);
             drop.SetTitle(Localize(placeholderText), Localize(label));
@@ -75,7 +75,7 @@ namespace Fenratro.UI
             return drop;
         }
 
-        public static WGCheckInputDropDown CheckInputDropDown(string name, string label, string placeholderText, string buttonText, Vector3 position, Action<string, int> onUse = null)
+        public static WGCheckInputDropDown CheckInputDropDown(string name, string placeholderText, string label, string buttonText, Vector3 position, Action<string, int> onUse = null)
         {
             WGCheckInputDropDown drop = Create<WGCheckInputDropDown>("WGCheckInputDropDown", name, position);
             drop.SetTitle(Localize(placeholderText), Localize(label));

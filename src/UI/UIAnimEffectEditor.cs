@@ -40,7 +40,16 @@ namespace Fenratro.UI
 
         public void UpdateView(object sender, string name)
         {
-
+            switch (name)
+            {
+                case nameof(EffectID): EffectID.SetText(sender as string); break;
+                case nameof(EffectDesList): UpdateList(EffectDesList, (List<string>)sender); break;
+                case nameof(EventList): UpdateList(EventList, (List<string>)sender); break;
+                case nameof(AnimList):
+                    if (sender is List<string> list) UpdateList(AnimList, list);
+                    else AnimList.SetCurrent(sender as string);
+                    break;
+            }
         }
      
 

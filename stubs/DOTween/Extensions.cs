@@ -53,6 +53,21 @@ namespace DG.Tweening
 
 
 
+        public static Tweener DOMove(this Transform target, Vector3 endValue, float duration, bool snapping = false) =>
+            new Tweener(target, duration, () =>
+            {
+                Vector3 from = target.position;
+                return t => target.position = Vector3.LerpUnclamped(from, endValue, t);
+            });
+
+        /// <summary>Turns to the given Euler angles, each angle the short way round.</summary>
+        public static Tweener DORotate(this Transform target, Vector3 endValue, float duration) =>
+            new Tweener(target, duration, () =>
+            {
+                Quaternion from = target.rotation, to = Quaternion.Euler(endValue);
+                return t => target.rotation = Quaternion.SlerpUnclamped(from, to, t);
+            });
+
         /// <summary>
         /// Moves along the waypoints, starting from the position the transform has when the tween
         /// starts, at constant speed along the path (CatmullRom: a smooth curve through the points).

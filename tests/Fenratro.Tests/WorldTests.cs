@@ -41,6 +41,25 @@ namespace Fenratro.Tests
         }
 
         [Fact]
+        public void KeysWalkThePlayerAndTheGameKeepsWhereItStands()
+        {
+            StartOnMap("S0605");
+            Transform model = Game.EntityManager.GetPlayerEntity().GetComponent<ObjectComponent>().Model.transform;
+            Vector3 start = model.position;
+            for (int i = 0; i < 30; i++)
+            {
+                ScriptRunner.Execute("D", TextWriter.Null);
+                Host.Step();
+            }
+            Host.Step(30);
+            Assert.True(model.position.x > start.x + 0.5f);
+
+            // Leaving the map for a form writes where the player stands into the game data.
+            Game.FSM.SendEvent("UI");
+            Assert.Equal(model.position, Game.GameData.PlayerPostioion);
+        }
+
+        [Fact]
         public void TalkCinematicAndMapChange()
         {
             var player = StartOnMap("S0605");

@@ -51,6 +51,16 @@ namespace Fenratro.Flow.Battle
             done = true;
 
             fsm.SendEvent("ONEVENT");
+            RunActions(actions, fsm);
+        }
+
+        /// <summary>
+        /// The actions start on a later frame, once the state that raised the event has seen that
+        /// the battle waits in OnEvent and has returned.
+        /// </summary>
+        private async void RunActions(List<FlowNode> actions, global::Fenratro.FSM.Battle.BattleStateMachine fsm)
+        {
+            await 0;
             var run = new LogicalNode { inputListNode = actions, Graph = Graph };
             run.Run(() => (fsm.CurrentState as global::Fenratro.FSM.Battle.OnEvent)?.OnEventFinish());
         }

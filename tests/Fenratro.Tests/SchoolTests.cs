@@ -1,0 +1,156 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using Fenratro.Data;
+using Fenratro.Start;
+using Fenratro.UI;
+using Xunit;
+
+namespace Fenratro.Tests
+{
+    /// <summary>
+    /// School life from the program's start: a new game, then the dorm's door (the event cube
+    /// beside the start) opens the nurturance menu, from which each job runs by script.
+    /// </summary>
+    [Collection("Engine")]
+    public class SchoolTests : IDisposable
+    {
+        private const string NewGameToDorm = "wait 120\nReturn\nwait 120\nclick btnNewGame\nwait 30\nclick Dice\n" +
+            "click U4\nclick UIRegistration/Confirm\nwait 10\ntype InputLastName 林\nclick UIRegistration/Confirm\nwait 300\n" +
+            "Alpha1\nwait 300\n";
+
+        private readonly string oldDirectory = Directory.GetCurrentDirectory();
+        private readonly string directory = Path.Combine(Path.GetTempPath(), "fenratro-school-" + Guid.NewGuid().ToString("N"));
+
+        public SchoolTests()
+        {
+            Directory.CreateDirectory(directory);
+            Directory.SetCurrentDirectory(directory);
+            Environment.SetEnvironmentVariable("PERSISTENT_DATA_PATH", Path.Combine(directory, "PersistentData"));
+            string root = AppContext.BaseDirectory;
+            while (!Directory.Exists(Path.Combine(root, "Assets", "Resources"))) root = Path.GetDirectoryName(root);
+            Environment.SetEnvironmentVariable("RESOURCES_ROOT", Path.Combine(root, "Assets", "Resources"));
+            UnityEngine.Host.Reset();
+        }
+
+        public void Dispose()
+        {
+            UnityEngine.Host.Reset();
+            Directory.SetCurrentDirectory(oldDirectory);
+            Directory.Delete(directory, true);
+        }
+
+        /// <summary>A script whose "#name" lines run the test's code at that point.</summary>
+        private sealed class Script : TextReader
+        {
+            private readonly Queue<string> lines;
+            private readonly Dictionary<string, Action> hooks;
+
+            public Script(string text, Dictionary<string, Action> hooks)
+            {
+                lines = new Queue<string>(text.Split('\n'));
+                this.hooks = hooks ?? new Dictionary<string, Action>();
+            }
+
+            public override string ReadLine()
+            {
+                if (lines.Count == 0) return null;
+                string line = lines.Dequeue();
+                if (!hooks.TryGetValue(line.Trim(), out Action hook)) return line;
+                hook();
+                return "";
+            }
+        }
+
+        private static string Run(string script, Dictionary<string, Action> hooks = null)
+        {
+            var output = new StringWriter();
+            ScriptRunner.Run(new Script(NewGameToDorm + script, hooks), output);
+            return output.ToString();
+        }
+
+        private static CharacterInfoData Player => Game.GameData.Character[GameConfig.Player];
+
+        private static int Str => Player.GetUpgradeablePropertyLevel(CharacterUpgradableProperty.Str) * 100 +
+            Player.GetUpgradeablePropertyExp(CharacterUpgradableProperty.Str);
+
+        [Fact]
+        public void HomeShowsAttributesMoneyAndDate()
+        {
+            string screen = Run("screen\nC\nwait 60\n#home\nscreen", new Dictionary<string, Action>
+            {
+                ["#home"] = () => Assert.Equal("UIOpen", Game.FSM.enabledState.stateName),
+            });
+
+            Assert.Contains("Date: \"第1年 第1旬 時段1\"", screen);
+            string home = screen.Substring(screen.IndexOf("UIHome"));
+            Assert.Contains($"money\n        text: \"{Game.GameData.Money}\"", home.Replace("\r", ""));
+            Assert.Contains($"str\n          text: \"{Player.GetUpgradeableProperty(CharacterUpgradableProperty.Str)}\"", home.Replace("\r", ""));
+            Assert.Contains("fullName\n          text: \"林", home.Replace("\r", ""));
+        }
+
+        [Fact]
+        public void NurturancePickAdvancesTimeAndGivesItsReward()
+        {
+            int str = 0, time = 0, emotion = 0;
+            Run("#before\nclick Btn1\nwait 400", new Dictionary<string, Action>
+            {
+                ["#before"] = () => (str, time, emotion) = (Str, Game.GameData.Round.TotalTime, Game.GameData.Emotion),
+            });
+
+            // 練武: Str +200 exp, mood -10, and its movie loads the room at the next time.
+            Assert.Equal(str + 200, Str);
+            Assert.Equal(emotion - 10, Game.GameData.Emotion);
+            Assert.Equal(time + 1, Game.GameData.Round.TotalTime);
+            Assert.Equal("InNurturance", Game.FSM.enabledState.stateName);
+        }
+
+        [Fact]
+        public void ReadingKeepsProgressAndGivesTheGainWhenFinished()
+        {
+            const string read = "click Btn4\nwait 60\nclick Btn1\nwait 60\nclick Item0\nwait 30\nclick Buttons/confirm\nwait 400\n";
+            int str = 0, time = 0;
+            BookData book = null;
+            Run("#before\n" + read + "#first\n" + read, new Dictionary<string, Action>
+            {
+                ["#before"] = () => (str, time) = (Str, Game.GameData.Round.TotalTime),
+                ["#first"] = () =>
+                {
+                    book = Game.GameData.ReadBookManager["bk0001"];
+                    Assert.Equal((1, false, str), (book.CurrentReadTime, book.IsReadFinish, Str));
+                },
+            });
+
+            // 拳經 takes two reads, each a time step; finishing it gives rw_book01: Str +300 exp.
+            Assert.Equal((2, true), (book.CurrentReadTime, book.IsReadFinish));
+            Assert.Equal(str + 300, Str);
+            Assert.Equal(time + 2, Game.GameData.Round.TotalTime);
+            Assert.DoesNotContain(Game.Data.Get<Book>("bk0001"), Game.GameData.ReadBookManager.bookDatas());
+        }
+
+        [Fact]
+        public void RelationshipShowsFavorabilityAndAGiftRaisesIt()
+        {
+            string screen = Run("#gift\nclick Btn5\nwait 60\nscreen\nclick Gift\nwait 30\nclick UIGiftInvertoryWindow/props/Content/Item0\n" +
+                "wait 30\nscreen\nclick Buttons/confirm\nwait 120", new Dictionary<string, Action>
+            {
+                ["#gift"] = () => Game.GameData.Inventory.Add("pp0101", 1, true),
+            });
+
+            Assert.Contains("community_name: \"林若雪\"", screen);
+            Assert.Contains("Level1\n          title: \"相識\"\n          content: \"初入書院時照顧過你的師姐。\"", screen.Replace("\r", ""));
+            Assert.Contains("Message: \"要讓林若雪使用胭脂嗎？\"", screen);
+            Assert.Equal(5, Game.GameData.Community["in0102"].Favorability.Exp);
+            Assert.Equal(0, Game.GameData.Inventory.PropsCount("pp0101"));
+        }
+
+        [Fact]
+        public void GiftWithNothingToGiveIsRefused()
+        {
+            string screen = Run("click Btn5\nwait 60\nclick Gift\nwait 30\nscreen");
+
+            Assert.Contains("Message: \"沒有可以贈送的禮物。\"", screen);
+            Assert.Equal(0, Game.GameData.Community["in0102"].Favorability.Exp);
+        }
+    }
+}
