@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using Fenratro.Data;
 using Fenratro.Start;
 using Fenratro.UI;
@@ -62,10 +63,11 @@ namespace Fenratro.Tests
             }
         }
 
-        private static string Run(string script, Dictionary<string, Action> hooks = null)
+        private static string Run(string script, Dictionary<string, Action> hooks = null, bool toDorm = true)
         {
             var output = new StringWriter();
-            ScriptRunner.Run(new Script(NewGameToDorm + script, hooks), output);
+            string newGame = toDorm ? NewGameToDorm : NewGameToDorm.Substring(0, NewGameToDorm.IndexOf("Alpha1"));
+            ScriptRunner.Run(new Script(newGame + script, hooks), output);
             return output.ToString();
         }
 
@@ -151,6 +153,103 @@ namespace Fenratro.Tests
 
             Assert.Contains("Message: \"沒有可以贈送的禮物。\"", screen);
             Assert.Equal(0, Game.GameData.Community["in0102"].Favorability.Exp);
+        }
+
+        [Fact]
+        public void CommissionIsTakenWithItsRewardsShown()
+        {
+            string screen = Run("click Btn4\nwait 60\nclick Btn3\nwait 60\nclick UICommission/commission/Content/Item0\nwait 30\nscreen\n" +
+                "click Buttons/confirm\nwait 120");
+
+            string board = screen.Replace("\r", "");
+            Assert.Contains("CommissionName\n          text: \"護送書信\"", board);
+            Assert.Contains("R0\n            text: \"金錢  100\"", board);
+            Assert.Contains("R1\n            text: \"金創藥  2個\"", board);
+            Assert.Contains("Message: \"確定要接下此委託嗎？\"", board);
+            Assert.Equal("q0001", Game.GameData.Quest.InProgress[(int)Manager.QuestManager.QuestKind.Commission]);
+            Assert.DoesNotContain(Game.GameData.Commission.GetCommissionDatas(), x => x.Id == "q0001");
+        }
+
+        [Fact]
+        public void EvaluationShowsLevelAndRewardAndQuestPanelTracksTheQuest()
+        {
+            int money = 0;
+            string screen = Run("screen\n#evaluate\nwait 30\nscreen", new Dictionary<string, Action>
+            {
+                ["#evaluate"] = () =>
+                {
+                    money = Game.GameData.Money;
+                    Game.UI.Open<UIEvaluation>().SetEvaluation("ev_q0001", new[] { true, true, false });
+                },
+            });
+
+            // The quest panel tracks the main quest started at enrolment.
+            Assert.Contains("QuestName: \"入學報到\"", screen);
+            Assert.Contains("Description: \"到書院報到，安頓下來。\"", screen);
+            // Two of three points passed: level 2, whose reward (ev_q0001_2) is granted.
+            string evaluation = screen.Substring(screen.IndexOf("UIEvaluation")).Replace("\r", "");
+            Assert.Contains("text: \"書信完好\"", evaluation);
+            Assert.Contains("text: \"金錢 100\"", evaluation);
+            Assert.Equal(money + 100, Game.GameData.Money);
+        }
+
+        [Fact]
+        public void ElectiveCourseIsChosenForThePeriod()
+        {
+            string screen = Run("#open\nwait 30\nclick UIElective/course/Content/Item0\nwait 10\nclick UIElective/Submit\nwait 10\nscreen\n" +
+                "click Buttons/confirm\nwait 60", new Dictionary<string, Action>
+            {
+                ["#open"] = () => Game.UI.Open<UIElective>(),
+            });
+
+            Assert.Contains("Message: \"", screen.Substring(screen.IndexOf("UIMessageWindow")));
+            Assert.Equal("el0001", Game.GameData.Elective.Current);
+            Assert.Contains("el0001", Game.GameData.Elective.Triggered);
+        }
+
+        [Fact]
+        public void AdjustmentTakesACommunityMemberIntoTheParty()
+        {
+            string screen = Run("#open\nwait 30\nclick UIAdjustment/Confirm\nwait 10\nscreen\nclick Buttons/submit\nwait 10\n" +
+                "click UIAdjustment/community/Content/Item1\nwait 10\nclick UIAdjustment/Confirm\nwait 10\nclick Buttons/confirm\nwait 60",
+                new Dictionary<string, Action>
+                {
+                    ["#open"] = () => Game.UI.Open<UIAdjustment>().OpenAdjustment("ad0001"),
+                });
+
+            Assert.Contains("Message: \"至少還需要 1 人。\"", screen);
+            Assert.Equal(new[] { GameConfig.Player, "in0102" }, Game.GameData.Party.ToArray());
+        }
+
+        [Fact]
+        public void TeamStatusAndAttributeWindowsShowTheMembersValues()
+        {
+            bool explore = GameConfig.IsShowExploreInfo;
+            GameConfig.IsShowExploreInfo = true;
+            string screen;
+            try
+            {
+                // On the map: the home's status page, then back to the map with the team panel.
+                screen = Run("C\nwait 60\nscreen\nAlpha2\nwait 60\nscreen\n#windows\nwait 30\nclick Elements/E3\nwait 10\nscreen",
+                    new Dictionary<string, Action>
+                    {
+                        ["#windows"] = () =>
+                        {
+                            Game.UI.Open<UIFourAttributesWindow>().OpenWindow(GameConfig.Player);
+                            Game.UI.Open<UIAttributeList>().SetOriginElement((int)Game.GameData.Character["in0102"].Element, _ => { }, () => { });
+                        },
+                    }, toDorm: false).Replace("\r", "");
+            }
+            finally
+            {
+                GameConfig.IsShowExploreInfo = explore;
+            }
+
+            string str = Player.GetUpgradeableProperty(CharacterUpgradableProperty.Str).ToString();
+            Assert.Contains("Name\n              text: \"商才\"", screen.Substring(screen.IndexOf("UIStatus")));
+            Assert.Contains("UITeamMember", screen);
+            Assert.Contains($"str\n          text: \"{str}\"", screen.Substring(screen.IndexOf("UIFourAttributesWindow")));
+            Assert.Contains("水：柔而不弱，剋火。", screen.Substring(screen.IndexOf("UIAttributeList")));
         }
     }
 }
