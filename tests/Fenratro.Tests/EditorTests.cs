@@ -1,6 +1,4 @@
-using System;
 using System.IO;
-using Fenratro.Start;
 using Xunit;
 
 namespace Fenratro.Tests
@@ -9,45 +7,22 @@ namespace Fenratro.Tests
     /// The two editors, each opened on its own by the start program and driven by a script in a
     /// fresh working folder (the editors write under its PersistentData).
     /// </summary>
-    [Collection("Engine")]
-    public class EditorTests : IDisposable
+    public class EditorTests : ScriptedGame
     {
-        private readonly string oldDirectory = Directory.GetCurrentDirectory();
-        private readonly string directory = Path.Combine(Path.GetTempPath(), "fenratro-editors-" + Guid.NewGuid().ToString("N"));
-
-        public EditorTests()
-        {
-            Directory.CreateDirectory(directory);
-            Directory.SetCurrentDirectory(directory);
-            Environment.SetEnvironmentVariable("PERSISTENT_DATA_PATH", Path.Combine(directory, "PersistentData"));
-            string root = AppContext.BaseDirectory;
-            while (!Directory.Exists(Path.Combine(root, "Assets", "Resources"))) root = Path.GetDirectoryName(root);
-            Environment.SetEnvironmentVariable("RESOURCES_ROOT", Path.Combine(root, "Assets", "Resources"));
-        }
-
-        public void Dispose()
-        {
-            UnityEngine.Host.Reset();
-            Directory.SetCurrentDirectory(oldDirectory);
-            Directory.Delete(directory, true);
-        }
-
         /// <summary>Opens the form alone, runs the script and returns what it printed.</summary>
-        private static string Run(string form, string script)
+        private static string Open(string form, string script)
         {
             UnityEngine.Host.Reset();
-            var output = new StringWriter();
-            Assert.Equal(0, ScriptRunner.Run(new StringReader(script), output, form));
-            return output.ToString();
+            return Run(script, form: form);
         }
 
         [Fact]
         public void AppearanceEditorSavesAChangedPartThatReopeningShows()
         {
             // Load the second look (主角（女）, hair Hair_02), give it the first hair, save.
-            Run("UIAppearanceEditor", "click load/drop\nclick Item 1: ap0002\nclick hair/drop\nclick Item 0: Hair_01\nclick 存檔\n");
+            Open("UIAppearanceEditor", "click load/drop\nclick Item 1: ap0002\nclick hair/drop\nclick Item 0: Hair_01\nclick 存檔\n");
 
-            string screen = Run("UIAppearanceEditor", "click load/drop\nclick Item 1: ap0002\nscreen\n");
+            string screen = Open("UIAppearanceEditor", "click load/drop\nclick Item 1: ap0002\nscreen\n");
             Assert.Contains("input: \"主角（女）\"", screen);
             Assert.Matches("hair\\s+drop\\s+Label: \"Hair_01\"", screen);
         }
@@ -56,15 +31,15 @@ namespace Fenratro.Tests
         public void AnimEffectEditorSavesAnEventThatReopeningListsAndRefusesANonNumericId()
         {
             // Pick an animation, pause it half way, add an effect event there and set its values.
-            string screen = Run("UIAnimEffectEditor", "click AnimList/drop\nclick Item 1: Fist_Run\n" +
+            string screen = Open("UIAnimEffectEditor", "click AnimList/drop\nclick Item 1: Fist_Run\n" +
                 "click BtnPlay\nwait 29\nclick BtnPause\nclick EventList/drop\nclick Item 4: 播放特效\nclick EventList/Use\n" +
                 "type prefabName fx_hit\ntype timeout 2.5\n" +
                 "type EffectID abc\nclick 9000104\nscreen\ntype EffectID 9001\nclick 9000104\n");
             // The id that is not a number is refused with a warning and nothing is written.
             Assert.Contains("warringText: \"EffectID: abc ?\"", screen);
-            Assert.DoesNotContain("abc", File.ReadAllText(Path.Combine(directory, "PersistentData", "Editor", "AnimEffect.json")));
+            Assert.DoesNotContain("abc", File.ReadAllText(Path.Combine(Folder, "PersistentData", "Editor", "AnimEffect.json")));
 
-            screen = Run("UIAnimEffectEditor", "click EffectDesList/Use\nscreen\n");
+            screen = Open("UIAnimEffectEditor", "click EffectDesList/Use\nscreen\n");
             Assert.Matches("EffectDesList\\s+drop\\s+Label: \"9001\"", screen);
             Assert.Matches("AnimList\\s+drop\\s+Label: \"Fist_Run\"", screen);
             Assert.Matches("events\\s+drop\\s+Label: \"0.50 播放特效\"", screen);

@@ -2,90 +2,22 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
-using System.Reflection;
 using Fenratro.Data;
-using Fenratro.Start;
 using Xunit;
 
 namespace Fenratro.Tests
 {
-    [CollectionDefinition("Engine", DisableParallelization = true)]
-    public class EngineCollection
-    {
-    }
-
     /// <summary>
     /// The front end's jobs, each a script run from the program's start in a fresh working folder
     /// (Config.json and the hot-key files are written there, saves under its PersistentData).
     /// </summary>
-    [Collection("Engine")]
-    public class FrontEndTests : IDisposable
+    public class FrontEndTests : ScriptedGame
     {
-        private static readonly Dictionary<FieldInfo, object> defaults = typeof(GameConfig)
-            .GetFields(BindingFlags.Public | BindingFlags.Static).Where(f => !f.IsLiteral && !f.IsInitOnly)
-            .ToDictionary(f => f, f => f.GetValue(null));
-
         private const string ToMainMenu = "wait 120\nReturn\nwait 120\n";
 
         /// <summary>A new game: dice spend the attributes, the trait point goes to the fourth trait, a surname is typed.</summary>
         private const string NewGame = ToMainMenu + "click btnNewGame\nwait 30\nclick Dice\nclick StrLess\nclick StrAdd\n" +
             "click U4\nclick UIRegistration/Confirm\nwait 10\ntype InputLastName 林\nclick UIRegistration/Confirm\nwait 300\n";
-
-        private readonly string oldDirectory = Directory.GetCurrentDirectory();
-        private readonly string directory = Path.Combine(Path.GetTempPath(), "fenratro-front-" + Guid.NewGuid().ToString("N"));
-
-        public FrontEndTests()
-        {
-            RestoreConfig();
-            Directory.CreateDirectory(directory);
-            Directory.SetCurrentDirectory(directory);
-            Environment.SetEnvironmentVariable("PERSISTENT_DATA_PATH", Path.Combine(directory, "PersistentData"));
-            string root = AppContext.BaseDirectory;
-            while (!Directory.Exists(Path.Combine(root, "Assets", "Resources"))) root = Path.GetDirectoryName(root);
-            Environment.SetEnvironmentVariable("RESOURCES_ROOT", Path.Combine(root, "Assets", "Resources"));
-            UnityEngine.Host.Reset();
-        }
-
-        private static void RestoreConfig()
-        {
-            foreach (var pair in defaults) pair.Key.SetValue(null, pair.Value);
-        }
-
-        public void Dispose()
-        {
-            UnityEngine.Host.Reset();
-            Directory.SetCurrentDirectory(oldDirectory);
-            Directory.Delete(directory, true);
-        }
-
-        /// <summary>A script whose lines named in hooks run code in the test at that point.</summary>
-        private sealed class Script : TextReader
-        {
-            private readonly Queue<string> lines;
-            private readonly Dictionary<string, Action> hooks;
-
-            public Script(string text, Dictionary<string, Action> hooks)
-            {
-                lines = new Queue<string>(text.Split('\n'));
-                this.hooks = hooks ?? new Dictionary<string, Action>();
-            }
-
-            public override string ReadLine()
-            {
-                if (lines.Count == 0) return null;
-                string line = lines.Dequeue();
-                if (!hooks.TryGetValue(line.Trim(), out Action hook)) return line;
-                hook();
-                return "";
-            }
-        }
-
-        private static string Run(string script, Dictionary<string, Action> hooks = null)
-        {
-            var output = new StringWriter();
-            ScriptRunner.Run(new Script(script, hooks), output);
-            return output.ToString();
-        }
 
         [Fact]
         public void StartShowsTitleThenMainMenu()
@@ -143,7 +75,7 @@ namespace Fenratro.Tests
             Assert.Equal(saved, loaded);
             Assert.NotEqual(saved[0], saved[1]);
             Assert.Equal(GameConfig.DefaultMapId, loaded[1].Item3);
-            Assert.True(File.Exists(Path.Combine(directory, "PersistentData", "SaveData", "PathOfWuxia_02.save")));
+            Assert.True(File.Exists(Path.Combine(Folder, "PersistentData", "SaveData", "PathOfWuxia_02.save")));
         }
 
         [Fact]

@@ -1,9 +1,7 @@
 using System;
 using System.Collections.Generic;
-using System.IO;
 using System.Linq;
 using Fenratro.Data;
-using Fenratro.Start;
 using Fenratro.UI;
 using Xunit;
 
@@ -13,62 +11,16 @@ namespace Fenratro.Tests
     /// School life from the program's start: a new game, then the dorm's door (the event cube
     /// beside the start) opens the nurturance menu, from which each job runs by script.
     /// </summary>
-    [Collection("Engine")]
-    public class SchoolTests : IDisposable
+    public class SchoolTests : ScriptedGame
     {
         private const string NewGameToDorm = "wait 120\nReturn\nwait 120\nclick btnNewGame\nwait 30\nclick Dice\n" +
             "click U4\nclick UIRegistration/Confirm\nwait 10\ntype InputLastName 林\nclick UIRegistration/Confirm\nwait 300\n" +
             "Alpha1\nwait 300\n";
 
-        private readonly string oldDirectory = Directory.GetCurrentDirectory();
-        private readonly string directory = Path.Combine(Path.GetTempPath(), "fenratro-school-" + Guid.NewGuid().ToString("N"));
-
-        public SchoolTests()
-        {
-            Directory.CreateDirectory(directory);
-            Directory.SetCurrentDirectory(directory);
-            Environment.SetEnvironmentVariable("PERSISTENT_DATA_PATH", Path.Combine(directory, "PersistentData"));
-            string root = AppContext.BaseDirectory;
-            while (!Directory.Exists(Path.Combine(root, "Assets", "Resources"))) root = Path.GetDirectoryName(root);
-            Environment.SetEnvironmentVariable("RESOURCES_ROOT", Path.Combine(root, "Assets", "Resources"));
-            UnityEngine.Host.Reset();
-        }
-
-        public void Dispose()
-        {
-            UnityEngine.Host.Reset();
-            Directory.SetCurrentDirectory(oldDirectory);
-            Directory.Delete(directory, true);
-        }
-
-        /// <summary>A script whose "#name" lines run the test's code at that point.</summary>
-        private sealed class Script : TextReader
-        {
-            private readonly Queue<string> lines;
-            private readonly Dictionary<string, Action> hooks;
-
-            public Script(string text, Dictionary<string, Action> hooks)
-            {
-                lines = new Queue<string>(text.Split('\n'));
-                this.hooks = hooks ?? new Dictionary<string, Action>();
-            }
-
-            public override string ReadLine()
-            {
-                if (lines.Count == 0) return null;
-                string line = lines.Dequeue();
-                if (!hooks.TryGetValue(line.Trim(), out Action hook)) return line;
-                hook();
-                return "";
-            }
-        }
-
         private static string Run(string script, Dictionary<string, Action> hooks = null, bool toDorm = true)
         {
-            var output = new StringWriter();
             string newGame = toDorm ? NewGameToDorm : NewGameToDorm.Substring(0, NewGameToDorm.IndexOf("Alpha1"));
-            ScriptRunner.Run(new Script(newGame + script, hooks), output);
-            return output.ToString();
+            return ScriptedGame.Run(newGame + script, hooks);
         }
 
         private static CharacterInfoData Player => Game.GameData.Character[GameConfig.Player];
@@ -165,6 +117,7 @@ namespace Fenratro.Tests
             Assert.Contains("CommissionName\n          text: \"護送書信\"", board);
             Assert.Contains("R0\n            text: \"金錢  100\"", board);
             Assert.Contains("R1\n            text: \"金創藥  2個\"", board);
+            Assert.Contains("Schedule\n          text: \"半天\"", board);
             Assert.Contains("Message: \"確定要接下此委託嗎？\"", board);
             Assert.Equal("q0001", Game.GameData.Quest.InProgress[(int)Manager.QuestManager.QuestKind.Commission]);
             Assert.DoesNotContain(Game.GameData.Commission.GetCommissionDatas(), x => x.Id == "q0001");
@@ -202,7 +155,7 @@ namespace Fenratro.Tests
                 ["#open"] = () => Game.UI.Open<UIElective>(),
             });
 
-            Assert.Contains("Message: \"", screen.Substring(screen.IndexOf("UIMessageWindow")));
+            Assert.Contains("Message: \"確定要選修《拳法基礎》嗎？\"", screen);
             Assert.Equal("el0001", Game.GameData.Elective.Current);
             Assert.Contains("el0001", Game.GameData.Elective.Triggered);
         }

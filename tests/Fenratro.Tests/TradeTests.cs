@@ -4,7 +4,6 @@ using System.IO;
 using System.Linq;
 using System.Text.RegularExpressions;
 using Fenratro.Data;
-using Fenratro.Start;
 using Xunit;
 
 namespace Fenratro.Tests
@@ -15,51 +14,12 @@ namespace Fenratro.Tests
     /// alchemy recipe), then the job. A line of the script named in the hooks runs code in the
     /// test at that point. Returns what each `screen` showed.
     /// </summary>
-    [Collection("Engine")]
-    public class TradeTests : IDisposable
+    public class TradeTests : ScriptedGame
     {
-        private readonly string oldDirectory = Directory.GetCurrentDirectory();
-        private readonly string directory = Path.Combine(Path.GetTempPath(), "fenratro-trade-" + Guid.NewGuid().ToString("N"));
-        private readonly string root;
-
-        public TradeTests()
+        private static string[] RunTrade(string name, Dictionary<string, Action> hooks = null)
         {
-            Directory.CreateDirectory(directory);
-            Directory.SetCurrentDirectory(directory);
-            Environment.SetEnvironmentVariable("PERSISTENT_DATA_PATH", Path.Combine(directory, "PersistentData"));
-            root = AppContext.BaseDirectory;
-            while (!Directory.Exists(Path.Combine(root, "Assets", "Resources"))) root = Path.GetDirectoryName(root);
-            Environment.SetEnvironmentVariable("RESOURCES_ROOT", Path.Combine(root, "Assets", "Resources"));
-            UnityEngine.Host.Reset();
-        }
-
-        public void Dispose()
-        {
-            UnityEngine.Host.Reset();
-            Directory.SetCurrentDirectory(oldDirectory);
-            Directory.Delete(directory, true);
-        }
-
-        private sealed class Script : StringReader
-        {
-            private readonly Dictionary<string, Action> hooks;
-
-            public Script(string text, Dictionary<string, Action> hooks) : base(text) => this.hooks = hooks;
-
-            public override string ReadLine()
-            {
-                string line = base.ReadLine();
-                if (line != null && hooks.TryGetValue(line.Trim(), out Action hook)) hook();
-                return line;
-            }
-        }
-
-        private string[] Run(string name, Dictionary<string, Action> hooks = null)
-        {
-            var output = new StringWriter();
-            string text = File.ReadAllText(Path.Combine(root, "tests", "Fenratro.Tests", "Scripts", "Trade", name + ".txt"));
-            ScriptRunner.Run(new Script(text, hooks ?? new Dictionary<string, Action>()), output);
-            return Regex.Split(output.ToString(), "^Canvas\r?$", RegexOptions.Multiline).Skip(1).ToArray();
+            string output = Run(ScriptFile(Path.Combine("Trade", name + ".txt")), hooks);
+            return Regex.Split(output, "^Canvas\r?$", RegexOptions.Multiline).Skip(1).ToArray();
         }
 
         private static GameData Data => Game.GameData;
@@ -73,7 +33,7 @@ namespace Fenratro.Tests
         [Fact]
         public void InventoryListsByCategoryAndAMedicineHealsThePlayer()
         {
-            string[] screens = Run("inventory", new Dictionary<string, Action> { ["#hurt"] = Hurt(GameConfig.Player) });
+            string[] screens = RunTrade("inventory", new Dictionary<string, Action> { ["#hurt"] = Hurt(GameConfig.Player) });
 
             Assert.Contains("\"胭脂\"", screens[0]);
             Assert.DoesNotContain("\"當歸\"", screens[0]);
@@ -88,7 +48,7 @@ namespace Fenratro.Tests
         {
             PropertyValue attack = null;
             int before = 0;
-            Run("equip", new Dictionary<string, Action>
+            RunTrade("equip", new Dictionary<string, Action>
             {
                 ["#before"] = () => { attack = Data.Character[GameConfig.Player].Property[CharacterProperty.Attack]; before = attack.Value; },
                 ["#equipped"] = () =>
@@ -107,7 +67,7 @@ namespace Fenratro.Tests
         [Fact]
         public void ShopSellsAGoodThatThePawnshopBuysBack()
         {
-            Run("shop", new Dictionary<string, Action>
+            RunTrade("shop", new Dictionary<string, Action>
             {
                 ["#bought"] = () => { Assert.Equal(440, Data.Money); Assert.Equal(1, Count("pm0101")); },
             });
@@ -119,7 +79,7 @@ namespace Fenratro.Tests
         [Fact]
         public void PawnshopPaysHalfThePriceForEach()
         {
-            string[] screens = Run("pawnshop");
+            string[] screens = RunTrade("pawnshop");
 
             Assert.Contains("Message: \"確定要典當當歸×2嗎？\"", screens[0]);
             Assert.Equal(480, Data.Money);
@@ -129,7 +89,7 @@ namespace Fenratro.Tests
         [Fact]
         public void ForgeSpendsMoneyAndMaterials()
         {
-            string[] screens = Run("forge");
+            string[] screens = RunTrade("forge");
 
             Assert.Contains("Message: \"確定要鍛造鐵劍嗎？\"", screens[0]);
             Assert.Equal(190, Data.Money);
@@ -140,7 +100,7 @@ namespace Fenratro.Tests
         [Fact]
         public void AlchemyRefinesAnElixir()
         {
-            string[] screens = Run("alchemy");
+            string[] screens = RunTrade("alchemy");
 
             Assert.Contains("Message: \"確定要煉製金創藥×1嗎？\"", screens[0]);
             Assert.Equal(450, Data.Money);
@@ -151,7 +111,7 @@ namespace Fenratro.Tests
         [Fact]
         public void MedicineTreatsTheChosenMember()
         {
-            string[] screens = Run("medicine", new Dictionary<string, Action> { ["#hurt"] = Hurt("in0102") });
+            string[] screens = RunTrade("medicine", new Dictionary<string, Action> { ["#hurt"] = Hurt("in0102") });
 
             Assert.Contains("Message: \"要讓林若雪使用回春丹嗎？\"", screens[0]);
             Assert.Equal(Data.Character["in0102"].Property[CharacterProperty.Max_HP].Value - 50, Hp("in0102").Value);
@@ -161,7 +121,7 @@ namespace Fenratro.Tests
         [Fact]
         public void MartialArtsShowSkillsAndSwitchTheWorkingMantra()
         {
-            string[] screens = Run("martialarts");
+            string[] screens = RunTrade("martialarts");
 
             Assert.Contains("\"連環踢擊。\"", screens[0]);
             Assert.Contains("\"鐵布衫\"", screens[1]);
@@ -174,7 +134,7 @@ namespace Fenratro.Tests
         [Fact]
         public void ShortMoneyIsRefusedWithItsMessage()
         {
-            string[] screens = Run("refused");
+            string[] screens = RunTrade("refused");
 
             Assert.Contains("Message: \"金錢不足。\"", screens[0]);
             Assert.Equal(490, Data.Money);

@@ -9,10 +9,11 @@ namespace Fenratro.FSM.Main
 {
     /// <summary>
     /// Loads the map that the LOADING event names: the loading screen opens, the map becomes the
-    /// current one, its world is made (the player where the event puts it, the townsfolk and event
-    /// cubes), then the loading items of LoadItem.cs run in turn. A battle that sent LOADING goes
-    /// back to its state (BATTLE), a return to the title goes to the menu (MAINMENU), anything
-    /// else ends on the map (FINISHED).
+    /// current one (the round moves on to the next time or stage when the event asks so), its
+    /// world is made (the player where the event puts it, the townsfolk and event cubes), then
+    /// the loading items of LoadItem.cs run in turn. A battle that sent LOADING goes back to its
+    /// state (BATTLE), a return to the title goes to the menu (MAINMENU), anything else ends on
+    /// the map (FINISHED).
     /// </summary>
     public class Loading : MainState
     {
