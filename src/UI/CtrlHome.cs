@@ -40,9 +40,9 @@ namespace Fenratro.UI
         private List<CharacterMapping> characterMapping = new List<CharacterMapping>();
         private bool isExist = false;
         /// <summary>
-        /// The selected member: the player (the first entry) by default and whenever the community panel hides.
+        /// Defaults to 1, not 0, and is set back to 1 whenever the community panel hides.
         /// </summary>
-        private int communityIndex = 0;
+        private int communityIndex = 1;
 
         public CtrlHome(UIHome view, Type[] forms) : base(forms)
         {
@@ -167,7 +167,7 @@ namespace Fenratro.UI
         {
             view.HideCommunity();
             status[HomeWidgetType.Community] = false;
-            communityIndex = 0;
+            communityIndex = 1;
         }
 
         public void UpdateCommunityBtn(IScrollItme item)

@@ -31,7 +31,7 @@ namespace Fenratro.Tests
         [Fact]
         public void HomeShowsAttributesMoneyAndDate()
         {
-            string screen = Run("screen\nC\nwait 60\n#home\nscreen", new Dictionary<string, Action>
+            string screen = Run("screen\nC\nwait 60\nclick community/Content/Item0\nwait 10\n#home\nscreen", new Dictionary<string, Action>
             {
                 ["#home"] = () => Assert.Equal("UIOpen", Game.FSM.enabledState.stateName),
             });
@@ -183,7 +183,7 @@ namespace Fenratro.Tests
             try
             {
                 // On the map: the home's status page, then back to the map with the team panel.
-                screen = Run("C\nwait 60\nscreen\nAlpha2\nwait 60\nscreen\n#windows\nwait 30\nclick Elements/E3\nwait 10\nscreen",
+                screen = Run("C\nwait 60\nclick community/Content/Item0\nwait 10\nscreen\nAlpha2\nwait 60\nscreen\n#windows\nwait 30\nclick Elements/E3\nwait 10\nscreen",
                     new Dictionary<string, Action>
                     {
                         ["#windows"] = () =>
