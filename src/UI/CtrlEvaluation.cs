@@ -8,8 +8,10 @@ namespace Fenratro.UI
     /// <summary>
     /// Controller of the evaluation form. An evaluation id names its title in the string table,
     /// its points as "{id}_{n}" (from 1) and the reward of each level as the Reward "{id}_{level}",
-    /// the level being the number of points passed. The reward is granted when shown; the movie
-    /// set for the evaluation plays once the form has closed.
+    /// the level being the number of points passed. The evaluation of a quest (a commission) ends
+    /// it as passed and records its EvaluationLevel (one point or none: Medium, two: Top, more:
+    /// Special), whose reward of the quest's EvaluationReward is shown instead. The reward is
+    /// granted when shown; the movie set for the evaluation plays once the form has closed.
     /// </summary>
     public class CtrlEvaluation : CtrlFrom
     {
@@ -32,7 +34,8 @@ namespace Fenratro.UI
         {
             int level = results.Count(result => result);
             var info = new EvaluationInfo();
-            info.Title = Data.Get<StringTable>(id)?.Text ?? id;
+            Quest quest = Data.Get<Quest>(id);
+            info.Title = Data.Get<StringTable>(id)?.Text ?? quest?.Name ?? id;
             for (int i = 0; i < MaxLines; i++)
             {
                 if (i < results.Length)
@@ -41,11 +44,23 @@ namespace Fenratro.UI
                     info.EvalustionPoint.Add((string.Empty, null));
             }
 
-            Reward reward = Data.Get<Reward>($"{id}_{level}");
-            if (reward != null)
+            if (quest != null)
             {
-                reward.GetValue();
-                info.EvalustionReward.Add((null, reward.Description));
+                var grade = (EvaluationLevel)Mathf.Clamp(level - 1, (int)EvaluationLevel.Medium, (int)EvaluationLevel.Special);
+                EvaluationReward questReward = quest.EvaluationReward?[grade];
+                if (questReward != null)
+                    info.EvalustionReward.Add(GrantReward(questReward));
+                GameData.Evaluation.Record(id, grade);
+                GameData.Quest.Pass(id);
+            }
+            else
+            {
+                Reward reward = Data.Get<Reward>($"{id}_{level}");
+                if (reward != null)
+                {
+                    reward.GetValue();
+                    info.EvalustionReward.Add((null, reward.Description));
+                }
             }
             while (info.EvalustionReward.Count < MaxLines)
                 info.EvalustionReward.Add((null, string.Empty));
@@ -53,6 +68,24 @@ namespace Fenratro.UI
             info.Level = Resource.Load<Sprite>(string.Format(LevelPath, level));
             info.LevelLightong = Resource.Load<Sprite>(string.Format(LevelLightingPath, level));
             view.UpdateEvaluation(info);
+        }
+
+        /// <summary>
+        /// Gives a quest's reward (money, or Count of the props Id) and its line as the commission
+        /// board words it.
+        /// </summary>
+        private (Sprite, string) GrantReward(EvaluationReward reward)
+        {
+            if (reward.Id == "Money")
+            {
+                GameData.AddMoney(reward.Count);
+                return (null, string.Format("{0}  {1}", Data.Get<StringTable>("NurturanceProperty_Money")?.Text, reward.Count));
+            }
+            Props props = Data.Get<Props>(reward.Id);
+            if (props == null)
+                return (null, string.Empty);
+            Inventory.Add(reward.Id, reward.Count, true);
+            return (Resource.Load<Sprite>(string.Format(GameConfig.PropsCategoryPath, (int)props.PropsCategory)), string.Format("{0}  {1}個", props.Name, reward.Count));
         }
 
         public void SetMovieId(string movieId) => this.movieId = movieId;

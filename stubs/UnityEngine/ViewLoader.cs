@@ -157,6 +157,20 @@ namespace UnityEngine
             }
         }
 
+        /// <summary>
+        /// A constant argument for a method that takes a GameObject or a Component is a path inside
+        /// the view, as the editor's object arguments are; any other argument stays the JSON value.
+        /// </summary>
+        static object ObjectArgument(Object target, string method, JToken arg, GameObject root)
+        {
+            var type = target.GetType().GetMethods(Inst).FirstOrDefault(m => m.Name == method && m.GetParameters().Length == 1)?.GetParameters()[0].ParameterType;
+            if (arg.Type != JTokenType.String || type == null || !(type == typeof(GameObject) || typeof(Component).IsAssignableFrom(type)))
+                return arg;
+            var tr = root.transform.Find((string)arg);
+            if (tr == null) { Debug.LogWarning($"View {root.name}: no object at path {arg}"); return null; }
+            return type == typeof(GameObject) ? tr.gameObject : (object)tr.GetComponent(type);
+        }
+
         static void ApplyCalls(GameObject go, JObject node, GameObject root, string file)
         {
             foreach (var call in node["calls"] ?? new JArray())
@@ -197,7 +211,7 @@ namespace UnityEngine
                 }
                 var arg = call["arg"];
                 bool hasArg = arg != null && arg.Type != JTokenType.Null;
-                ev.AddPersistent(target, method.Substring(dot + 1), hasArg ? arg : null, hasArg);
+                ev.AddPersistent(target, method.Substring(dot + 1), hasArg ? ObjectArgument(target, method.Substring(dot + 1), arg, root) : null, hasArg);
             }
         }
 

@@ -37,7 +37,7 @@ namespace Fenratro.Tests
             string screen = Run(ToMainMenu + "click btnNewGame\nwait 30\nclick UIRegistration/Confirm\nwait 10\nscreen\n" +
                 "click Buttons/cancel\nwait 10\nclick Dice\nclick UIRegistration/Confirm\nwait 10\nscreen\nclick Buttons/cancel\nwait 10\n" +
                 "click U4\nclick UIRegistration/Confirm\nwait 10\nclick UIRegistration/Confirm\nwait 10\nscreen\n" +
-                "click Buttons/submit\nwait 10\ntype InputLastName 林\ntype InputFirstName 小雨\nclick UIRegistration/Confirm\nwait 300");
+                "click Buttons/submit\nwait 10\nclick Gender_Boy\nwait 5\nclick Head_3\nwait 5\ntype InputLastName 林\ntype InputFirstName 小雨\nclick UIRegistration/Confirm\nwait 300");
 
             Assert.Contains("Message: \"還有 50 點屬性點與 1 點特性點未分配，確定嗎？\"", screen);
             Assert.Contains("Message: \"還有 1 點特性點未分配，確定嗎？\"", screen);
@@ -48,7 +48,10 @@ namespace Fenratro.Tests
             Assert.Equal(90, new[] { CharacterUpgradableProperty.Str, CharacterUpgradableProperty.Vit, CharacterUpgradableProperty.Dex,
                 CharacterUpgradableProperty.Spi }.Sum(p => player.GetUpgradeablePropertyLevel(p)));
             Assert.Contains("begin_trait04_shangcai", player.Trait.Values.Select(t => t.Id));
-            Assert.Equal("林小雨", Game.GameData.Exterior[GameConfig.Player].SurName + Game.GameData.Exterior[GameConfig.Player].Name);
+            var exterior = Game.GameData.Exterior[GameConfig.Player];
+            Assert.Equal("林小雨", exterior.SurName + exterior.Name);
+            Assert.Equal(Gender.Male, exterior.Gender);
+            Assert.EndsWith("_3", exterior.Protrait);
         }
 
         [Fact]

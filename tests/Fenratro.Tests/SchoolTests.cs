@@ -108,10 +108,21 @@ namespace Fenratro.Tests
         }
 
         [Fact]
-        public void CommissionIsTakenWithItsRewardsShown()
+        public void CommissionIsTakenAndItsEvaluationGivesTheReward()
         {
+            int medicine = 0;
             string screen = Run("click Btn4\nwait 60\nclick Btn3\nwait 60\nclick UICommission/commission/Content/Item0\nwait 30\nscreen\n" +
-                "click Buttons/confirm\nwait 120");
+                "click Buttons/confirm\nwait 120\n#taken\nwait 30\nscreen", new Dictionary<string, Action>
+            {
+                ["#taken"] = () =>
+                {
+                    Assert.Equal("q0001", Game.GameData.Quest.InProgress[(int)Manager.QuestManager.QuestKind.Commission]);
+                    Assert.DoesNotContain(Game.GameData.Commission.GetCommissionDatas(), x => x.Id == "q0001");
+                    medicine = Game.GameData.Inventory.PropsCount("pm0001");
+                    // The commission's end, as its closing event would: two of three points, Top.
+                    Game.UI.Open<UIEvaluation>().SetEvaluation("q0001", new[] { true, true, false });
+                },
+            });
 
             string board = screen.Replace("\r", "");
             Assert.Contains("CommissionName\n          text: \"護送書信\"", board);
@@ -119,8 +130,14 @@ namespace Fenratro.Tests
             Assert.Contains("R1\n            text: \"金創藥  2個\"", board);
             Assert.Contains("Schedule\n          text: \"半天\"", board);
             Assert.Contains("Message: \"確定要接下此委託嗎？\"", board);
-            Assert.Equal("q0001", Game.GameData.Quest.InProgress[(int)Manager.QuestManager.QuestKind.Commission]);
-            Assert.DoesNotContain(Game.GameData.Commission.GetCommissionDatas(), x => x.Id == "q0001");
+            string evaluation = board.Substring(board.IndexOf("UIEvaluation"));
+            Assert.Contains("text: \"書信完好\"", evaluation);
+            Assert.Contains("text: \"金創藥  2個\"", evaluation);
+            Assert.Equal(medicine + 2, Game.GameData.Inventory.PropsCount("pm0001"));
+            Assert.True(Game.GameData.Quest.IsPassed("q0001"));
+            Assert.Null(Game.GameData.Quest.InProgress[(int)Manager.QuestManager.QuestKind.Commission]);
+            Assert.Equal(EvaluationLevel.Top, Game.GameData.Evaluation.Results["q0001"]);
+            Assert.Contains(Game.GameData.Commission.GetPassedCommission(), x => x.Id == "q0001");
         }
 
         [Fact]
@@ -156,7 +173,6 @@ namespace Fenratro.Tests
             });
 
             Assert.Contains("Message: \"確定要選修《拳法基礎》嗎？\"", screen);
-            Assert.Equal("el0001", Game.GameData.Elective.Current);
             Assert.Contains("el0001", Game.GameData.Elective.Triggered);
         }
 

@@ -36,7 +36,8 @@ namespace UnityEngine.Events
             copy.m_Listeners = new List<Delegate>();
             copy.m_Persistent = m_Persistent.Select(p => new PersistentCall
             {
-                Target = p.Target != null && map.TryGetValue(p.Target, out var t) ? t : p.Target, Method = p.Method, Arg = p.Arg, HasArg = p.HasArg,
+                Target = p.Target != null && map.TryGetValue(p.Target, out var t) ? t : p.Target, Method = p.Method, HasArg = p.HasArg,
+                Arg = p.Arg is Object o && map.TryGetValue(o, out var a) ? a : p.Arg,
             }).ToList();
             return copy;
         }
