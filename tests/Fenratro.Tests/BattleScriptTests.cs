@@ -1,0 +1,79 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using Fenratro.Battle;
+using Fenratro.Data;
+using Fenratro.Hexagon;
+using Fenratro.UI;
+using Xunit;
+
+namespace Fenratro.Tests
+{
+    /// <summary>
+    /// A battle from the program's start (Scripts/battle.txt): the bandits' event cube starts it,
+    /// the hero moves and hits with a skill, a target out of reach is refused, the turn ends, the
+    /// bandits act, and the win's result screen leads back to the map. The rolls are seeded.
+    /// </summary>
+    public class BattleScriptTests : ScriptedGame
+    {
+        private static FSM.Battle.BattleStateMachine Fsm => Game.BattleStateMachine;
+
+        private static WuxiaUnit Unit(string id) => Fsm.UnitGenerator[id];
+
+        private static int Hp(Faction faction) => Fsm.WuxiaUnits.Where(u => u.faction == faction).Sum(u => u.HP);
+
+        [Fact]
+        public void ScriptedBattleMovesHitsRefusesAndEndsInTheResult()
+        {
+            int enemyHp = 0, allyHp = 0, chiefHp = 0;
+            string screen = Run(ScriptFile("battle.txt"), new Dictionary<string, Action>
+            {
+                ["#seed"] = () => UnityEngine.Random.InitState(1),
+                ["#battle"] = () =>
+                {
+                    Assert.Equal("InBattle", Game.FSM.enabledState.stateName);
+                    Assert.Equal("BeginUnit", Fsm.CurrentState.stateName);
+                    Assert.Equal(1, Unit(GameConfig.Player).Cell.CellNumber);
+                    enemyHp = Hp(Faction.Enemy);
+                },
+                ["#moved"] = () => Assert.Equal(13, Unit(GameConfig.Player).Cell.CellNumber),
+                ["#refused"] = () =>
+                {
+                    // The fist reaches one cell; the cursor stands two away, so nothing happens.
+                    Assert.Equal("AbilityRange", Fsm.CurrentState.stateName);
+                    Assert.Equal(2, HexCoord.Distance(Unit(GameConfig.Player).Coord, Fsm.SelectedCell.Coord));
+                    Assert.Equal(enemyHp, Hp(Faction.Enemy));
+                },
+                ["#hit"] = () =>
+                {
+                    chiefHp = Unit("in0903").HP;
+                    Assert.InRange(chiefHp, 1, 119);
+                },
+                ["#endturn"] = () => allyHp = Hp(Faction.Player),
+                ["#turn2"] = () =>
+                {
+                    Assert.Equal((2, Faction.Player), (Fsm.Turn, Fsm.CurrentFaction));
+                    Assert.True(Hp(Faction.Player) < allyHp);
+                },
+                ["#result"] = () =>
+                {
+                    Assert.Equal(WinLoseType.Win, Fsm.WinLose.Type);
+                    Assert.True(Game.UI.Get<UIBattle>().battle_settlement.gameObject.activeInHierarchy);
+                },
+                ["#map"] = () =>
+                {
+                    Assert.Equal("InGame", Game.FSM.enabledState.stateName);
+                    Assert.Equal("S0605", Game.GameData.MapId);
+                },
+            }).Replace("\r", "");
+
+            // The hit's damage and the chief's HP left, as the screen shows them.
+            Assert.Contains($"message: \"-{120 - chiefHp}\"", screen);
+            Assert.Contains($"uint_info_enemy\n        HP\n          bar\n          display\n            text: \"{chiefHp} /  120\"", screen);
+            Assert.Contains("Settlement\n        Success\n          Label: \"勝利\"", screen);
+            // The area's drops are listed on the result and given.
+            Assert.Contains("Amount: \"x100\"\n            Name: \"金錢\"", screen);
+            Assert.Contains("Amount: \"x2\"\n            Name: \"金創藥\"", screen);
+        }
+    }
+}
