@@ -202,8 +202,6 @@ namespace Fenratro.UI
         {
             pawnCount += count;
             if (pawnCount < 1) pawnCount = 1;
-            // An empty tab has no item to deal; Sort already filled the panel with zeros.
-            if (propsIndex < 0 || propsIndex >= sort.Count) return;
 
             var info = sort[propsIndex];
             Fenratro.Data.Props prop = info.Item;
