@@ -1,6 +1,8 @@
 // Stand-in for UnityEngine.Animator / AnimatorStateInfo / AnimatorClipInfo / StateMachineBehaviour /
 // Animation / AnimationState (Unity engine): no playback; parameters are kept by name/hash, Play/CrossFade
 // (and a trigger) set the current state, state behaviours hear enter/exit, and the values are reported back.
+// The clips' events, which Unity reads from the clip assets, are data in the view: entering a state
+// calls the methods listed for it on the object's behaviours.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -49,6 +51,19 @@ namespace UnityEngine
             }
         }
 
+        /// <summary>
+        /// The events of the controller's clips, as "State:Method" or "State:Method@seconds": entering
+        /// the state calls Method, with no argument, on every behaviour of this object that has it,
+        /// that many seconds later (by default in the next frame), paused or not.
+        /// </summary>
+        [SerializeField] List<string> clipEvents = new List<string>();
+
+        /// <summary>The state entered each time the animator starts playing (its object turns active).</summary>
+        [SerializeField] string defaultState;
+
+        static readonly List<(Animator animator, string method, int frame, float at)> s_ClipEvents = new List<(Animator, string, int, float)>();
+        [NonSerialized] bool m_Playing;
+
         public RuntimeAnimatorController runtimeAnimatorController { get; set; }
         public bool applyRootMotion { get; set; }
         public float speed { get; set; } = 1f;
@@ -85,6 +100,39 @@ namespace UnityEngine
             m_State = name; m_StateHash = hash; m_StateStart = Time.time;
             var now = GetCurrentAnimatorStateInfo(0);
             foreach (var b in m_Behaviours.ToArray()) b.OnStateEnter(this, now, 0);
+            foreach (var entry in clipEvents)
+            {
+                int colon = entry.IndexOf(':'), at = entry.IndexOf('@');
+                if (colon <= 0 || entry.Substring(0, colon) != name) continue;
+                string method = at > colon ? entry.Substring(colon + 1, at - colon - 1) : entry.Substring(colon + 1);
+                float delay = at > colon ? float.Parse(entry.Substring(at + 1), System.Globalization.CultureInfo.InvariantCulture) : 0f;
+                s_ClipEvents.Add((this, method, Time.frameCount + 1, Time.unscaledTime + delay));
+            }
+        }
+
+        /// <summary>Enters the default state when the animator starts playing.</summary>
+        internal void RefreshState()
+        {
+            bool playing = isActiveAndEnabled;
+            if (playing && !m_Playing && !string.IsNullOrEmpty(defaultState)) Enter(defaultState, StringToHash(defaultState));
+            m_Playing = playing;
+        }
+
+        internal static bool ClipEventsPending => s_ClipEvents.Count > 0;
+
+        internal static void ClearClipEvents() => s_ClipEvents.Clear();
+
+        /// <summary>Calls the clip events that are due.</summary>
+        internal static void RunClipEvents()
+        {
+            foreach (var e in s_ClipEvents.ToArray())
+            {
+                if (Object.IsAlive(e.animator) && (Time.frameCount < e.frame || Time.unscaledTime < e.at)) continue;
+                s_ClipEvents.Remove(e);
+                if (!Object.IsAlive(e.animator)) continue;
+                foreach (var mb in e.animator.GetComponents<MonoBehaviour>())
+                    mb.Call(MonoBehaviour.FindMethod(mb.GetType(), e.method));
+            }
         }
         public void CrossFade(string stateName, float transitionDuration, int layer = -1, float normalizedTime = 0f) => Play(stateName, layer, normalizedTime);
         public void Rebind() { m_Params.Clear(); m_State = ""; m_StateHash = StringToHash(""); }

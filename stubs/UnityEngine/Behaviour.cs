@@ -13,6 +13,7 @@ namespace UnityEngine
                 if (m_Enabled == value) return;
                 m_Enabled = value;
                 if (this is MonoBehaviour mb) mb.RefreshState();
+                else if (this is Animator animator) animator.RefreshState();
             }
         }
         public bool isActiveAndEnabled => m_Enabled && m_GameObject != null && m_GameObject.activeInHierarchy;

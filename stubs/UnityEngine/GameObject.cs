@@ -62,6 +62,7 @@ namespace UnityEngine
             if (m_Destroyed) return;
             foreach (var c in m_Components.ToArray())
                 if (c is MonoBehaviour mb) mb.RefreshState();
+                else if (c is Animator animator) animator.RefreshState();
             foreach (var child in transform.m_Children.ToArray())
                 child.gameObject.RefreshTree();
         }

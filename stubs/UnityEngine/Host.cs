@@ -41,6 +41,7 @@ namespace UnityEngine
             RunCoroutines(Coroutine.Wait.Fixed);
             Send(m => m.Update);
             RunInvokes();
+            Animator.RunClipEvents();
             RunCoroutines(Coroutine.Wait.Frame);
             Send(m => m.LateUpdate);
 
@@ -64,7 +65,7 @@ namespace UnityEngine
         /// condition (or Invoke pending), no busy frame hook, no behaviour waiting for Start.</summary>
         public static bool IsIdle =>
             s_Context.IsEmpty && !Input.Pending && !s_HooksBusy && !s_Coroutines.Any(c => c.IsBusy) && s_Invokes.Count == 0 &&
-            !s_Behaviours.Any(mb => mb.m_OnEnabled && !mb.m_Started);
+            !Animator.ClipEventsPending && !s_Behaviours.Any(mb => mb.m_OnEnabled && !mb.m_Started);
 
         public static void AddFrameHook(Func<bool> hook) => s_Hooks.Add(hook);
         public static void PressKey(KeyCode key) => Input.QueuePress(key);
@@ -83,6 +84,7 @@ namespace UnityEngine
             s_Hooks.Clear();
             s_Destroys.Clear();
             s_Invokes.Clear();
+            Animator.ClearClipEvents();
             s_Context.Clear();
             s_HooksBusy = false;
             Application.s_QuitRequested = false;
