@@ -60,10 +60,10 @@ namespace Fenratro
         public void OnCompleted(Action continuation)
         {
             this.continuation = continuation;
-            // A new hook replaces the last one when nothing waits, or when the last one has not run
+            // One hook serves every awaiter; a new one is added only when the last one has not run
             // in this or the last frame (Host.Reset dropped it; what waited before the reset is dropped too).
             int frame = Time.frameCount;
-            if (pending.Count == 0 || frame > lastTickFrame + 1 || frame < lastTickFrame)
+            if (frame > lastTickFrame + 1 || frame < lastTickFrame)
             {
                 if (frame < lastTickFrame)
                     pending.Clear();
