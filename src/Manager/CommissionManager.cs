@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using System.Linq;
 using Fenratro.Data;
+using Fenratro.UI;
 
 namespace Fenratro.Manager
 {
@@ -44,12 +45,16 @@ namespace Fenratro.Manager
         public void Watch(string id) => Watched.Add(id);
 
         /// <summary>
-        /// Takes the commission on: its quest runs in the commission slot.
+        /// Takes the commission on: its quest runs in the commission slot, and the party is
+        /// adjusted for it when the quest names an adjustment.
         /// </summary>
         public void Execute(string id)
         {
             Watched.Add(id);
             Quest.Start(id, QuestManager.QuestKind.Commission);
+            string adjustmentId = Game.Data.Get<Quest>(id)?.AdjustmentId;
+            if (!string.IsNullOrEmpty(adjustmentId))
+                Game.UI.Open<UIAdjustment>()?.OpenAdjustment(adjustmentId);
         }
 
         private CommissionData ToData(Quest quest) => new CommissionData

@@ -6,12 +6,11 @@ using UnityEngine;
 namespace Fenratro.UI
 {
     /// <summary>
-    /// Controller of the evaluation form. An evaluation id names its title in the string table,
-    /// its points as "{id}_{n}" (from 1) and the reward of each level as the Reward "{id}_{level}",
-    /// the level being the number of points passed. The evaluation of a quest (a commission) ends
-    /// it as passed and records its EvaluationLevel (one point or none: Medium, two: Top, more:
-    /// Special), whose reward of the quest's EvaluationReward is shown instead. The reward is
-    /// granted when shown; the movie set for the evaluation plays once the form has closed.
+    /// Controller of the evaluation form. The evaluation of a quest (a commission) shows the
+    /// quest's points as the strings "{id}_{n}" (from 1), the level being the number of points
+    /// passed; it ends the quest as passed and records its EvaluationLevel (one point or none:
+    /// Medium, two: Top, more: Special), whose reward of the quest's EvaluationReward is granted
+    /// when shown. The movie set for the evaluation plays once the form has closed.
     /// </summary>
     public class CtrlEvaluation : CtrlFrom
     {
@@ -52,15 +51,6 @@ namespace Fenratro.UI
                     info.EvalustionReward.Add(GrantReward(questReward));
                 GameData.Evaluation.Record(id, grade);
                 GameData.Quest.Pass(id);
-            }
-            else
-            {
-                Reward reward = Data.Get<Reward>($"{id}_{level}");
-                if (reward != null)
-                {
-                    reward.GetValue();
-                    info.EvalustionReward.Add((null, reward.Description));
-                }
             }
             while (info.EvalustionReward.Count < MaxLines)
                 info.EvalustionReward.Add((null, string.Empty));

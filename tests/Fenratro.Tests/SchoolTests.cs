@@ -108,21 +108,21 @@ namespace Fenratro.Tests
         }
 
         [Fact]
-        public void CommissionIsTakenAndItsEvaluationGivesTheReward()
+        public void CommissionIsTakenAdjustedForAndItsEvaluationGivesTheReward()
         {
             int medicine = 0;
             string screen = Run("click Btn4\nwait 60\nclick Btn3\nwait 60\nclick UICommission/commission/Content/Item0\nwait 30\nscreen\n" +
-                "click Buttons/confirm\nwait 120\n#taken\nwait 30\nscreen", new Dictionary<string, Action>
-            {
-                ["#taken"] = () =>
+                "click Buttons/confirm\nwait 120\n#taken\nclick UIAdjustment/Confirm\nwait 10\nscreen\nclick Buttons/submit\nwait 10\n" +
+                "click UIAdjustment/community/Content/Item1\nwait 10\nclick UIAdjustment/Confirm\nwait 10\nclick Buttons/confirm\nwait 300\nscreen",
+                new Dictionary<string, Action>
                 {
-                    Assert.Equal("q0001", Game.GameData.Quest.InProgress[(int)Manager.QuestManager.QuestKind.Commission]);
-                    Assert.DoesNotContain(Game.GameData.Commission.GetCommissionDatas(), x => x.Id == "q0001");
-                    medicine = Game.GameData.Inventory.PropsCount("pm0001");
-                    // The commission's end, as its closing event would: two of three points, Top.
-                    Game.UI.Open<UIEvaluation>().SetEvaluation("q0001", new[] { true, true, false });
-                },
-            });
+                    ["#taken"] = () =>
+                    {
+                        Assert.Equal("q0001", Game.GameData.Quest.InProgress[(int)Manager.QuestManager.QuestKind.Commission]);
+                        Assert.DoesNotContain(Game.GameData.Commission.GetCommissionDatas(), x => x.Id == "q0001");
+                        medicine = Game.GameData.Inventory.PropsCount("pm0001");
+                    },
+                });
 
             string board = screen.Replace("\r", "");
             Assert.Contains("CommissionName\n          text: \"護送書信\"", board);
@@ -130,7 +130,11 @@ namespace Fenratro.Tests
             Assert.Contains("R1\n            text: \"金創藥  2個\"", board);
             Assert.Contains("Schedule\n          text: \"半天\"", board);
             Assert.Contains("Message: \"確定要接下此委託嗎？\"", board);
-            string evaluation = board.Substring(board.IndexOf("UIEvaluation"));
+            // The quest's adjustment (two to three members) refuses the player alone.
+            Assert.Contains("Message: \"至少還需要 1 人。\"", board);
+            Assert.Equal(new[] { GameConfig.Player, "in0102" }, Game.GameData.Party.ToArray());
+            // Its cinematic ends with the evaluation: two of three points, Top.
+            string evaluation = board.Substring(board.LastIndexOf("UIEvaluation"));
             Assert.Contains("text: \"書信完好\"", evaluation);
             Assert.Contains("text: \"金創藥  2個\"", evaluation);
             Assert.Equal(medicine + 2, Game.GameData.Inventory.PropsCount("pm0001"));
@@ -141,26 +145,13 @@ namespace Fenratro.Tests
         }
 
         [Fact]
-        public void EvaluationShowsLevelAndRewardAndQuestPanelTracksTheQuest()
+        public void QuestPanelTracksTheQuest()
         {
-            int money = 0;
-            string screen = Run("screen\n#evaluate\nwait 30\nscreen", new Dictionary<string, Action>
-            {
-                ["#evaluate"] = () =>
-                {
-                    money = Game.GameData.Money;
-                    Game.UI.Open<UIEvaluation>().SetEvaluation("ev_q0001", new[] { true, true, false });
-                },
-            });
+            string screen = Run("screen");
 
             // The quest panel tracks the main quest started at enrolment.
             Assert.Contains("QuestName: \"入學報到\"", screen);
             Assert.Contains("Description: \"到書院報到，安頓下來。\"", screen);
-            // Two of three points passed: level 2, whose reward (ev_q0001_2) is granted.
-            string evaluation = screen.Substring(screen.IndexOf("UIEvaluation")).Replace("\r", "");
-            Assert.Contains("text: \"書信完好\"", evaluation);
-            Assert.Contains("text: \"金錢 100\"", evaluation);
-            Assert.Equal(money + 100, Game.GameData.Money);
         }
 
         [Fact]
@@ -174,20 +165,6 @@ namespace Fenratro.Tests
 
             Assert.Contains("Message: \"確定要選修《拳法基礎》嗎？\"", screen);
             Assert.Contains("el0001", Game.GameData.Elective.Triggered);
-        }
-
-        [Fact]
-        public void AdjustmentTakesACommunityMemberIntoTheParty()
-        {
-            string screen = Run("#open\nwait 30\nclick UIAdjustment/Confirm\nwait 10\nscreen\nclick Buttons/submit\nwait 10\n" +
-                "click UIAdjustment/community/Content/Item1\nwait 10\nclick UIAdjustment/Confirm\nwait 10\nclick Buttons/confirm\nwait 60",
-                new Dictionary<string, Action>
-                {
-                    ["#open"] = () => Game.UI.Open<UIAdjustment>().OpenAdjustment("ad0001"),
-                });
-
-            Assert.Contains("Message: \"至少還需要 1 人。\"", screen);
-            Assert.Equal(new[] { GameConfig.Player, "in0102" }, Game.GameData.Party.ToArray());
         }
 
         [Fact]
