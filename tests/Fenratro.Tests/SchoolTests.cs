@@ -85,11 +85,10 @@ namespace Fenratro.Tests
         [Fact]
         public void RelationshipShowsFavorabilityAndAGiftRaisesIt()
         {
-            string screen = Run("#gift\nclick Btn5\nwait 60\nscreen\nclick Gift\nwait 30\nclick UIGiftInvertoryWindow/props/Content/Item0\n" +
-                "wait 30\nscreen\nclick Buttons/confirm\nwait 120", new Dictionary<string, Action>
-            {
-                ["#gift"] = () => Game.GameData.Inventory.Add("pp0101", 1, true),
-            });
+            // The gift is bought at the shop (the facilities' seventh order, its fifth good), then back up.
+            string screen = Run("click Btn4\nwait 30\nclick Btn7\nwait 30\nclick shop/Content/Item4\nwait 5\nclick Buttons/confirm\nwait 5\n" +
+                "Alpha2\nwait 30\nclick Btn0\nwait 30\nclick Btn5\nwait 60\nscreen\nclick Gift\nwait 30\nclick UIGiftInvertoryWindow/props/Content/Item0\n" +
+                "wait 30\nscreen\nclick Buttons/confirm\nwait 120");
 
             Assert.Contains("community_name: \"林若雪\"", screen);
             Assert.Contains("Level1\n          title: \"相識\"\n          content: \"初入書院時照顧過你的師姐。\"", screen.Replace("\r", ""));
