@@ -5,8 +5,8 @@ using Fenratro.UI;
 namespace Fenratro.Flow
 {
 	/// <summary>
-	/// Ends a cinematic with an evaluation (of a quest, or of the string table): each point passes
-	/// when its node gives true, and the movie, when one is named, plays after the form closes.
+	/// Ends a cinematic with the evaluation of a quest: each point passes when its node gives
+	/// true, and the movie, when one is named, plays after the form closes.
 	/// </summary>
 	[Description("動作/開啟評價")]
 	public class EvaluationAction : GameAction
