@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using Fenratro.Data;
-using UnityEngine;
 
 namespace Fenratro.UI
 {
@@ -38,14 +37,7 @@ namespace Fenratro.UI
 
         private PropsIntroductionInfo GetIntroduction(Props props)
         {
-            if (props == null) return null;
-            var info = new PropsIntroductionInfo();
-            info.PropsName = props.Name;
-            info.PropsCategory = Resource.Load<Sprite>(string.Format(GameConfig.PropsCategoryPath, (int)props.PropsCategory));
-            info.Description = props.Description;
-            info.EffectDescription = props.PropsEffectDescription;
-            info.ConditionDescription = GetPropsConditionDescripition(props);
-            return info;
+            return props == null ? null : FillPropsIntroduction(new PropsIntroductionInfo(), props);
         }
 
         /// <summary>

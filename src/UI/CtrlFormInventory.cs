@@ -72,13 +72,7 @@ namespace Fenratro.UI
             propsIndex = index;
             if (index < 0 || index >= sort.Count) return;
             Props props = sort[index].Item;
-            var info = new PropsIntroductionInfo();
-            info.PropsName = props.Name;
-            info.PropsCategory = Resource.Load<Sprite>(string.Format(GameConfig.PropsCategoryPath, (int)props.PropsCategory));
-            info.Description = props.Description;
-            info.EffectDescription = props.PropsEffectDescription;
-            info.ConditionDescription = GetPropsConditionDescripition(props);
-            view.UpdatePropsIntroduction(info);
+            view.UpdatePropsIntroduction(FillPropsIntroduction(new PropsIntroductionInfo(), props));
         }
 
         /// <summary>

@@ -82,5 +82,18 @@ namespace Fenratro.UI
             }
             return tmp;
         }
+
+        /// <summary>
+        /// Fills the introduction of a props: its name, category icon, descriptions and condition.
+        /// </summary>
+        protected T FillPropsIntroduction<T>(T info, Props props) where T : PropsIntroductionInfo
+        {
+            info.PropsName = props.Name;
+            info.PropsCategory = Resource.Load<UnityEngine.Sprite>(string.Format(GameConfig.PropsCategoryPath, (int)props.PropsCategory));
+            info.Description = props.Description;
+            info.EffectDescription = props.PropsEffectDescription;
+            info.ConditionDescription = GetPropsConditionDescripition(props);
+            return info;
+        }
     }
 }

@@ -63,12 +63,7 @@ namespace Fenratro.UI
             commodityIndex = index;
             if (index < 0 || index >= goods.Count) return;
             Props props = Data.Get<Props>(goods[index].PropsId);
-            var info = new CommodityIntroductionInfo();
-            info.PropsName = props.Name;
-            info.PropsCategory = Resource.Load<Sprite>(string.Format(GameConfig.PropsCategoryPath, (int)props.PropsCategory));
-            info.Description = props.Description;
-            info.EffectDescription = props.PropsEffectDescription;
-            info.ConditionDescription = GetPropsConditionDescripition(props);
+            var info = FillPropsIntroduction(new CommodityIntroductionInfo(), props);
             info.HoldCount = (GameData.Inventory[props.Id]?.Count ?? 0).ToString();
             view.UpdateCommodityIntroduction(info);
         }
