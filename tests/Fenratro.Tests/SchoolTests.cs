@@ -158,14 +158,13 @@ namespace Fenratro.Tests
         [Fact]
         public void ElectiveCourseIsChosenForThePeriod()
         {
-            string screen = Run("#open\nwait 30\nclick UIElective/course/Content/Item0\nwait 10\nclick UIElective/Submit\nwait 10\nscreen\n" +
-                "click Buttons/confirm\nwait 60", new Dictionary<string, Action>
-            {
-                ["#open"] = () => Game.UI.Open<UIElective>(),
-            });
+            // A few steps left of the start, the notice of the round's opening stage plays the elective cinematic.
+            string screen = Run(string.Concat(Enumerable.Repeat("A\n", 9)) + "Alpha1\nwait 120\nclick UIElective/course/Content/Item0\nwait 10\n" +
+                "click UIElective/Submit\nwait 10\nscreen\nclick Buttons/confirm\nwait 120", toDorm: false);
 
             Assert.Contains("Message: \"確定要選修《拳法基礎》嗎？\"", screen);
             Assert.Contains("el0001", Game.GameData.Elective.Triggered);
+            Assert.Equal("InGame", Game.FSM.enabledState.stateName);
         }
 
         [Fact]
