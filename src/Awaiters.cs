@@ -9,7 +9,7 @@ namespace Fenratro
     /// Makes numbers and asynchronous operations awaitable on the frame loop: `await 0.5f` resumes
     /// once that many real seconds have passed (unscaled, so it also runs while the game is paused),
     /// `await n` once n frames have run (at least one, so `await 0` waits for the next frame), and
-    /// `await operation` once the operation is done. Continuations run at the end of a frame.
+    /// `await operation` once the operation is done. Continuations run in the game's frame update.
     /// </summary>
     public static class AwaitExtensions
     {
@@ -32,15 +32,13 @@ namespace Fenratro
     }
 
     /// <summary>
-    /// Awaiter that resumes its continuation at the end of the first frame in which its condition
-    /// holds. The pending continuations are checked by one frame hook, which reports busy while any
-    /// is waiting.
+    /// Awaiter that resumes its continuation in the first frame in which its condition holds. The
+    /// pending continuations are checked in the game's frame update (Game.Updater).
     /// </summary>
     public class FrameAwaiter : INotifyCompletion
     {
         private static readonly List<FrameAwaiter> pending = new List<FrameAwaiter>();
-        private static int hookId;
-        private static int lastTickFrame = int.MinValue;
+        private static UpdaterManager ticking;
 
         private readonly Func<bool> condition;
         private Action continuation;
@@ -49,6 +47,11 @@ namespace Fenratro
         {
             this.condition = condition;
         }
+
+        /// <summary>
+        /// Some continuation is still waiting for its condition.
+        /// </summary>
+        public static bool IsWaiting => pending.Count > 0;
 
         /// <summary>
         /// Always false, so that awaiting always yields to the frame loop.
@@ -60,23 +63,19 @@ namespace Fenratro
         public void OnCompleted(Action continuation)
         {
             this.continuation = continuation;
-            // One hook serves every awaiter; a new one is added only when the last one has not run
-            // in this or the last frame (Host.Reset dropped it; what waited before the reset is dropped too).
-            int frame = Time.frameCount;
-            if (frame > lastTickFrame + 1 || frame < lastTickFrame)
+            // The game's updater ticks every awaiter; a new game object (the game started again)
+            // drops what waited under the old one.
+            if (ticking != Game.Updater)
             {
-                if (frame < lastTickFrame)
-                    pending.Clear();
-                int id = ++hookId;
-                lastTickFrame = frame;
-                Host.AddFrameHook(() => id == hookId && Tick());
+                pending.Clear();
+                ticking = Game.Updater;
+                ticking.Frame.Add(Tick);
             }
             pending.Add(this);
         }
 
-        private static bool Tick()
+        private static void Tick()
         {
-            lastTickFrame = Time.frameCount;
             foreach (var awaiter in pending.ToArray())
             {
                 bool done;
@@ -88,7 +87,6 @@ namespace Fenratro
                 try { awaiter.continuation(); }
                 catch (Exception e) { Debug.LogException(e); }
             }
-            return pending.Count > 0;
         }
     }
 }

@@ -48,9 +48,9 @@ namespace Fenratro.Start
         }
 
         /// <summary>
-        /// The scene objects from SceneViews, then the "Game" object carrying Fenratro.Game. With a
-        /// form name the main state machine is stopped before its first frame (so the title never
-        /// opens) and that form is opened through Game.UI instead.
+        /// The scene objects from SceneViews, then the "Game" object carrying Fenratro.Game (its waiting
+        /// continuations count as busy). With a form name the main state machine is stopped before its
+        /// first frame (so the title never opens) and that form is opened through Game.UI instead.
         /// </summary>
         public static void CreateScene(string form = null)
         {
@@ -61,6 +61,8 @@ namespace Fenratro.Start
                 if (view != null) Object.Instantiate(view).name = view.name;
             }
             new GameObject(GameConfig.MainGameObjectName).AddComponent<Game>();
+            // a continuation that still waits (Awaiters) is work still to come
+            UnityEngine.Host.AddFrameHook(() => FrameAwaiter.IsWaiting);
             if (form == null) return;
             if (Game.FSM != null) Game.FSM.gameObject.SetActive(false);
             Type type = typeof(UIForm).Assembly.GetTypes().FirstOrDefault(t => t.Name == form && typeof(UIForm).IsAssignableFrom(t));

@@ -12,7 +12,7 @@ namespace Fenratro.UI
         private TouchController TouchArea;
 
         /// <summary>
-        /// Typed view of the shared ctrl field; returns null while ctrl holds another controller
+        /// Typed view of the shared ctrlFormInventory field; returns null while it holds another controller
         /// type.
         /// </summary>
         protected new CtrlGiftInvertoryWindow controller

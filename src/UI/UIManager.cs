@@ -283,7 +283,7 @@ namespace Fenratro.UI
             Hide(teamMemeber);
         }
 
-        public void AddMessage(string text, UIPromptMessage.PromptType type)
+        public void AddMessage(string text, UIPromptMessage.PromptType type = UIPromptMessage.PromptType.Normal)
         {
             // The prompt window is opened once and cached; later calls reuse it.
             if (prompt_message == null)

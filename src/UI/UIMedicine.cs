@@ -1,7 +1,7 @@
 namespace Fenratro.UI
 {
     /// <summary>
-    /// Medicine bag form. Its controller is stored in the base inventoryController field and cast
+    /// Medicine bag form. Its controller is stored in the base ctrlFormInventory field and cast
     /// back on read.
     /// </summary>
     public class UIMedicine : UIFormInventory

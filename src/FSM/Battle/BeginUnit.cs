@@ -110,7 +110,7 @@ namespace Fenratro.FSM.Battle
                 if (SelectedUnit[BattleRestrictedState.Daze] >= 1)
                 {
                     string message = Game.Data.Get<StringTable>("SecondaryInterface1215").Text;
-                    Game.UI.AddMessage(message, UIPromptMessage.PromptType.Normal);
+                    Game.UI.AddMessage(message);
                 }
                 else
                 {
@@ -122,12 +122,12 @@ namespace Fenratro.FSM.Battle
                         if (SelectedUnit.Number_Of_Movements == 0)
                         {
                             string message = Game.Data.Get<StringTable>("SecondaryInterface1214").Text;
-                            Game.UI.AddMessage(message, UIPromptMessage.PromptType.Normal);
+                            Game.UI.AddMessage(message);
                         }
                         else
                         {
                             string message = Game.Data.Get<StringTable>("SecondaryInterface1217").Text;
-                            Game.UI.AddMessage(message, UIPromptMessage.PromptType.Normal);
+                            Game.UI.AddMessage(message);
                         }
                     }
                     // 確認是否被「沉默」限制行動
@@ -135,7 +135,7 @@ namespace Fenratro.FSM.Battle
                     {
                         // "已被限制行動！"
                         string message = Game.Data.Get<StringTable>("SecondaryInterface1218").Text;
-                        Game.UI.AddMessage(message, UIPromptMessage.PromptType.Normal);
+                        Game.UI.AddMessage(message);
                     }
                 }
 
