@@ -66,6 +66,7 @@ namespace Fenratro.UI
             var info = FillPropsIntroduction(new CommodityIntroductionInfo(), props);
             info.HoldCount = (GameData.Inventory[props.Id]?.Count ?? 0).ToString();
             view.UpdateCommodityIntroduction(info);
+            GameData.Shop.Watch(goods[index].Id);
         }
 
         /// <summary>

@@ -69,7 +69,12 @@ namespace Fenratro.Tests
         {
             RunTrade("shop", new Dictionary<string, Action>
             {
-                ["#bought"] = () => { Assert.Equal(440, Data.Money); Assert.Equal(1, Count("pm0101")); },
+                ["#bought"] = () =>
+                {
+                    Assert.Equal(440, Data.Money);
+                    Assert.Equal(1, Count("pm0101"));
+                    Assert.False(Data.Shop.HadNewCommodity(Data.Round.CurrentRound));
+                },
             });
 
             Assert.Equal(470, Data.Money);
