@@ -129,6 +129,7 @@ namespace Fenratro.Tests
             string[] screens = RunTrade("martialarts");
 
             Assert.Contains("\"連環踢擊。\"", screens[0]);
+            Assert.Contains("UIMartialArtsWindow", screens[0]);
             Assert.Contains("\"鐵布衫\"", screens[1]);
             var mantras = Data.Character["in0102"].Mantra;
             Assert.True(mantras["mt0102"].IsWork);
