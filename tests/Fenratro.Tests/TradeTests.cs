@@ -69,7 +69,12 @@ namespace Fenratro.Tests
         {
             RunTrade("shop", new Dictionary<string, Action>
             {
-                ["#bought"] = () => { Assert.Equal(440, Data.Money); Assert.Equal(1, Count("pm0101")); },
+                ["#bought"] = () =>
+                {
+                    Assert.Equal(440, Data.Money);
+                    Assert.Equal(1, Count("pm0101"));
+                    Assert.False(Data.Shop.HadNewCommodity(Data.Round.CurrentRound));
+                },
             });
 
             Assert.Equal(470, Data.Money);
@@ -124,6 +129,7 @@ namespace Fenratro.Tests
             string[] screens = RunTrade("martialarts");
 
             Assert.Contains("\"連環踢擊。\"", screens[0]);
+            Assert.Contains("UIMartialArtsWindow", screens[0]);
             Assert.Contains("\"鐵布衫\"", screens[1]);
             var mantras = Data.Character["in0102"].Mantra;
             Assert.True(mantras["mt0102"].IsWork);
