@@ -41,7 +41,7 @@ namespace Fenratro.Tests
             Assert.True(player.Mantras.Single().IsWork);
 
             Assert.Equal(20, data.Get<Mantra>("mt0101").MantraPropertyEffects[0].MaxValue);
-            Assert.Equal(Gender.Male, data.Get<CharacterExterior>("in0115").Gender);
+            Assert.Equal(Gender.Male, data.Get<CharacterExterior>("in0101").Gender);
             Assert.NotNull(data.Get<Map>(GameConfig.DefaultMapId));
             Assert.NotNull(data.Get<Map>(GameConfig.PlayerRoomMapId));
             Assert.Equal(WeatherType.Sunny, data.Get<Round>("1").WeatherType);

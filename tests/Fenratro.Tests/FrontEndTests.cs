@@ -15,8 +15,8 @@ namespace Fenratro.Tests
     {
         private const string ToMainMenu = "wait 120\nReturn\nwait 120\n";
 
-        /// <summary>A new game: dice spend the attributes, the trait point goes to the fourth trait, a surname is typed.</summary>
-        private const string NewGame = ToMainMenu + "click btnNewGame\nwait 30\nclick Dice\nclick StrLess\nclick StrAdd\n" +
+        /// <summary>A new game: a girl with the fifth portrait, dice spend the attributes, the trait point goes to the fourth trait, a surname is typed.</summary>
+        private const string NewGame = ToMainMenu + "click btnNewGame\nwait 30\nclick Gender_Female\nwait 5\nclick Head_5\nwait 5\nclick Dice\nclick StrLess\nclick StrAdd\n" +
             "click U4\nclick UIRegistration/Confirm\nwait 10\ntype InputLastName 林\nclick UIRegistration/Confirm\nwait 300\n";
 
         [Fact]
@@ -37,7 +37,7 @@ namespace Fenratro.Tests
             string screen = Run(ToMainMenu + "click btnNewGame\nwait 30\nclick UIRegistration/Confirm\nwait 10\nscreen\n" +
                 "click Buttons/cancel\nwait 10\nclick Dice\nclick UIRegistration/Confirm\nwait 10\nscreen\nclick Buttons/cancel\nwait 10\n" +
                 "click U4\nclick UIRegistration/Confirm\nwait 10\nclick UIRegistration/Confirm\nwait 10\nscreen\n" +
-                "click Buttons/submit\nwait 10\nclick Gender_Boy\nwait 5\nclick Head_3\nwait 5\ntype InputLastName 林\ntype InputFirstName 小雨\nclick UIRegistration/Confirm\nwait 300");
+                "click Buttons/submit\nwait 10\nclick Gender_Male\nwait 5\nclick Head_3\nwait 5\ntype InputLastName 林\ntype InputFirstName 小雨\nclick UIRegistration/Confirm\nwait 300");
 
             Assert.Contains("Message: \"還有 50 點屬性點與 1 點特性點未分配，確定嗎？\"", screen);
             Assert.Contains("Message: \"還有 1 點特性點未分配，確定嗎？\"", screen);
@@ -57,9 +57,10 @@ namespace Fenratro.Tests
         [Fact]
         public void SaveInGameThenContinueAndLoadBringBackTheGame()
         {
-            var saved = new List<(int, int, string)>();
-            var loaded = new List<(int, int, string)>();
-            (int, int, string) State() => (Game.GameData.Money, Game.GameData.Round.CurrentRound, Game.GameData.MapId);
+            var saved = new List<(int, int, string, Gender, string)>();
+            var loaded = new List<(int, int, string, Gender, string)>();
+            (int, int, string, Gender, string) State() => (Game.GameData.Money, Game.GameData.Round.CurrentRound, Game.GameData.MapId,
+                Game.GameData.Exterior[GameConfig.Player].Gender, Game.GameData.Exterior[GameConfig.Player].Protrait);
             // In game: the settings menu's save into slot 2 (a used slot asks first), then back to the title.
             string Save(string overwrite) => "Alpha2\nwait 60\nclick Buttons/Save\nwait 60\nclick Slot2\nwait 10\n" + overwrite +
                 "wait 60\n#saved\nAlpha2\nwait 60\nAlpha2\nwait 60\nclick Buttons/Title\nwait 30\nclick Buttons/confirm\nwait 200\n#title\n";
@@ -78,6 +79,7 @@ namespace Fenratro.Tests
             Assert.Equal(saved, loaded);
             Assert.NotEqual(saved[0], saved[1]);
             Assert.Equal(GameConfig.DefaultMapId, loaded[1].Item3);
+            Assert.Equal((Gender.Female, "in0115_5"), (loaded[1].Item4, loaded[1].Item5));
             Assert.True(File.Exists(Path.Combine(Folder, "PersistentData", "SaveData", "PathOfWuxia_02.save")));
         }
 
