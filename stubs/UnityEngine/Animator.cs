@@ -58,6 +58,10 @@ namespace UnityEngine
         /// </summary>
         [SerializeField] List<string> clipEvents = new List<string>();
 
+        /// <summary>The controller's exit transitions, as "State>Next": a state goes on to Next once its clip has
+        /// played, at once as its clip is blank.</summary>
+        [SerializeField] List<string> exitStates = new List<string>();
+
         /// <summary>The state entered each time the animator starts playing (its object turns active).</summary>
         [SerializeField] string defaultState;
 
@@ -108,6 +112,8 @@ namespace UnityEngine
                 float delay = at > colon ? float.Parse(entry.Substring(at + 1), System.Globalization.CultureInfo.InvariantCulture) : 0f;
                 s_ClipEvents.Add((this, method, Time.frameCount + 1, Time.unscaledTime + delay));
             }
+            string exit = exitStates.Find(e => e.StartsWith(name + ">"));
+            if (exit != null) Play(exit.Substring(name.Length + 1));
         }
 
         /// <summary>Enters the default state when the animator starts playing.</summary>

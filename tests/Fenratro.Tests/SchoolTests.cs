@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
 using Fenratro.Data;
 using Fenratro.UI;
@@ -41,6 +42,16 @@ namespace Fenratro.Tests
             Assert.Contains($"money\n        text: \"{Game.GameData.Money}\"", home.Replace("\r", ""));
             Assert.Contains($"str\n          text: \"{Player.GetUpgradeableProperty(CharacterUpgradableProperty.Str)}\"", home.Replace("\r", ""));
             Assert.Contains("fullName\n          text: \"林", home.Replace("\r", ""));
+        }
+
+        [Fact]
+        public void SettingsMenuOfTheNurturanceMenuSavesAndGoesToTheTitle()
+        {
+            Run("Alpha2\nwait 60\nclick Buttons/Save\nwait 60\nclick Slot3\nwait 60\nAlpha2\nwait 60\nAlpha2\nwait 60\n" +
+                "click Buttons/Title\nwait 30\nclick Buttons/confirm\nwait 200");
+
+            Assert.True(File.Exists(Path.Combine(Folder, "PersistentData", "SaveData", "PathOfWuxia_03.save")));
+            Assert.Equal("MainMenu", Game.FSM.enabledState.stateName);
         }
 
         [Fact]
