@@ -765,6 +765,7 @@ namespace Fenratro
             {
                 Name = GameData.Exterior.ContainsKey(GameConfig.Player) ? GameData.Exterior[GameConfig.Player].FullName() : string.Empty,
                 HasData = true,
+                QuestName = Data.Get<Quest>(GameData.Quest.InProgress[(int)QuestManager.QuestKind.Mainline])?.Name,
                 GameVersion = GameConfig.GameVersion,
                 Year = GameData.Round.CurrentYear,
                 Month = (GameData.Round.CurrentRound - 1) % RoundManager.RoundsPerYear / 2 + 1,

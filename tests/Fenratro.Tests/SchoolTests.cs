@@ -45,10 +45,13 @@ namespace Fenratro.Tests
         }
 
         [Fact]
-        public void SettingsMenuOfTheNurturanceMenuSavesAndGoesToTheTitle()
+        public void SettingsMenuOfTheNurturanceMenuSavesWithTheQuestAndGoesToTheTitle()
         {
-            Run("Alpha2\nwait 60\nclick Buttons/Save\nwait 60\nclick Slot3\nwait 60\nAlpha2\nwait 60\nAlpha2\nwait 60\n" +
-                "click Buttons/Title\nwait 30\nclick Buttons/confirm\nwait 200");
+            // The slot's title is the main quest in progress.
+            string screen = Run("Alpha2\nwait 60\nclick Buttons/Save\nwait 60\nclick Slot3\nwait 60\nscreen\nAlpha2\nwait 60\nAlpha2\nwait 60\n" +
+                "click Buttons/Title\nwait 30\nclick Buttons/confirm\nwait 200").Replace("\r", "");
+
+            Assert.Contains("title\n              text: \"入學報到\"", screen.Substring(screen.IndexOf("Slot3")));
 
             Assert.True(File.Exists(Path.Combine(Folder, "PersistentData", "SaveData", "PathOfWuxia_03.save")));
             Assert.Equal("MainMenu", Game.FSM.enabledState.stateName);
