@@ -222,7 +222,7 @@ namespace Fenratro.Data
             // 加入自己
             defGameData.Community.Add(GameConfig.Player, new CommunityData(true));
             // 預設相關角色
-            defGameData.Community.Add("in0102", new CommunityData(false));
+            defGameData.Community.Add("in0102", new CommunityData(true));
             defGameData.Community.Add("in0106", new CommunityData(false));
             defGameData.Community.Add("in0103", new CommunityData(false));
             defGameData.Community.Add("in0107", new CommunityData(false));

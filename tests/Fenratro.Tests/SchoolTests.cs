@@ -32,10 +32,11 @@ namespace Fenratro.Tests
         [Fact]
         public void HomeShowsAttributesMoneyAndDate()
         {
+            // On the first map, where the home opens on the first companion; the player is picked.
             string screen = Run("screen\nC\nwait 60\nclick community/Content/Item0\nwait 10\n#home\nscreen", new Dictionary<string, Action>
             {
                 ["#home"] = () => Assert.Equal("UIOpen", Game.FSM.enabledState.stateName),
-            });
+            }, toDorm: false);
 
             Assert.Contains("Date: \"第1年 第1旬 時段1\"", screen);
             string home = screen.Substring(screen.IndexOf("UIHome"));
