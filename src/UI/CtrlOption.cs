@@ -1,6 +1,7 @@
 using UnityEngine;
 using Fenratro.Data;
 using System.Collections.Generic;
+using System.Linq;
 using Fenratro.Controller;
 using Fenratro.Utility;
 using System;
@@ -477,9 +478,9 @@ namespace Fenratro.UI
         public void HotkeyOptionsOnShow(OptionData data, bool show = true)
         {
             sort[UIOption.TabType.HotKey].Clear();
-            // Rows follow Key enum order, skipping None and any key the view marks as an
-            // exception.
-            foreach (Key key in System.Enum.GetValues(typeof(Key)))
+            // Rows follow Key enum order, one a value (the stick, trigger and skill names share
+            // the values of keys), skipping None and any key the view marks as an exception.
+            foreach (Key key in System.Enum.GetValues(typeof(Key)).Cast<Key>().Distinct())
             {
                 if (key == Key.None)
                     continue;

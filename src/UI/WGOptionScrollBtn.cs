@@ -204,29 +204,38 @@ namespace Fenratro.UI
 		/// </summary>
 		private string HotKeyName(string name)
         {
-			// Maps an input name to its display text from the string table; axis group names,
+			// Maps an input name to its display text from the string table; a key that shares its
+			// value with a stick, trigger or skill name has that name's title; axis group names,
 			// d-pad, Home and unknown names get an empty title, and a missing table entry gives
 			// null.
 			switch (name)
             {
 				case "LeftAxis":
 					return "";
+				case "Up":
 				case "LeftAxisUp":
 					return Data.Get<StringTable>("SecondaryInterface3102")?.Text;
+				case "Down":
 				case "LeftAxisDown":
 					return Data.Get<StringTable>("SecondaryInterface3103")?.Text;
+				case "Left":
 				case "LeftAxisLeft":
 					return Data.Get<StringTable>("SecondaryInterface3104")?.Text;
+				case "Right":
 				case "LeftAxisRight":
 					return Data.Get<StringTable>("SecondaryInterface3105")?.Text;
 				case "RightAxis":
 					return "";
+				case "PageUp":
 				case "RightAxisUp":
 					return Data.Get<StringTable>("SecondaryInterface3125")?.Text;
+				case "PageDown":
 				case "RightAxisDown":
 					return Data.Get<StringTable>("SecondaryInterface3126")?.Text;
+				case "Right2":
 				case "RightAxisLeft":
 					return Data.Get<StringTable>("SecondaryInterface3123")?.Text;
+				case "Up2":
 				case "RightAxisRight":
 					return Data.Get<StringTable>("SecondaryInterface3124")?.Text;
 				case "DPadUp":
@@ -245,32 +254,44 @@ namespace Fenratro.UI
 					return Data.Get<StringTable>("SecondaryInterface3106")?.Text;
 				case "Cancel":
 					return Data.Get<StringTable>("SecondaryInterface3107")?.Text;
+				case "Y2":
 				case "LB":
 					return Data.Get<StringTable>("SecondaryInterface3112")?.Text;
+				case "X2":
 				case "RB":
 					return Data.Get<StringTable>("SecondaryInterface3113")?.Text;
+				case "ZL":
 				case "LT":
 					return Data.Get<StringTable>("SecondaryInterface3110")?.Text;
+				case "ZR":
 				case "RT":
 					return Data.Get<StringTable>("SecondaryInterface3111")?.Text;
 				case "Menu":
 					return Data.Get<StringTable>("SecondaryInterface3114")?.Text;
 				case "Home":
 					return "";
+				case "First":
 				case "Skill01":
 					return Data.Get<StringTable>("SecondaryInterface3115")?.Text;
+				case "Second":
 				case "Skill02":
 					return Data.Get<StringTable>("SecondaryInterface3116")?.Text;
+				case "Third":
 				case "Skill03":
 					return Data.Get<StringTable>("SecondaryInterface3117")?.Text;
+				case "Fourth":
 				case "Skill04":
 					return Data.Get<StringTable>("SecondaryInterface3118")?.Text;
+				case "Fifth":
 				case "SpecialSkill":
 					return Data.Get<StringTable>("SecondaryInterface3119")?.Text;
+				case "Sixth":
 				case "SwitchEquip":
 					return Data.Get<StringTable>("SecondaryInterface3120")?.Text;
+				case "Function3":
 				case "UsePotion":
 					return Data.Get<StringTable>("SecondaryInterface3121")?.Text;
+				case "Function4":
 				case "Rest":
 					return Data.Get<StringTable>("SecondaryInterface3122")?.Text;
 				default:

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Text.RegularExpressions;
 using Fenratro.Data;
 using Xunit;
 
@@ -100,7 +101,10 @@ namespace Fenratro.Tests
             Assert.Equal(0.8f, GameConfig.MusicVolume, 3);
             Assert.True(GameConfig.IsShowNormalGrid);
             Assert.Equal(UnityEngine.KeyCode.I, Game.Input.GetKeyCode(Controller.InputType.Keyboard, Controller.Key.Up));
-            Assert.Contains("Text: \"I\"", screen);
+            // Each key once, with its title (Up shares its value with the left stick's up).
+            Assert.Single(Regex.Matches(screen, "Text: \"I\""));
+            Assert.Equal(new[] { "選單", "上移", "下移", "左移", "右移" },
+                Regex.Matches(screen, "HotKeyTitle: \"(.*)\"").Select(m => m.Groups[1].Value).Take(5));
         }
 
         [Fact]
