@@ -41,6 +41,8 @@ namespace Fenratro.Tests
                 "click Buttons/submit\nwait 10\nclick Gender_Male\nwait 5\nclick Head_3\nwait 5\ntype InputLastName 林\ntype InputFirstName 小雨\nclick UIRegistration/Confirm\nwait 300");
 
             Assert.Contains("Message: \"還有 50 點屬性點與 1 點特性點未分配，確定嗎？\"", screen);
+            // The form opens with the new player's gender marked, and that one only.
+            Assert.Single(Regex.Matches(screen.Substring(0, screen.IndexOf("Message:")), "GenderSelect"));
             Assert.Contains("Message: \"還有 1 點特性點未分配，確定嗎？\"", screen);
             Assert.Contains("Message: \"請輸入名字\"", screen);
             Assert.Equal("InGame", Game.FSM.enabledState.stateName);
