@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
 using Fenratro.Data;
 using Fenratro.UI;
@@ -31,16 +32,30 @@ namespace Fenratro.Tests
         [Fact]
         public void HomeShowsAttributesMoneyAndDate()
         {
+            // On the first map, where the home opens on the first companion; the player is picked.
             string screen = Run("screen\nC\nwait 60\nclick community/Content/Item0\nwait 10\n#home\nscreen", new Dictionary<string, Action>
             {
                 ["#home"] = () => Assert.Equal("UIOpen", Game.FSM.enabledState.stateName),
-            });
+            }, toDorm: false);
 
             Assert.Contains("Date: \"第1年 第1旬 時段1\"", screen);
             string home = screen.Substring(screen.IndexOf("UIHome"));
             Assert.Contains($"money\n        text: \"{Game.GameData.Money}\"", home.Replace("\r", ""));
             Assert.Contains($"str\n          text: \"{Player.GetUpgradeableProperty(CharacterUpgradableProperty.Str)}\"", home.Replace("\r", ""));
             Assert.Contains("fullName\n          text: \"林", home.Replace("\r", ""));
+        }
+
+        [Fact]
+        public void SettingsMenuOfTheNurturanceMenuSavesWithTheQuestAndGoesToTheTitle()
+        {
+            // The slot's title is the main quest in progress.
+            string screen = Run("Alpha2\nwait 60\nclick Buttons/Save\nwait 60\nclick Slot3\nwait 60\nscreen\nAlpha2\nwait 60\nAlpha2\nwait 60\n" +
+                "click Buttons/Title\nwait 30\nclick Buttons/confirm\nwait 200").Replace("\r", "");
+
+            Assert.Contains("title\n              text: \"入學報到\"", screen.Substring(screen.IndexOf("Slot3")));
+
+            Assert.True(File.Exists(Path.Combine(Folder, "PersistentData", "SaveData", "PathOfWuxia_03.save")));
+            Assert.Equal("MainMenu", Game.FSM.enabledState.stateName);
         }
 
         [Fact]
