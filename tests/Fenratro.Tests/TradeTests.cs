@@ -67,7 +67,7 @@ namespace Fenratro.Tests
         [Fact]
         public void ShopSellsAGoodThatThePawnshopBuysBack()
         {
-            RunTrade("shop", new Dictionary<string, Action>
+            string[] screens = RunTrade("shop", new Dictionary<string, Action>
             {
                 ["#bought"] = () =>
                 {
@@ -77,6 +77,9 @@ namespace Fenratro.Tests
                 },
             });
 
+            // back in the facilities, none is marked new any more
+            Assert.Contains("商店", screens[0]);
+            Assert.DoesNotContain("NoticeNew", screens[0]);
             Assert.Equal(470, Data.Money);
             Assert.Equal(0, Count("pm0101"));
         }
