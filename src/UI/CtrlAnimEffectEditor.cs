@@ -42,7 +42,7 @@ namespace Fenratro.UI
                 : new Dictionary<string, ModelAnimEffectEditor.Effect>();
             View.UpdateView(effects.Keys.OrderBy(id => id).ToList(), "EffectDesList");
             View.UpdateView(Game.Data.Get<AnimationMapping>().Values.SelectMany(mapping => mapping.Select(pair => pair.Item2))
-                .Where(clip => !string.IsNullOrEmpty(clip)).Distinct().OrderBy(clip => clip).ToList(), "AnimList");
+                .Where(clip => !string.IsNullOrEmpty(clip)).Distinct().OrderBy(clip => clip).Prepend(string.Empty).ToList(), "AnimList");
             View.UpdateView(ModelAnimEffectEditor.EventTypes.Keys.ToList(), "EventList");
             ShowEffect();
         }

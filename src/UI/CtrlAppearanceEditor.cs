@@ -110,7 +110,7 @@ namespace Fenratro.UI
         private static List<string> Options(IEnumerable<string> values) =>
             values.Where(value => !string.IsNullOrEmpty(value)).Distinct().OrderBy(value => value).ToList();
 
-        private void UpdateLoadList() => View.UpdateDropList(appearances.Keys.OrderBy(id => id).ToList(), nameof(AppearanceData.load));
+        private void UpdateLoadList() => View.UpdateDropList(appearances.Keys.OrderBy(id => id).Prepend(string.Empty).ToList(), nameof(AppearanceData.load));
 
         private void ShowAll()
         {

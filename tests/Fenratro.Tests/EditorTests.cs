@@ -20,18 +20,21 @@ namespace Fenratro.Tests
         public void AppearanceEditorSavesAChangedPartThatReopeningShows()
         {
             // Load the second look (主角（女）, hair Hair_02), give it the first hair, save.
-            Open("UIAppearanceEditor", "click load/drop\nclick Item 1: ap0002\nclick hair/drop\nclick Item 0: Hair_01\nclick 存檔\n");
+            Open("UIAppearanceEditor", "click load/drop\nclick Item 2: ap0002\nclick hair/drop\nclick Item 0: Hair_01\nclick 存檔\n");
 
-            string screen = Open("UIAppearanceEditor", "click load/drop\nclick Item 1: ap0002\nscreen\n");
-            Assert.Contains("input: \"主角（女）\"", screen);
-            Assert.Matches("hair\\s+drop\\s+Label: \"Hair_01\"", screen);
+            // The first look of the list loads too.
+            string[] screens = Open("UIAppearanceEditor", "click load/drop\nclick Item 1: ap0001\nscreen\n" +
+                "click load/drop\nclick Item 2: ap0002\nscreen\n").Split("Canvas3D");
+            Assert.Contains("input: \"主角（男）\"", screens[0]);
+            Assert.Contains("input: \"主角（女）\"", screens[1]);
+            Assert.Matches("hair\\s+drop\\s+Label: \"Hair_01\"", screens[1]);
         }
 
         [Fact]
         public void AnimEffectEditorSavesAnEventThatReopeningListsAndRefusesANonNumericId()
         {
-            // Pick an animation, pause it half way, add an effect event there and set its values.
-            string screen = Open("UIAnimEffectEditor", "click AnimList/drop\nclick Item 1: Fist_Run\n" +
+            // Pick the first animation, pause it half way, add an effect event there and set its values.
+            string screen = Open("UIAnimEffectEditor", "click AnimList/drop\nclick Item 1: Fist_Await\n" +
                 "click BtnPlay\nwait 29\nclick BtnPause\nclick EventList/drop\nclick Item 4: 播放特效\nclick EventList/Use\n" +
                 "type prefabName fx_hit\ntype timeout 2.5\n" +
                 "type EffectID abc\nclick 9000104\nscreen\ntype EffectID 9001\nclick 9000104\n");
@@ -41,7 +44,7 @@ namespace Fenratro.Tests
 
             screen = Open("UIAnimEffectEditor", "click EffectDesList/Use\nscreen\n");
             Assert.Matches("EffectDesList\\s+drop\\s+Label: \"9001\"", screen);
-            Assert.Matches("AnimList\\s+drop\\s+Label: \"Fist_Run\"", screen);
+            Assert.Matches("AnimList\\s+drop\\s+Label: \"Fist_Await\"", screen);
             Assert.Matches("events\\s+drop\\s+Label: \"0.50 播放特效\"", screen);
             Assert.Matches("prefabName\\s+input: \"fx_hit\"", screen);
             Assert.Matches("timeout\\s+input: \"2.5\"", screen);
