@@ -108,7 +108,7 @@ namespace Fenratro.UI
         }
 
         private static List<string> Options(IEnumerable<string> values) =>
-            values.Where(value => !string.IsNullOrEmpty(value)).Distinct().OrderBy(value => value).ToList();
+            values.Where(value => !string.IsNullOrEmpty(value)).Distinct().OrderBy(value => value).Prepend(string.Empty).ToList();
 
         private void UpdateLoadList() => View.UpdateDropList(appearances.Keys.OrderBy(id => id).Prepend(string.Empty).ToList(), nameof(AppearanceData.load));
 

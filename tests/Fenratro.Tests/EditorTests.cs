@@ -1,4 +1,5 @@
 using System.IO;
+using Newtonsoft.Json.Linq;
 using Xunit;
 
 namespace Fenratro.Tests
@@ -20,7 +21,7 @@ namespace Fenratro.Tests
         public void AppearanceEditorSavesAChangedPartThatReopeningShows()
         {
             // Load the second look (主角（女）, hair Hair_02), give it the first hair, save.
-            Open("UIAppearanceEditor", "click load/drop\nclick Item 2: ap0002\nclick hair/drop\nclick Item 0: Hair_01\nclick 存檔\n");
+            Open("UIAppearanceEditor", "click load/drop\nclick Item 2: ap0002\nclick hair/drop\nclick Item 1: Hair_01\nclick 存檔\n");
 
             // The first look of the list loads too.
             string[] screens = Open("UIAppearanceEditor", "click load/drop\nclick Item 1: ap0001\nscreen\n" +
@@ -28,6 +29,19 @@ namespace Fenratro.Tests
             Assert.Contains("input: \"主角（男）\"", screens[0]);
             Assert.Contains("input: \"主角（女）\"", screens[1]);
             Assert.Matches("hair\\s+drop\\s+Label: \"Hair_01\"", screens[1]);
+        }
+
+        [Fact]
+        public void AppearanceEditorSavesANewLookWithThePartsItShows()
+        {
+            // A new look shows no parts until one is chosen; the first hair of the list can be.
+            string screen = Open("UIAppearanceEditor", "click 新建\ntype id ap0009\nclick hair/drop\nclick Item 1: Hair_01\nscreen\nclick 存檔\n");
+            Assert.Matches("elementModel\\s+drop\\s+Label\\n", screen);
+            Assert.Matches("hair\\s+drop\\s+Label: \"Hair_01\"", screen);
+
+            var look = JObject.Parse(File.ReadAllText(Path.Combine(Folder, "PersistentData", "Editor", "Appearance.json")))["ap0009"];
+            Assert.Equal("", (string)look["ElementModel"]);
+            Assert.Equal("Hair_01", (string)look["Hair"]);
         }
 
         [Fact]
