@@ -10,7 +10,8 @@ namespace Fenratro.UI
     /// <summary>
     /// Controller of the appearance editor: looks are read from the Appearance table, or from the
     /// editor's file under the persistent data path once one has been saved; a look is chosen by
-    /// id, its parts changed from lists of the parts the looks use, and saved to that file.
+    /// id, its parts changed from lists of the parts that these looks and the table's use, and
+    /// saved to that file.
     /// </summary>
     public class CtrlAppearanceEditor : UIController
     {
@@ -74,21 +75,18 @@ namespace Fenratro.UI
         /// </summary>
         public void Initialization()
         {
-            if (File.Exists(FilePath))
+            var table = Game.Data.Get<Appearance>().Values.ToDictionary(row => row.Id, row => new AppearanceData
             {
-                appearances = JsonConvert.DeserializeObject<Dictionary<string, AppearanceData>>(File.ReadAllText(FilePath));
-            }
-            else
-            {
-                appearances = Game.Data.Get<Appearance>().Values.ToDictionary(row => row.Id, row => new AppearanceData
-                {
-                    Id = row.Id, Description = row.Description, ElementModel = row.ElementModel, Hair = row.Hair,
-                    Head = row.Head, Body = row.Body, Hand_L = row.Hand_L, Hand_R = row.Hand_R, Pelvis_F = row.Pelvis_F,
-                    Pelvis_L = row.Pelvis_L, Pelvis_R = row.Pelvis_R, Spine1_B = row.Spine1_B,
-                });
-            }
+                Id = row.Id, Description = row.Description, ElementModel = row.ElementModel, Hair = row.Hair,
+                Head = row.Head, Body = row.Body, Hand_L = row.Hand_L, Hand_R = row.Hand_R, Pelvis_F = row.Pelvis_F,
+                Pelvis_L = row.Pelvis_L, Pelvis_R = row.Pelvis_R, Spine1_B = row.Spine1_B,
+            });
+            appearances = File.Exists(FilePath)
+                ? JsonConvert.DeserializeObject<Dictionary<string, AppearanceData>>(File.ReadAllText(FilePath))
+                : table;
 
-            var looks = appearances.Values.ToList();
+            // The parts of the looks in the file and of the Appearance table.
+            var looks = appearances.Values.Concat(table.Values).ToList();
             List<string> accessories = looks.SelectMany(look => new[] { look.Hand_L, look.Hand_R, look.Pelvis_F, look.Pelvis_L, look.Pelvis_R, look.Spine1_B })
                 .Where(part => !string.IsNullOrEmpty(part)).Distinct().OrderBy(part => part).Prepend(string.Empty).ToList();
             View.UpdateDropList(Options(looks.Select(look => look.ElementModel)), "elementModel");

@@ -23,12 +23,14 @@ namespace Fenratro.Tests
             // Load the second look (主角（女）, hair Hair_02), give it the first hair, save.
             Open("UIAppearanceEditor", "click load/drop\nclick Item 2: ap0002\nclick hair/drop\nclick Item 1: Hair_01\nclick 存檔\n");
 
-            // The first look of the list loads too.
+            // The first look of the list loads too; the hair that no saved look wears any more is
+            // still offered, as the Appearance table has it.
             string[] screens = Open("UIAppearanceEditor", "click load/drop\nclick Item 1: ap0001\nscreen\n" +
-                "click load/drop\nclick Item 2: ap0002\nscreen\n").Split("Canvas3D");
+                "click load/drop\nclick Item 2: ap0002\nclick hair/drop\nscreen\n").Split("Canvas3D");
             Assert.Contains("input: \"主角（男）\"", screens[0]);
             Assert.Contains("input: \"主角（女）\"", screens[1]);
             Assert.Matches("hair\\s+drop\\s+Label: \"Hair_01\"", screens[1]);
+            Assert.Contains("Item 2: Hair_02", screens[1]);
         }
 
         [Fact]
