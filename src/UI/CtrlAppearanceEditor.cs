@@ -56,6 +56,7 @@ namespace Fenratro.UI
             nameof(AppearanceData.Hair), nameof(AppearanceData.Head), nameof(AppearanceData.Body),
             nameof(AppearanceData.Hand_L), nameof(AppearanceData.Hand_R), nameof(AppearanceData.Pelvis_F),
             nameof(AppearanceData.Pelvis_L), nameof(AppearanceData.Pelvis_R), nameof(AppearanceData.Spine1_B),
+            nameof(AppearanceData.Weapon), nameof(AppearanceData.IsHandheld),
         };
 
         private Dictionary<string, AppearanceData> appearances = new Dictionary<string, AppearanceData>();
@@ -98,7 +99,7 @@ namespace Fenratro.UI
             View.UpdateDropList(accessories, nameof(AppearanceData.ha_Pelvis_L));
             View.UpdateDropList(accessories, nameof(AppearanceData.ha_Pelvis_R));
             View.UpdateDropList(accessories, nameof(AppearanceData.ha_Spine1_B));
-            View.UpdateDropList(Options(Game.Data.Get<Props>().Values.Where(props => props.PropsType == PropsType.Weapon).Select(props => props.Model)), nameof(AppearanceData.weapon));
+            View.UpdateDropList(Options(Game.Data.Get<Props>().Values.Where(props => props.PropsType == PropsType.Weapon).Select(props => props.Id)), nameof(AppearanceData.weapon));
             View.UpdateDropList(new List<string>(), nameof(AppearanceData.browse_animation));
             View.UpdateDropList(new List<string>(), nameof(AppearanceData.emotion));
             UpdateLoadList();

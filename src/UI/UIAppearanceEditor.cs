@@ -348,6 +348,12 @@ namespace Fenratro.UI
                 case nameof(CtrlAppearanceEditor.AppearanceData.Spine1_B):
                     spine1_B?.SetCurrent(data.Spine1_B);
                     break;
+                case nameof(CtrlAppearanceEditor.AppearanceData.Weapon):
+                    weapon?.SetCurrent(data.Weapon);
+                    break;
+                case nameof(CtrlAppearanceEditor.AppearanceData.IsHandheld):
+                    isHandheld.isOn = data.IsHandheld;
+                    break;
                 case nameof(CtrlAppearanceEditor.AppearanceData.load):
                     load?.SetCurrent(sender.ToString());
                     break;

@@ -1,5 +1,9 @@
+using System;
+using System.Collections.Generic;
 using System.IO;
+using Fenratro.Start;
 using Newtonsoft.Json.Linq;
+using UnityEngine.UI;
 using Xunit;
 
 namespace Fenratro.Tests
@@ -11,26 +15,33 @@ namespace Fenratro.Tests
     public class EditorTests : ScriptedGame
     {
         /// <summary>Opens the form alone, runs the script and returns what it printed.</summary>
-        private static string Open(string form, string script)
+        private static string Open(string form, string script, Dictionary<string, Action> hooks = null)
         {
             UnityEngine.Host.Reset();
-            return Run(script, form: form);
+            return Run(script, hooks, form);
         }
 
         [Fact]
         public void AppearanceEditorSavesAChangedPartThatReopeningShows()
         {
-            // Load the second look (主角（女）, hair Hair_02), give it the first hair, save.
-            Open("UIAppearanceEditor", "click load/drop\nclick Item 2: ap0002\nclick hair/drop\nclick Item 1: Hair_01\nclick 存檔\n");
+            // Load the second look (主角（女）, hair Hair_02), give it the first hair and a weapon in
+            // hand, save.
+            Open("UIAppearanceEditor", "click load/drop\nclick Item 2: ap0002\nclick hair/drop\nclick Item 1: Hair_01\n" +
+                "click weapon/drop\nclick Item 1: pw0001\nclick isHandheld\nclick 存檔\n");
 
+            bool handheld = false;
             // The first look of the list loads too; the hair that no saved look wears any more is
             // still offered, as the Appearance table has it.
             string[] screens = Open("UIAppearanceEditor", "click load/drop\nclick Item 1: ap0001\nscreen\n" +
-                "click load/drop\nclick Item 2: ap0002\nclick hair/drop\nscreen\n").Split("Canvas3D");
+                "click load/drop\nclick Item 2: ap0002\nhandheld\nclick hair/drop\nscreen\n",
+                new Dictionary<string, Action> { ["handheld"] = () => handheld = ScriptRunner.Find("isHandheld").GetComponent<Toggle>().isOn })
+                .Split("Canvas3D");
             Assert.Contains("input: \"主角（男）\"", screens[0]);
             Assert.Contains("input: \"主角（女）\"", screens[1]);
             Assert.Matches("hair\\s+drop\\s+Label: \"Hair_01\"", screens[1]);
             Assert.Contains("Item 2: Hair_02", screens[1]);
+            Assert.Matches("weapon\\s+drop\\s+Label: \"pw0001\"", screens[1]);
+            Assert.True(handheld);
         }
 
         [Fact]
