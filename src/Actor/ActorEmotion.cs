@@ -1,3 +1,4 @@
+using Fenratro.Data;
 using UnityEngine;
 
 namespace Fenratro.Actor
@@ -8,5 +9,9 @@ namespace Fenratro.Actor
     /// </summary>
     public class ActorEmotion : MonoBehaviour
     {
+        /// <summary>
+        /// The emotion that the face shows.
+        /// </summary>
+        public EmotionType Emotion { get; set; }
     }
 }

@@ -41,11 +41,16 @@ namespace Fenratro.UI
                 ? JsonConvert.DeserializeObject<Dictionary<string, ModelAnimEffectEditor.Effect>>(File.ReadAllText(FilePath), AnimatorEventTrack.SerializeSetting)
                 : new Dictionary<string, ModelAnimEffectEditor.Effect>();
             View.UpdateView(effects.Keys.OrderBy(id => id).ToList(), "EffectDesList");
-            View.UpdateView(Game.Data.Get<AnimationMapping>().Values.SelectMany(mapping => mapping.Select(pair => pair.Item2))
-                .Where(clip => !string.IsNullOrEmpty(clip)).Distinct().OrderBy(clip => clip).Prepend(string.Empty).ToList(), "AnimList");
+            View.UpdateView(Clips, "AnimList");
             View.UpdateView(ModelAnimEffectEditor.EventTypes.Keys.ToList(), "EventList");
             ShowEffect();
         }
+
+        /// <summary>
+        /// The clips that the animation mappings name, after an empty entry.
+        /// </summary>
+        public static List<string> Clips => Game.Data.Get<AnimationMapping>().Values.SelectMany(mapping => mapping.Select(pair => pair.Item2))
+            .Where(clip => !string.IsNullOrEmpty(clip)).Distinct().OrderBy(clip => clip).Prepend(string.Empty).ToList();
 
         private void ShowEffect()
         {

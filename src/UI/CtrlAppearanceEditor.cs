@@ -1,6 +1,8 @@
+using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using Fenratro.Actor;
 using Fenratro.Data;
 using Newtonsoft.Json;
 using UnityEngine;
@@ -65,6 +67,11 @@ namespace Fenratro.UI
 
         private new UIAppearanceEditor View => base.View as UIAppearanceEditor;
 
+        /// <summary>
+        /// The model of the view that previews animations and emotions.
+        /// </summary>
+        private ActorController Model => View.GetComponentInChildren<ActorController>();
+
         private static string FilePath => Path.Combine(Application.persistentDataPath, FileName);
 
         public CtrlAppearanceEditor(UIAppearanceEditor view) : base(view)
@@ -100,8 +107,8 @@ namespace Fenratro.UI
             View.UpdateDropList(accessories, nameof(AppearanceData.ha_Pelvis_R));
             View.UpdateDropList(accessories, nameof(AppearanceData.ha_Spine1_B));
             View.UpdateDropList(Options(Game.Data.Get<Props>().Values.Where(props => props.PropsType == PropsType.Weapon).Select(props => props.Id)), nameof(AppearanceData.weapon));
-            View.UpdateDropList(new List<string>(), nameof(AppearanceData.browse_animation));
-            View.UpdateDropList(new List<string>(), nameof(AppearanceData.emotion));
+            View.UpdateDropList(CtrlAnimEffectEditor.Clips, nameof(AppearanceData.browse_animation));
+            View.UpdateDropList(Enum.GetNames(typeof(EmotionType)).Prepend(string.Empty).ToList(), nameof(AppearanceData.emotion));
             UpdateLoadList();
             View.AnchorActive(false);
         }
@@ -180,10 +187,14 @@ namespace Fenratro.UI
         public void Handheld(bool isOn) => data.IsHandheld = isOn;
 
         /// <summary>
-        /// Previewing animations needs the 3D model, which this build does not show.
+        /// Plays the chosen clip on the model.
         /// </summary>
-        public void BeowseAnimation(string value, int index) => Debug.Log($"AppearanceEditor: animation {value}");
+        public void BeowseAnimation(string value, int index)
+        {
+            if (!string.IsNullOrEmpty(value)) Model.PlayAnimation(value, null);
+        }
 
-        public void ChanegeEmotion(string value, int index) => View.UpdateView(value, nameof(AppearanceData.emotion));
+        public void ChanegeEmotion(string value, int index) =>
+            Model.ActorEmotion.Emotion = Enum.TryParse(value, out EmotionType emotion) ? emotion : EmotionType.General;
     }
 }

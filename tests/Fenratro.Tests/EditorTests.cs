@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using Fenratro.Actor;
 using Fenratro.Start;
 using Newtonsoft.Json.Linq;
 using UnityEngine.UI;
@@ -55,6 +56,24 @@ namespace Fenratro.Tests
             var look = JObject.Parse(File.ReadAllText(Path.Combine(Folder, "PersistentData", "Editor", "Appearance.json")))["ap0009"];
             Assert.Equal("", (string)look["ElementModel"]);
             Assert.Equal("Hair_01", (string)look["Hair"]);
+        }
+
+        [Fact]
+        public void AppearanceEditorPlaysTheChosenAnimationAndEmotionOnTheModel()
+        {
+            string clip = null, emotion = null;
+            Open("UIAppearanceEditor", "click 新建\nclick browse_animation/drop\nclick Item 1: Fist_Await\n" +
+                "click emotion/drop\nclick Item 3: Angry\nmodel\n", new Dictionary<string, Action>
+                {
+                    ["model"] = () =>
+                    {
+                        var model = UnityEngine.Object.FindObjectOfType<ActorController>();
+                        clip = model["custom"]?.name;
+                        emotion = model.ActorEmotion.Emotion.ToString();
+                    },
+                });
+            Assert.Contains("Fist_Await", clip);
+            Assert.Equal("Angry", emotion);
         }
 
         [Fact]
