@@ -125,7 +125,10 @@ namespace Fenratro.UI
             }
             View.SetWarringText(string.Empty);
             if (field.Name == nameof(AnimatorEventNode.time))
+            {
                 model.Current.EventList.Sort((a, b) => a.time.CompareTo(b.time));
+                View.EventNodePanel.ShowList(model.Current.EventList, model.SelectedEvent);
+            }
         }
 
         public void OnNodeColorChange(int color)

@@ -51,12 +51,17 @@ namespace Fenratro.UI
         /// </summary>
         public void ShowEvents(List<AnimatorEventNode> list, AnimatorEventNode selected, int color)
         {
+            ShowList(list, selected);
+            ShowValues(selected, color);
+        }
+
+        /// <summary>
+        /// Lists the events again in their order, the chosen one shown as chosen; its values stay.
+        /// </summary>
+        public void ShowList(List<AnimatorEventNode> list, AnimatorEventNode selected)
+        {
             events.UpdateDropList(list.Select(node => $"{node.time:0.00} {ModelAnimEffectEditor.NameOf(node)}").ToList());
-            int index = selected == null ? -1 : list.IndexOf(selected);
-            // The list starts at its first entry, so choosing another one is heard as a choice
-            // (and the controller shows its values).
-            if (index > 0) events.SetCurrent(index);
-            else ShowValues(selected, color);
+            events.drop.SetValueWithoutNotify(Math.Max(0, list.IndexOf(selected)));
         }
 
         /// <summary>

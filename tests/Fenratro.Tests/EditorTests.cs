@@ -77,6 +77,19 @@ namespace Fenratro.Tests
         }
 
         [Fact]
+        public void AnimEffectEditorListsTheEventsAgainWhenATimeIsEdited()
+        {
+            // A camera shake at a quarter of the animation, a sound at half of it moved to 0.1.
+            string[] screens = Open("UIAnimEffectEditor", "click AnimList/drop\nclick Item 1: Fist_Await\n" +
+                "click BtnPlay\nwait 14\nclick BtnPause\nclick EventList/drop\nclick Item 6: 攝影機震動\nclick EventList/Use\n" +
+                "click BtnPause\nwait 14\nclick BtnPause\nclick EventList/drop\nclick Item 0: 播放音效\nclick EventList/Use\n" +
+                "type time 0.1\nscreen\nclick events/drop\nclick Item 1: 0.25 攝影機震動\nscreen\n").Split("Canvas3D");
+            Assert.Matches("events\\s+drop\\s+Label: \"0.10 播放音效\"", screens[0]);
+            Assert.Matches("events\\s+drop\\s+Label: \"0.25 攝影機震動\"", screens[1]);
+            Assert.Matches("duration\\s+input: \"1\"", screens[1]);
+        }
+
+        [Fact]
         public void AnimEffectEditorSavesAnEventThatReopeningListsAndRefusesANonNumericId()
         {
             // Pick the first animation, pause it half way, add an effect event there and set its values.

@@ -48,6 +48,13 @@ namespace UnityEngine.UI
             }
         }
 
+        /// <summary>Sets the chosen index without reporting it.</summary>
+        public void SetValueWithoutNotify(int input)
+        {
+            m_Value = options.Count == 0 ? 0 : Mathf.Clamp(input, 0, options.Count - 1);
+            RefreshShownValue();
+        }
+
         public void RefreshShownValue()
         {
             if (captionText != null)
