@@ -60,9 +60,18 @@ namespace Fenratro.UI
             View.PlayBar.UpdatePlayBar(model);
         }
 
-        private void ShowEvents() => View.EventNodePanel.ShowEvents(model.Current.EventList, model.SelectedEvent, SelectedColor);
+        private void ShowEvents()
+        {
+            View.EventNodePanel.ShowEvents(model.Current.EventList, model.SelectedEvent, SelectedColor);
+            View.UpdateView(model.Current.EventList, nameof(UIAnimEffectEditor.EventNodeList));
+        }
 
-        private int SelectedColor => model.SelectedEvent != null && model.NodeColors.TryGetValue(model.SelectedEvent, out int color) ? color : 0;
+        private int SelectedColor => ColorOf(model.SelectedEvent);
+
+        /// <summary>
+        /// The time-line colour of the event (an index into WGEventNode's colours).
+        /// </summary>
+        public int ColorOf(AnimatorEventNode node) => node != null && model.NodeColors.TryGetValue(node, out int color) ? color : 0;
 
         public void OnEffectIDInput(string text) => model.Current.Id = text;
 
@@ -128,12 +137,15 @@ namespace Fenratro.UI
             {
                 model.Current.EventList.Sort((a, b) => a.time.CompareTo(b.time));
                 View.EventNodePanel.ShowList(model.Current.EventList, model.SelectedEvent);
+                View.UpdateView(model.Current.EventList, nameof(UIAnimEffectEditor.EventNodeList));
             }
         }
 
         public void OnNodeColorChange(int color)
         {
-            if (model.SelectedEvent != null) model.NodeColors[model.SelectedEvent] = color;
+            if (model.SelectedEvent == null) return;
+            model.NodeColors[model.SelectedEvent] = color;
+            View.UpdateView(model.SelectedEvent, nameof(UIAnimEffectEditor.EventNode));
         }
 
         public void OnTryPlayClick() => PlayAnimation(model.SelectedEvent == null ? 0 : model.SelectedEvent.time, true);

@@ -49,6 +49,11 @@ namespace Fenratro.UI
                     if (sender is List<string> list) UpdateList(AnimList, list);
                     else AnimList.SetCurrent(sender as string);
                     break;
+                case nameof(EventNodeList):
+                    _clearEventNode();
+                    foreach (Effect node in (List<Effect>)sender) _addEventNode(node);
+                    break;
+                case nameof(EventNode): _setNodeColor(sender as Effect); break;
             }
         }
      
@@ -61,6 +66,8 @@ namespace Fenratro.UI
         
         private void _addEventNode(Fenratro.Animation.AnimatorEventNode node)
         {
+            _createWGEventNode().SetEventNode(node, Vector3.zero);
+            _setNodeColor(node);
         }
        
 
@@ -103,6 +110,7 @@ namespace Fenratro.UI
 
         private void _setNodeColor(Fenratro.Animation.AnimatorEventNode node)
         {
+            EventNodeList.Find(wgnode => wgnode.node == node)?.SetColor(Controller.ColorOf(node));
         }
         #endregion
         #region CREATEINFO

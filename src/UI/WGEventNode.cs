@@ -54,9 +54,15 @@ namespace Fenratro.UI
             ColorList.Add(Color.cyan);
         }
 
+        /// <summary>
+        /// Binds the node and places it on the time line by its time, pos from the line's origin.
+        /// </summary>
         public void SetEventNode(AnimatorEventNode node, Vector3 pos)
         {
-
+            this.node = node;
+            transform.localPosition = pos + new Vector3(Mathf.Lerp(minX, maxX, node.time), baseY + level * levelY, 0);
+            Text.text = ModelAnimEffectEditor.NameOf(node);
+            gameObject.SetActive(true);
         }
 
         /// <summary>
@@ -69,7 +75,8 @@ namespace Fenratro.UI
 
         public void SetColor(int idx)
         {
-
+            initColorLisr();
+            Image.color = ColorList[idx];
         }
 
         public void OnDrag(PointerEventData eventData)

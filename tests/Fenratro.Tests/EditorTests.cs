@@ -1,9 +1,12 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using Fenratro.Actor;
 using Fenratro.Start;
+using Fenratro.UI;
 using Newtonsoft.Json.Linq;
+using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
@@ -77,16 +80,28 @@ namespace Fenratro.Tests
         }
 
         [Fact]
-        public void AnimEffectEditorListsTheEventsAgainWhenATimeIsEdited()
+        public void AnimEffectEditorShowsTheEventsInTheListAndOnTheTimeLineAfterATimeEdit()
         {
-            // A camera shake at a quarter of the animation, a sound at half of it moved to 0.1.
+            // A red camera shake at a quarter of the animation, a sound at half of it moved to 0.1.
+            var nodes = new List<string>();
             string[] screens = Open("UIAnimEffectEditor", "click AnimList/drop\nclick Item 1: Fist_Await\n" +
                 "click BtnPlay\nwait 14\nclick BtnPause\nclick EventList/drop\nclick Item 6: 攝影機震動\nclick EventList/Use\n" +
+                "click colors/drop\nclick Item 2: red\n" +
                 "click BtnPause\nwait 14\nclick BtnPause\nclick EventList/drop\nclick Item 0: 播放音效\nclick EventList/Use\n" +
-                "type time 0.1\nscreen\nclick events/drop\nclick Item 1: 0.25 攝影機震動\nscreen\n").Split("Canvas3D");
+                "type time 0.1\nscreen\nnodes\nclick events/drop\nclick Item 1: 0.25 攝影機震動\nscreen\n",
+                new Dictionary<string, Action>
+                {
+                    ["nodes"] = () =>
+                    {
+                        foreach (var node in UnityEngine.Object.FindObjectsOfType<WGEventNode>())
+                            nodes.Add($"{node.Text.text} {node.transform.localPosition.x:0} {node.Image.color}");
+                    },
+                }).Split("Canvas3D");
             Assert.Matches("events\\s+drop\\s+Label: \"0.10 播放音效\"", screens[0]);
             Assert.Matches("events\\s+drop\\s+Label: \"0.25 攝影機震動\"", screens[1]);
             Assert.Matches("duration\\s+input: \"1\"", screens[1]);
+            // Each event has its node on the time line, at its time, in its colour.
+            Assert.Equal(new[] { $"播放音效 100 {Color.white}", $"攝影機震動 250 {Color.red}" }, nodes.OrderBy(node => node.Split(' ')[1]));
         }
 
         [Fact]
