@@ -201,7 +201,8 @@ namespace Fenratro.UI
         }
 
         /// <summary>
-        /// Advances a playing animation; at its end it starts over when looping, else stops.
+        /// Advances a playing animation, the time bar with it; at its end it starts over when
+        /// looping, else stops.
         /// </summary>
         public void Update()
         {
@@ -212,6 +213,7 @@ namespace Fenratro.UI
                 model.nowTime = model.isLoop ? 0 : model.maxTime;
                 model.isPlay = model.isLoop;
             }
+            View.TimeBar.SetValueWithoutNotify(model.nowTime / model.maxTime);
             View.PlayBar.UpdatePlayBar(model);
         }
     }

@@ -107,11 +107,15 @@ namespace Fenratro.Tests
         [Fact]
         public void AnimEffectEditorSavesAnEventThatReopeningListsAndRefusesANonNumericId()
         {
-            // Pick the first animation, pause it half way, add an effect event there and set its values.
+            // Pick the first animation, pause it half way (the time bar with it), add an effect
+            // event there and set its values.
+            float timeBar = 0;
             string screen = Open("UIAnimEffectEditor", "click AnimList/drop\nclick Item 1: Fist_Await\n" +
-                "click BtnPlay\nwait 29\nclick BtnPause\nclick EventList/drop\nclick Item 4: 播放特效\nclick EventList/Use\n" +
+                "click BtnPlay\nwait 29\nclick BtnPause\ntimeBar\nclick EventList/drop\nclick Item 4: 播放特效\nclick EventList/Use\n" +
                 "type prefabName fx_hit\ntype timeout 2.5\n" +
-                "type EffectID abc\nclick 9000104\nscreen\ntype EffectID 9001\nclick 9000104\n");
+                "type EffectID abc\nclick 9000104\nscreen\ntype EffectID 9001\nclick 9000104\n",
+                new Dictionary<string, Action> { ["timeBar"] = () => timeBar = UnityEngine.Object.FindObjectOfType<UIAnimEffectEditor>().TimeBar.value });
+            Assert.Equal(0.5f, timeBar, 0.01f);
             // The id that is not a number is refused with a warning and nothing is written.
             Assert.Contains("warringText: \"EffectID: abc ?\"", screen);
             Assert.DoesNotContain("abc", File.ReadAllText(Path.Combine(Folder, "PersistentData", "Editor", "AnimEffect.json")));

@@ -28,5 +28,8 @@ namespace UnityEngine.UI
                 onValueChanged.Invoke(v);
             }
         }
+
+        /// <summary>Sets the value without reporting it.</summary>
+        public void SetValueWithoutNotify(float input) => m_Value = Mathf.Clamp(input, minValue, maxValue);
     }
 }
