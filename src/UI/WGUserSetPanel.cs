@@ -1,4 +1,7 @@
+using Fenratro.Actor;
 using Fenratro.Animation;
+using Fenratro.Data;
+using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -46,6 +49,7 @@ namespace Fenratro.UI {
 			DefenderSet = FenratroUILayout.LableFeild("DefenderSet", "EditDefenderSet", new Vector3(0, 30,0));
 			FenratroUILayout.Space(0, 10);
 			DefenderList = FenratroUILayout.DropDown("DefenderList", "EditDefenderList", new Vector3(0, 30,0));
+			fillCharacterList(DefenderList, () => info.Defender);
 			FenratroUILayout.Space(0, 10);
 			FenratroUILayout.EndArea();
 		}
@@ -58,10 +62,25 @@ namespace Fenratro.UI {
 			AttackerSet = FenratroUILayout.LableFeild("AttackerSet", "EditAttackerSet", new Vector3(0, 30, 0));
 			FenratroUILayout.Space(0, 10);
 			AttackerList = FenratroUILayout.DropDown("AttackerList", "EditAttackerList", new Vector3(0, 30, 0));
+			fillCharacterList(AttackerList, () => info.Attacker);
 			FenratroUILayout.Space(0, 10);
 			FenratroUILayout.EndArea();
 		}
 
+		/// <summary>
+		/// Lists the characters, after an empty entry; the chosen one's model (as a battle unit's)
+		/// takes the place under the slot.
+		/// </summary>
+		void fillCharacterList(WGDropDown list, System.Func<GameObject> slot) {
+			list.Init();
+			list.UpdateDropList(Game.Data.Get<CharacterExterior>().Keys.OrderBy(id => id).Prepend(string.Empty).ToList());
+			list.OnSelectValue += (id, index) => {
+				foreach (Transform child in slot().transform)
+					Destroy(child.gameObject);
+				if (!string.IsNullOrEmpty(id))
+					new GameObject(id, typeof(Animator), typeof(UnitActorController)).transform.SetParent(slot().transform, false);
+			};
+		}
 
         AnimEffectEditorInfo info;
     }

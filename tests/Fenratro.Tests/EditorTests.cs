@@ -105,6 +105,17 @@ namespace Fenratro.Tests
         }
 
         [Fact]
+        public void AnimEffectEditorTriesTheEffectsOnTheChosenAttackerAndDefender()
+        {
+            // The defender chosen twice: the second choice takes the place of the first.
+            string screen = Open("UIAnimEffectEditor", "click AttackerList/drop\nclick Item 1: in0101\n" +
+                "click DefenderList/drop\nclick Item 3: in0103\nclick DefenderList/drop\nclick Item 2: in0102\nscreen\n");
+            Assert.Matches("AttackerList\\s+drop\\s+Label: \"in0101\"", screen);
+            Assert.Matches("DefenderList\\s+drop\\s+Label: \"in0102\"", screen);
+            Assert.Matches("Attacker\\s+in0101\\s+Defender\\s+in0102\\s+TimeBar", screen);
+        }
+
+        [Fact]
         public void AnimEffectEditorSavesAnEventThatReopeningListsAndRefusesANonNumericId()
         {
             // Pick the first animation, pause it half way (the time bar with it), add an effect
