@@ -41,11 +41,16 @@ namespace Fenratro.UI
                 ? JsonConvert.DeserializeObject<Dictionary<string, ModelAnimEffectEditor.Effect>>(File.ReadAllText(FilePath), AnimatorEventTrack.SerializeSetting)
                 : new Dictionary<string, ModelAnimEffectEditor.Effect>();
             View.UpdateView(effects.Keys.OrderBy(id => id).ToList(), "EffectDesList");
-            View.UpdateView(Game.Data.Get<AnimationMapping>().Values.SelectMany(mapping => mapping.Select(pair => pair.Item2))
-                .Where(clip => !string.IsNullOrEmpty(clip)).Distinct().OrderBy(clip => clip).ToList(), "AnimList");
+            View.UpdateView(Clips, "AnimList");
             View.UpdateView(ModelAnimEffectEditor.EventTypes.Keys.ToList(), "EventList");
             ShowEffect();
         }
+
+        /// <summary>
+        /// The clips that the animation mappings name, after an empty entry.
+        /// </summary>
+        public static List<string> Clips => Game.Data.Get<AnimationMapping>().Values.SelectMany(mapping => mapping.Select(pair => pair.Item2))
+            .Where(clip => !string.IsNullOrEmpty(clip)).Distinct().OrderBy(clip => clip).Prepend(string.Empty).ToList();
 
         private void ShowEffect()
         {
@@ -55,9 +60,18 @@ namespace Fenratro.UI
             View.PlayBar.UpdatePlayBar(model);
         }
 
-        private void ShowEvents() => View.EventNodePanel.ShowEvents(model.Current.EventList, model.SelectedEvent, SelectedColor);
+        private void ShowEvents()
+        {
+            View.EventNodePanel.ShowEvents(model.Current.EventList, model.SelectedEvent, SelectedColor);
+            View.UpdateView(model.Current.EventList, nameof(UIAnimEffectEditor.EventNodeList));
+        }
 
-        private int SelectedColor => model.SelectedEvent != null && model.NodeColors.TryGetValue(model.SelectedEvent, out int color) ? color : 0;
+        private int SelectedColor => ColorOf(model.SelectedEvent);
+
+        /// <summary>
+        /// The time-line colour of the event (an index into WGEventNode's colours).
+        /// </summary>
+        public int ColorOf(AnimatorEventNode node) => node != null && model.NodeColors.TryGetValue(node, out int color) ? color : 0;
 
         public void OnEffectIDInput(string text) => model.Current.Id = text;
 
@@ -120,12 +134,18 @@ namespace Fenratro.UI
             }
             View.SetWarringText(string.Empty);
             if (field.Name == nameof(AnimatorEventNode.time))
+            {
                 model.Current.EventList.Sort((a, b) => a.time.CompareTo(b.time));
+                View.EventNodePanel.ShowList(model.Current.EventList, model.SelectedEvent);
+                View.UpdateView(model.Current.EventList, nameof(UIAnimEffectEditor.EventNodeList));
+            }
         }
 
         public void OnNodeColorChange(int color)
         {
-            if (model.SelectedEvent != null) model.NodeColors[model.SelectedEvent] = color;
+            if (model.SelectedEvent == null) return;
+            model.NodeColors[model.SelectedEvent] = color;
+            View.UpdateView(model.SelectedEvent, nameof(UIAnimEffectEditor.EventNode));
         }
 
         public void OnTryPlayClick() => PlayAnimation(model.SelectedEvent == null ? 0 : model.SelectedEvent.time, true);
@@ -181,7 +201,8 @@ namespace Fenratro.UI
         }
 
         /// <summary>
-        /// Advances a playing animation; at its end it starts over when looping, else stops.
+        /// Advances a playing animation, the time bar with it; at its end it starts over when
+        /// looping, else stops.
         /// </summary>
         public void Update()
         {
@@ -192,6 +213,7 @@ namespace Fenratro.UI
                 model.nowTime = model.isLoop ? 0 : model.maxTime;
                 model.isPlay = model.isLoop;
             }
+            View.TimeBar.SetValueWithoutNotify(model.nowTime / model.maxTime);
             View.PlayBar.UpdatePlayBar(model);
         }
     }

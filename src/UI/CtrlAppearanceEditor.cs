@@ -1,6 +1,8 @@
+using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using Fenratro.Actor;
 using Fenratro.Data;
 using Newtonsoft.Json;
 using UnityEngine;
@@ -10,7 +12,8 @@ namespace Fenratro.UI
     /// <summary>
     /// Controller of the appearance editor: looks are read from the Appearance table, or from the
     /// editor's file under the persistent data path once one has been saved; a look is chosen by
-    /// id, its parts changed from lists of the parts the looks use, and saved to that file.
+    /// id, its parts changed from lists of the parts that these looks and the table's use, and
+    /// saved to that file.
     /// </summary>
     public class CtrlAppearanceEditor : UIController
     {
@@ -55,6 +58,7 @@ namespace Fenratro.UI
             nameof(AppearanceData.Hair), nameof(AppearanceData.Head), nameof(AppearanceData.Body),
             nameof(AppearanceData.Hand_L), nameof(AppearanceData.Hand_R), nameof(AppearanceData.Pelvis_F),
             nameof(AppearanceData.Pelvis_L), nameof(AppearanceData.Pelvis_R), nameof(AppearanceData.Spine1_B),
+            nameof(AppearanceData.Weapon), nameof(AppearanceData.IsHandheld),
         };
 
         private Dictionary<string, AppearanceData> appearances = new Dictionary<string, AppearanceData>();
@@ -62,6 +66,11 @@ namespace Fenratro.UI
         private AppearanceData data = new AppearanceData();
 
         private new UIAppearanceEditor View => base.View as UIAppearanceEditor;
+
+        /// <summary>
+        /// The model of the view that previews animations and emotions.
+        /// </summary>
+        private ActorController Model => View.GetComponentInChildren<ActorController>();
 
         private static string FilePath => Path.Combine(Application.persistentDataPath, FileName);
 
@@ -74,21 +83,18 @@ namespace Fenratro.UI
         /// </summary>
         public void Initialization()
         {
-            if (File.Exists(FilePath))
+            var table = Game.Data.Get<Appearance>().Values.ToDictionary(row => row.Id, row => new AppearanceData
             {
-                appearances = JsonConvert.DeserializeObject<Dictionary<string, AppearanceData>>(File.ReadAllText(FilePath));
-            }
-            else
-            {
-                appearances = Game.Data.Get<Appearance>().Values.ToDictionary(row => row.Id, row => new AppearanceData
-                {
-                    Id = row.Id, Description = row.Description, ElementModel = row.ElementModel, Hair = row.Hair,
-                    Head = row.Head, Body = row.Body, Hand_L = row.Hand_L, Hand_R = row.Hand_R, Pelvis_F = row.Pelvis_F,
-                    Pelvis_L = row.Pelvis_L, Pelvis_R = row.Pelvis_R, Spine1_B = row.Spine1_B,
-                });
-            }
+                Id = row.Id, Description = row.Description, ElementModel = row.ElementModel, Hair = row.Hair,
+                Head = row.Head, Body = row.Body, Hand_L = row.Hand_L, Hand_R = row.Hand_R, Pelvis_F = row.Pelvis_F,
+                Pelvis_L = row.Pelvis_L, Pelvis_R = row.Pelvis_R, Spine1_B = row.Spine1_B,
+            });
+            appearances = File.Exists(FilePath)
+                ? JsonConvert.DeserializeObject<Dictionary<string, AppearanceData>>(File.ReadAllText(FilePath))
+                : table;
 
-            var looks = appearances.Values.ToList();
+            // The parts of the looks in the file and of the Appearance table.
+            var looks = appearances.Values.Concat(table.Values).ToList();
             List<string> accessories = looks.SelectMany(look => new[] { look.Hand_L, look.Hand_R, look.Pelvis_F, look.Pelvis_L, look.Pelvis_R, look.Spine1_B })
                 .Where(part => !string.IsNullOrEmpty(part)).Distinct().OrderBy(part => part).Prepend(string.Empty).ToList();
             View.UpdateDropList(Options(looks.Select(look => look.ElementModel)), "elementModel");
@@ -100,17 +106,17 @@ namespace Fenratro.UI
             View.UpdateDropList(accessories, nameof(AppearanceData.ha_Pelvis_L));
             View.UpdateDropList(accessories, nameof(AppearanceData.ha_Pelvis_R));
             View.UpdateDropList(accessories, nameof(AppearanceData.ha_Spine1_B));
-            View.UpdateDropList(Options(Game.Data.Get<Props>().Values.Where(props => props.PropsType == PropsType.Weapon).Select(props => props.Model)), nameof(AppearanceData.weapon));
-            View.UpdateDropList(new List<string>(), nameof(AppearanceData.browse_animation));
-            View.UpdateDropList(new List<string>(), nameof(AppearanceData.emotion));
+            View.UpdateDropList(Options(Game.Data.Get<Props>().Values.Where(props => props.PropsType == PropsType.Weapon).Select(props => props.Id)), nameof(AppearanceData.weapon));
+            View.UpdateDropList(CtrlAnimEffectEditor.Clips, nameof(AppearanceData.browse_animation));
+            View.UpdateDropList(Enum.GetNames(typeof(EmotionType)).Prepend(string.Empty).ToList(), nameof(AppearanceData.emotion));
             UpdateLoadList();
             View.AnchorActive(false);
         }
 
         private static List<string> Options(IEnumerable<string> values) =>
-            values.Where(value => !string.IsNullOrEmpty(value)).Distinct().OrderBy(value => value).ToList();
+            values.Where(value => !string.IsNullOrEmpty(value)).Distinct().OrderBy(value => value).Prepend(string.Empty).ToList();
 
-        private void UpdateLoadList() => View.UpdateDropList(appearances.Keys.OrderBy(id => id).ToList(), nameof(AppearanceData.load));
+        private void UpdateLoadList() => View.UpdateDropList(appearances.Keys.OrderBy(id => id).Prepend(string.Empty).ToList(), nameof(AppearanceData.load));
 
         private void ShowAll()
         {
@@ -181,10 +187,14 @@ namespace Fenratro.UI
         public void Handheld(bool isOn) => data.IsHandheld = isOn;
 
         /// <summary>
-        /// Previewing animations needs the 3D model, which this build does not show.
+        /// Plays the chosen clip on the model.
         /// </summary>
-        public void BeowseAnimation(string value, int index) => Debug.Log($"AppearanceEditor: animation {value}");
+        public void BeowseAnimation(string value, int index)
+        {
+            if (!string.IsNullOrEmpty(value)) Model.PlayAnimation(value, null);
+        }
 
-        public void ChanegeEmotion(string value, int index) => View.UpdateView(value, nameof(AppearanceData.emotion));
+        public void ChanegeEmotion(string value, int index) =>
+            Model.ActorEmotion.Emotion = Enum.TryParse(value, out EmotionType emotion) ? emotion : EmotionType.General;
     }
 }
