@@ -31,18 +31,16 @@ namespace Fenratro.Manager
         public void OpenUIForge() => Game.UI.Open<UIForge>();
 
         /// <summary>
-        /// Forges a drawing's prop: pays its price less the blacksmith's discount, as the forge
-        /// shows it, and its materials and adds it to the inventory; a drawing limited in count
+        /// Forges a drawing's prop: pays its price times the discount (truncated, as the forge
+        /// shows it) and its materials and adds it to the inventory; a drawing limited in count
         /// leaves the forge. False, and nothing spent, when money or materials are short.
         /// </summary>
-        public bool Execute(string id)
+        public bool Execute(string id, float discount)
         {
             Forge forge = Game.Data.Get<Forge>(id);
             Props props = forge == null ? null : Game.Data.Get<Props>(forge.PropsId);
             if (props == null)
                 return false;
-            int favorability = Game.GameData.Community["in0703"].Favorability.Level;
-            float discount = favorability >= 5 ? 0.7f : favorability >= 3 ? 0.9f : 1.0f;
             if (!Craft.Pay((int)(props.Price * discount), forge.Materials, 1))
                 return false;
             Game.GameData.Inventory.Add(props.Id, 1, true);

@@ -300,7 +300,7 @@ namespace Fenratro.UI
         {
             ForgeInfo eqItem = sort[categoryIndex][equipIndex];
             Forge fg = eqItem.Item;
-            GameData.Forge.Execute(fg.Id);
+            GameData.Forge.Execute(fg.Id, discount);
 
             // Limited-count items leave the list after forging, so the list is refreshed with
             // reset.
