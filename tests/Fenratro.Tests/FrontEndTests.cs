@@ -83,7 +83,7 @@ namespace Fenratro.Tests
             Assert.NotEqual(saved[0], saved[1]);
             Assert.Equal(GameConfig.DefaultMapId, loaded[1].Item3);
             Assert.Equal((Gender.Female, "in0115_5"), (loaded[1].Item4, loaded[1].Item5));
-            Assert.True(File.Exists(Path.Combine(Folder, "PersistentData", "SaveData", "PathOfWuxia_02.save")));
+            Assert.Single(Directory.GetFiles(Path.Combine(Folder, "PersistentData", "SaveData"), "*_02.save"));
         }
 
         [Fact]

@@ -54,7 +54,7 @@ namespace Fenratro.Tests
 
             Assert.Contains("title\n              text: \"入學報到\"", screen.Substring(screen.IndexOf("Slot3")));
 
-            Assert.True(File.Exists(Path.Combine(Folder, "PersistentData", "SaveData", "PathOfWuxia_03.save")));
+            Assert.Single(Directory.GetFiles(Path.Combine(Folder, "PersistentData", "SaveData"), "*_03.save"));
             Assert.Equal("MainMenu", Game.FSM.enabledState.stateName);
         }
 
