@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using Fenratro.Data;
+using Fenratro.Manager;
 using Fenratro.UI;
 using Xunit;
 
@@ -158,12 +159,23 @@ namespace Fenratro.Tests
         [Fact]
         public void ElectiveCourseIsChosenForThePeriod()
         {
-            // A few steps left of the start, the notice of the round's opening stage plays the elective cinematic.
-            string screen = Run(string.Concat(Enumerable.Repeat("A\n", 9)) + "Alpha1\nwait 120\nclick UIElective/course/Content/Item0\nwait 10\n" +
-                "click UIElective/Submit\nwait 10\nscreen\nclick Buttons/confirm\nwait 120", toDorm: false);
+            // A few steps left of the start, the notice of the round's opening stage opens the elective form;
+            // once the course is chosen the notice is gone. Round 2 opens in its room, and the notice is back.
+            string left = string.Concat(Enumerable.Repeat("A\n", 9)), choose = "Alpha1\nwait 120\nclick UIElective/course/Content/Item0\nwait 10\n" +
+                "click UIElective/Submit\nwait 10\nscreen\nclick Buttons/confirm\nwait 200\n";
+            string screen = Run(left + choose + "screen\n" + left + "wait 60\nscreen\n" + string.Concat(Enumerable.Repeat("D\n", 9)) + "Alpha1\nwait 300\n" +
+                "click Btn1\nwait 400\nclick Btn1\nwait 400\n#round2\nAlpha1\nwait 300\n" + left + choose, new Dictionary<string, Action>
+                {
+                    ["#round2"] = () => Assert.Equal((2, TimeStage.Begin, "S0202"), (Game.GameData.Round.CurrentRound, Game.GameData.Round.CurrentStage, Game.GameData.MapId)),
+                }, toDorm: false).Replace("\r", "");
 
             Assert.Contains("Message: \"確定要選修《拳法基礎》嗎？\"", screen);
-            Assert.Contains("el0001", Game.GameData.Elective.Triggered);
+            int first = screen.IndexOf("《拳法基礎》");
+            string afterChoice = screen.Substring(first, screen.IndexOf("《吐納入門》") - first);
+            Assert.DoesNotContain("本期選修課", afterChoice);
+            Assert.Contains("remark\n        text: \"往後山\"", afterChoice);
+            Assert.Contains("Message: \"確定要選修《吐納入門》嗎？\"", screen);
+            Assert.Equal(new[] { "el0001", "el0002" }, Game.GameData.Elective.Triggered);
             Assert.Equal("InGame", Game.FSM.enabledState.stateName);
         }
 

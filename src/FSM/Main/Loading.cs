@@ -9,11 +9,11 @@ namespace Fenratro.FSM.Main
 {
     /// <summary>
     /// Loads the map that the LOADING event names: the loading screen opens, the map becomes the
-    /// current one (the round moves on to the next time or stage when the event asks so), its
-    /// world is made (the player where the event puts it, the townsfolk and event cubes), then
-    /// the loading items of LoadItem.cs run in turn. A battle that sent LOADING goes back to its
-    /// state (BATTLE), a return to the title goes to the menu (MAINMENU), anything else ends on
-    /// the map (FINISHED).
+    /// current one (the round takes the stage that the event names, then moves on to the next
+    /// time when the event asks so; a new round begins in its opening stage), its world is made
+    /// (the player where the event puts it, the townsfolk and event cubes), then the loading items
+    /// of LoadItem.cs run in turn. A battle that sent LOADING goes back to its state (BATTLE), a
+    /// return to the title goes to the menu (MAINMENU), anything else ends on the map (FINISHED).
     /// </summary>
     public class Loading : MainState
     {
@@ -32,8 +32,8 @@ namespace Fenratro.FSM.Main
             var loading = UI.Open<UILoading>();
 
             GameData.SetMap(args.MapId);
-            if (args.IsNextTime) GameData.Round.NextTime();
             if (args.TimeStage != TimeStage.None) GameData.Round.CurrentStage = args.TimeStage;
+            if (args.IsNextTime) GameData.Round.NextTime();
             GameData.PlayerPostioion = args.PlayerPosition;
             GameData.PlayerForward = args.PlayerForward;
             Map map = Data.Get<Map>(args.MapId);
