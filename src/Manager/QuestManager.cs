@@ -1,3 +1,4 @@
+using System;
 using System.Collections.Generic;
 using System.ComponentModel;
 using System.Linq;
@@ -82,7 +83,8 @@ namespace Fenratro.Manager
         }
 
         /// <summary>
-        /// Ends a running quest without passing it.
+        /// Ends a running quest without passing it; when it was the tracked one, another running
+        /// quest's kind is tracked.
         /// </summary>
         public void End(string id)
         {
@@ -92,7 +94,7 @@ namespace Fenratro.Manager
                     InProgress[i] = null;
             }
             if (TrackedKind != QuestKind.None && InProgress[(int)TrackedKind] == null)
-                TrackedKind = QuestKind.None;
+                TrackedKind = (QuestKind)Math.Max(0, Array.FindIndex(InProgress, x => x != null));
             OnPropertyChanged(nameof(InProgress));
         }
 

@@ -113,7 +113,7 @@ namespace Fenratro.Tests
             int medicine = 0;
             string screen = Run("click Btn4\nwait 60\nclick Btn3\nwait 60\nclick UICommission/commission/Content/Item0\nwait 30\nscreen\n" +
                 "click Buttons/confirm\nwait 120\n#taken\nclick UIAdjustment/Confirm\nwait 10\nscreen\nclick Buttons/submit\nwait 10\n" +
-                "click UIAdjustment/community/Content/Item1\nwait 10\nclick UIAdjustment/Confirm\nwait 10\nclick Buttons/confirm\nwait 300\nscreen\nAlpha2\nwait 120",
+                "click UIAdjustment/community/Content/Item1\nwait 10\nclick UIAdjustment/Confirm\nwait 10\nclick Buttons/confirm\nwait 300\nscreen\nAlpha2\nwait 120\nscreen",
                 new Dictionary<string, Action>
                 {
                     ["#taken"] = () =>
@@ -142,7 +142,8 @@ namespace Fenratro.Tests
             Assert.Null(Game.GameData.Quest.InProgress[(int)Manager.QuestManager.QuestKind.Commission]);
             Assert.Equal(EvaluationLevel.Top, Game.GameData.Evaluation.Results["q0001"]);
             Assert.Contains(Game.GameData.Commission.GetPassedCommission(), x => x.Id == "q0001");
-            // Closing the evaluation goes back to the nurturance menu.
+            // Closing the evaluation goes back to the nurturance menu; the quest panel tracks the running main quest.
+            Assert.Contains("QuestName: \"入學報到\"", board.Substring(board.LastIndexOf("UIEvaluation")));
             Assert.Equal("InNurturance", Game.FSM.enabledState.stateName);
         }
 
