@@ -102,6 +102,7 @@ namespace Fenratro.UI
         public void UpdateNoneBook()
         {
             view.UpdateBookIntroduction(null);
+            view.UpdateMixedStudyIntroduction(null);
             view.UpdataNPCTalk(null);
         }
 

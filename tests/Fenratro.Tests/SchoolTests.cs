@@ -66,21 +66,25 @@ namespace Fenratro.Tests
             const string read = "click Btn4\nwait 60\nclick Btn1\nwait 60\nclick Item0\nwait 30\nclick Buttons/confirm\nwait 400\n";
             int str = 0, time = 0;
             BookData book = null;
-            Run("#before\n" + read + "#first\n" + read, new Dictionary<string, Action>
-            {
-                ["#before"] = () => (str, time) = (Str, Game.GameData.Round.TotalTime),
-                ["#first"] = () =>
+            // The second read ends the round: out of the room and back through the dorm's door to the library.
+            string screen = Run("#before\n" + read + "#first\n" + read + "Alpha1\nwait 300\nAlpha1\nwait 300\nclick Btn4\nwait 60\nclick Btn1\nwait 60\nscreen",
+                new Dictionary<string, Action>
                 {
-                    book = Game.GameData.ReadBookManager["bk0001"];
-                    Assert.Equal((1, false, str), (book.CurrentReadTime, book.IsReadFinish, Str));
-                },
-            });
+                    ["#before"] = () => (str, time) = (Str, Game.GameData.Round.TotalTime),
+                    ["#first"] = () =>
+                    {
+                        book = Game.GameData.ReadBookManager["bk0001"];
+                        Assert.Equal((1, false, str), (book.CurrentReadTime, book.IsReadFinish, Str));
+                    },
+                });
 
             // 拳經 takes two reads, each a time step; finishing it gives rw_book01: Str +300 exp.
             Assert.Equal((2, true), (book.CurrentReadTime, book.IsReadFinish));
             Assert.Equal(str + 300, Str);
             Assert.Equal(time + 2, Game.GameData.Round.TotalTime);
             Assert.DoesNotContain(Game.Data.Get<Book>("bk0001"), Game.GameData.ReadBookManager.bookDatas());
+            // The library is empty and shows no book.
+            Assert.DoesNotContain("拳經", screen.Substring(screen.LastIndexOf("UIReading")));
         }
 
         [Fact]
