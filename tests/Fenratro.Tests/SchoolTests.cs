@@ -93,11 +93,13 @@ namespace Fenratro.Tests
             // The gift is bought at the shop (the facilities' seventh order, its fifth good), then back up.
             string screen = Run("click Btn4\nwait 30\nclick Btn7\nwait 30\nclick shop/Content/Item4\nwait 5\nclick Buttons/confirm\nwait 5\n" +
                 "Alpha2\nwait 30\nclick Btn0\nwait 30\nclick Btn5\nwait 60\nscreen\nclick Gift\nwait 30\nclick UIGiftInvertoryWindow/props/Content/Item0\n" +
-                "wait 30\nscreen\nclick Buttons/confirm\nwait 120");
+                "wait 30\nscreen\nclick Buttons/confirm\nwait 120\nscreen");
 
             Assert.Contains("community_name: \"林若雪\"", screen);
             Assert.Contains("Level1\n          title: \"相識\"\n          content: \"初入書院時照顧過你的師姐。\"", screen.Replace("\r", ""));
             Assert.Contains("Message: \"要讓林若雪使用胭脂嗎？\"", screen);
+            // Her reaction to a gift of its value.
+            Assert.Contains("message\n          text: \"真是好東西，謝謝你！\"", screen.Replace("\r", ""));
             Assert.Equal(5, Game.GameData.Community["in0102"].Favorability.Exp);
             Assert.Equal(0, Game.GameData.Inventory.PropsCount("pp0101"));
         }
