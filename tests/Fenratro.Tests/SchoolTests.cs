@@ -90,10 +90,13 @@ namespace Fenratro.Tests
         [Fact]
         public void RelationshipShowsFavorabilityAndAGiftRaisesIt()
         {
-            // The gift is bought at the shop (the facilities' seventh order, its fifth good), then back up.
-            string screen = Run("click Btn4\nwait 30\nclick Btn7\nwait 30\nclick shop/Content/Item4\nwait 5\nclick Buttons/confirm\nwait 5\n" +
+            // The gift is bought at the shop (the facilities' seventh order, its fifth good), then back up;
+            // after her reaction, travel with her plays its cinematic and comes back at the next time.
+            int time = 0;
+            string screen = Run("#before\nclick Btn4\nwait 30\nclick Btn7\nwait 30\nclick shop/Content/Item4\nwait 5\nclick Buttons/confirm\nwait 5\n" +
                 "Alpha2\nwait 30\nclick Btn0\nwait 30\nclick Btn5\nwait 60\nscreen\nclick Gift\nwait 30\nclick UIGiftInvertoryWindow/props/Content/Item0\n" +
-                "wait 30\nscreen\nclick Buttons/confirm\nwait 120\nscreen");
+                "wait 30\nscreen\nclick Buttons/confirm\nwait 120\nscreen\nclick UITalk/TouchArea\nwait 30\nclick Travel\nwait 400",
+                new Dictionary<string, Action> { ["#before"] = () => time = Game.GameData.Round.TotalTime });
 
             Assert.Contains("community_name: \"林若雪\"", screen);
             Assert.Contains("Level1\n          title: \"相識\"\n          content: \"初入書院時照顧過你的師姐。\"", screen.Replace("\r", ""));
@@ -102,6 +105,8 @@ namespace Fenratro.Tests
             Assert.Contains("message\n          text: \"真是好東西，謝謝你！\"", screen.Replace("\r", ""));
             Assert.Equal(5, Game.GameData.Community["in0102"].Favorability.Exp);
             Assert.Equal(0, Game.GameData.Inventory.PropsCount("pp0101"));
+            Assert.Equal(time + 1, Game.GameData.Round.TotalTime);
+            Assert.Equal("InNurturance", Game.FSM.enabledState.stateName);
         }
 
         [Fact]
