@@ -124,7 +124,11 @@ namespace Fenratro.Tests
             int medicine = 0;
             string screen = Run("click Btn4\nwait 60\nclick Btn3\nwait 60\nclick UICommission/commission/Content/Item0\nwait 30\nscreen\n" +
                 "click Buttons/confirm\nwait 120\n#taken\nclick UIAdjustment/Confirm\nwait 10\nscreen\nclick Buttons/submit\nwait 10\n" +
-                "click UIAdjustment/community/Content/Item1\nwait 10\nclick UIAdjustment/Confirm\nwait 10\nclick Buttons/confirm\nwait 300\nscreen\nAlpha2\nwait 120\nscreen",
+                "click UIAdjustment/community/Content/Item1\nwait 10\nclick UIAdjustment/Confirm\nwait 10\nclick Buttons/confirm\nwait 300\nscreen\nAlpha2\nwait 120\nscreen\n#first\n" +
+                // Two rounds on (each new round out of the room and back through the dorm's door), 後山巡守 is on the board.
+                string.Concat(Enumerable.Repeat("click Btn1\nwait 400\nclick Btn1\nwait 400\nAlpha1\nwait 300\nAlpha1\nwait 300\n", 2)) +
+                "click Btn4\nwait 60\nclick Btn3\nwait 60\nclick UICommission/commission/Content/Item0\nwait 30\nclick Buttons/confirm\nwait 120\n" +
+                "click UIAdjustment/Confirm\nwait 10\nclick Buttons/confirm\nwait 300\nscreen\nAlpha2\nwait 120",
                 new Dictionary<string, Action>
                 {
                     ["#taken"] = () =>
@@ -133,6 +137,7 @@ namespace Fenratro.Tests
                         Assert.DoesNotContain(Game.GameData.Commission.GetCommissionDatas(), x => x.Id == "q0001");
                         medicine = Game.GameData.Inventory.PropsCount("pm0001");
                     },
+                    ["#first"] = () => Assert.Equal(new[] { GameConfig.Player, "in0102" }, Game.GameData.Party.ToArray()),
                 });
 
             string board = screen.Replace("\r", "");
@@ -143,9 +148,8 @@ namespace Fenratro.Tests
             Assert.Contains("Message: \"確定要接下此委託嗎？\"", board);
             // The quest's adjustment (two to three members) refuses the player alone.
             Assert.Contains("Message: \"至少還需要 1 人。\"", board);
-            Assert.Equal(new[] { GameConfig.Player, "in0102" }, Game.GameData.Party.ToArray());
             // Its cinematic ends with the evaluation: two of three points, Top.
-            string evaluation = board.Substring(board.LastIndexOf("UIEvaluation"));
+            string evaluation = board.Substring(board.IndexOf("UIEvaluation"));
             Assert.Contains("text: \"書信完好\"", evaluation);
             Assert.Contains("text: \"金創藥  2個\"", evaluation);
             Assert.Equal(medicine + 2, Game.GameData.Inventory.PropsCount("pm0001"));
@@ -154,7 +158,10 @@ namespace Fenratro.Tests
             Assert.Equal(EvaluationLevel.Top, Game.GameData.Evaluation.Results["q0001"]);
             Assert.Contains(Game.GameData.Commission.GetPassedCommission(), x => x.Id == "q0001");
             // Closing the evaluation goes back to the nurturance menu; the quest panel tracks the running main quest.
-            Assert.Contains("QuestName: \"入學報到\"", board.Substring(board.LastIndexOf("UIEvaluation")));
+            Assert.Contains("QuestName: \"入學報到\"", evaluation.Substring(evaluation.IndexOf("UINurturance")));
+            // 後山巡守 (one member or more) ends with its evaluation too: one point, Medium.
+            Assert.Contains("text: \"巡守整夜\"", board.Substring(board.LastIndexOf("UIEvaluation")));
+            Assert.Equal(EvaluationLevel.Medium, Game.GameData.Evaluation.Results["q0002"]);
             Assert.Equal("InNurturance", Game.FSM.enabledState.stateName);
         }
 
