@@ -291,6 +291,16 @@ namespace Fenratro.UI
 
         private void HideFourAttributes() => view.HideFourAttributes();
 
+        /// <summary>
+        /// Opens the four-attribute window for the member shown; its result is shown once confirmed.
+        /// </summary>
+        public void OpenFourAttributesWindow()
+        {
+            UIFourAttributesWindow window = UI.Open<UIFourAttributesWindow>();
+            window.OnResult += result => UpdateCharacterProperty(true);
+            window.OpenWindow(characterMapping[communityIndex].InfoId);
+        }
+
         #endregion
     }
 

@@ -206,6 +206,11 @@ namespace Fenratro.UI
 		/// 隱藏四圍窗口
 		/// </summary>
 		public void HideFourAttributes() => fourAttributes.Hide();
+
+		/// <summary>
+		/// 四圍編輯按鈕被按下
+		/// </summary>
+		public void OnFourAttributesEditBtnPressed() => controller.OpenFourAttributesWindow();
         #endregion
 
         /// <summary>

@@ -206,13 +206,14 @@ namespace Fenratro.Tests
             string screen;
             try
             {
-                // On the map: the home's status page, then back to the map with the team panel.
-                screen = Run("C\nwait 60\nclick community/Content/Item0\nwait 10\nscreen\nAlpha2\nwait 60\nscreen\n#windows\nwait 30\nclick Elements/E3\nwait 10\nscreen",
+                // On the map: the home's status page, whose edit button opens the member's four-attribute window;
+                // once confirmed, back to the map with the team panel.
+                screen = Run("C\nwait 60\nclick community/Content/Item0\nwait 10\nclick fourAttributes/editBtn\nwait 30\nscreen\n" +
+                    "click UIFourAttributesWindow/Buttons/confirm\nwait 30\nscreen\nAlpha2\nwait 60\nscreen\n#windows\nwait 30\nclick Elements/E3\nwait 10\nscreen",
                     new Dictionary<string, Action>
                     {
                         ["#windows"] = () =>
                         {
-                            Game.UI.Open<UIFourAttributesWindow>().OpenWindow(GameConfig.Player);
                             Game.UI.Open<UIAttributeList>().SetOriginElement((int)Game.GameData.Character["in0102"].Element, _ => { }, () => { });
                         },
                     }, toDorm: false).Replace("\r", "");
@@ -225,7 +226,12 @@ namespace Fenratro.Tests
             string str = Player.GetUpgradeableProperty(CharacterUpgradableProperty.Str).ToString();
             Assert.Contains("Name\n              text: \"商才\"", screen.Substring(screen.IndexOf("UIStatus")));
             Assert.Contains("UITeamMember", screen);
-            Assert.Contains($"str\n          text: \"{str}\"", screen.Substring(screen.IndexOf("UIFourAttributesWindow")));
+            int window = screen.IndexOf("UIFourAttributesWindow");
+            Assert.Contains($"str\n          text: \"{str}\"", screen.Substring(window));
+            // Confirmed, the window closes and the home shows the member's four attributes as they now stand.
+            string confirmed = screen.Substring(screen.IndexOf("\nCanvas\n", window), screen.IndexOf("UITeamMember") - screen.IndexOf("\nCanvas\n", window));
+            Assert.DoesNotContain("UIFourAttributesWindow", confirmed);
+            Assert.Contains($"fourAttributes\n        editBtn\n        str\n          text: \"{str}\"", confirmed);
             Assert.Contains("水：柔而不弱，剋火。", screen.Substring(screen.IndexOf("UIAttributeList")));
         }
     }
