@@ -3,7 +3,8 @@ using Fenratro.UI;
 namespace Fenratro.Flow
 {
 	/// <summary>
-	/// Opens the elective form for choosing a course; the cinematic goes on once one is chosen.
+	/// Opens the elective form for choosing a course; what follows it (in a cinematic or an
+	/// event's graph) goes on once one is chosen.
 	/// </summary>
 	[Description("動作/開啟選修")]
 	public class ElectiveAction : RunnableAction
