@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using Fenratro.Data;
+using Fenratro.Manager;
 using Fenratro.UI;
 using Xunit;
 
@@ -80,36 +81,47 @@ namespace Fenratro.Tests
             const string read = "click Btn4\nwait 60\nclick Btn1\nwait 60\nclick Item0\nwait 30\nclick Buttons/confirm\nwait 400\n";
             int str = 0, time = 0;
             BookData book = null;
-            Run("#before\n" + read + "#first\n" + read, new Dictionary<string, Action>
-            {
-                ["#before"] = () => (str, time) = (Str, Game.GameData.Round.TotalTime),
-                ["#first"] = () =>
+            // The second read ends the round: out of the room and back through the dorm's door to the library.
+            string screen = Run("#before\n" + read + "#first\n" + read + "Alpha1\nwait 300\nAlpha1\nwait 300\nclick Btn4\nwait 60\nclick Btn1\nwait 60\nscreen",
+                new Dictionary<string, Action>
                 {
-                    book = Game.GameData.ReadBookManager["bk0001"];
-                    Assert.Equal((1, false, str), (book.CurrentReadTime, book.IsReadFinish, Str));
-                },
-            });
+                    ["#before"] = () => (str, time) = (Str, Game.GameData.Round.TotalTime),
+                    ["#first"] = () =>
+                    {
+                        book = Game.GameData.ReadBookManager["bk0001"];
+                        Assert.Equal((1, false, str), (book.CurrentReadTime, book.IsReadFinish, Str));
+                    },
+                });
 
             // 拳經 takes two reads, each a time step; finishing it gives rw_book01: Str +300 exp.
             Assert.Equal((2, true), (book.CurrentReadTime, book.IsReadFinish));
             Assert.Equal(str + 300, Str);
             Assert.Equal(time + 2, Game.GameData.Round.TotalTime);
             Assert.DoesNotContain(Game.Data.Get<Book>("bk0001"), Game.GameData.ReadBookManager.bookDatas());
+            // The library is empty and shows no book.
+            Assert.DoesNotContain("拳經", screen.Substring(screen.LastIndexOf("UIReading")));
         }
 
         [Fact]
         public void RelationshipShowsFavorabilityAndAGiftRaisesIt()
         {
-            // The gift is bought at the shop (the facilities' seventh order, its fifth good), then back up.
-            string screen = Run("click Btn4\nwait 30\nclick Btn7\nwait 30\nclick shop/Content/Item4\nwait 5\nclick Buttons/confirm\nwait 5\n" +
+            // The gift is bought at the shop (the facilities' seventh order, its fifth good), then back up;
+            // after her reaction, travel with her plays its cinematic and comes back at the next time.
+            int time = 0;
+            string screen = Run("#before\nclick Btn4\nwait 30\nclick Btn7\nwait 30\nclick shop/Content/Item4\nwait 5\nclick Buttons/confirm\nwait 5\n" +
                 "Alpha2\nwait 30\nclick Btn0\nwait 30\nclick Btn5\nwait 60\nscreen\nclick Gift\nwait 30\nclick UIGiftInvertoryWindow/props/Content/Item0\n" +
-                "wait 30\nscreen\nclick Buttons/confirm\nwait 120");
+                "wait 30\nscreen\nclick Buttons/confirm\nwait 120\nscreen\nclick UITalk/TouchArea\nwait 30\nclick Travel\nwait 400",
+                new Dictionary<string, Action> { ["#before"] = () => time = Game.GameData.Round.TotalTime });
 
             Assert.Contains("community_name: \"林若雪\"", screen);
             Assert.Contains("Level1\n          title: \"相識\"\n          content: \"初入書院時照顧過你的師姐。\"", screen.Replace("\r", ""));
             Assert.Contains("Message: \"要讓林若雪使用胭脂嗎？\"", screen);
+            // Her reaction to a gift of its value.
+            Assert.Contains("message\n          text: \"真是好東西，謝謝你！\"", screen.Replace("\r", ""));
             Assert.Equal(5, Game.GameData.Community["in0102"].Favorability.Exp);
             Assert.Equal(0, Game.GameData.Inventory.PropsCount("pp0101"));
+            Assert.Equal(time + 1, Game.GameData.Round.TotalTime);
+            Assert.Equal("InNurturance", Game.FSM.enabledState.stateName);
         }
 
         [Fact]
@@ -127,7 +139,11 @@ namespace Fenratro.Tests
             int medicine = 0;
             string screen = Run("click Btn4\nwait 60\nclick Btn3\nwait 60\nclick UICommission/commission/Content/Item0\nwait 30\nscreen\n" +
                 "click Buttons/confirm\nwait 120\n#taken\nclick UIAdjustment/Confirm\nwait 10\nscreen\nclick Buttons/submit\nwait 10\n" +
-                "click UIAdjustment/community/Content/Item1\nwait 10\nclick UIAdjustment/Confirm\nwait 10\nclick Buttons/confirm\nwait 300\nscreen\nAlpha2\nwait 120",
+                "click UIAdjustment/community/Content/Item1\nwait 10\nclick UIAdjustment/Confirm\nwait 10\nclick Buttons/confirm\nwait 300\nscreen\nAlpha2\nwait 120\nscreen\n#first\n" +
+                // Two rounds on (each new round out of the room and back through the dorm's door), 後山巡守 is on the board.
+                string.Concat(Enumerable.Repeat("click Btn1\nwait 400\nclick Btn1\nwait 400\nAlpha1\nwait 300\nAlpha1\nwait 300\n", 2)) +
+                "click Btn4\nwait 60\nclick Btn3\nwait 60\nclick UICommission/commission/Content/Item0\nwait 30\nclick Buttons/confirm\nwait 120\n" +
+                "click UIAdjustment/Confirm\nwait 10\nclick Buttons/confirm\nwait 300\nscreen\nAlpha2\nwait 120",
                 new Dictionary<string, Action>
                 {
                     ["#taken"] = () =>
@@ -136,6 +152,7 @@ namespace Fenratro.Tests
                         Assert.DoesNotContain(Game.GameData.Commission.GetCommissionDatas(), x => x.Id == "q0001");
                         medicine = Game.GameData.Inventory.PropsCount("pm0001");
                     },
+                    ["#first"] = () => Assert.Equal(new[] { GameConfig.Player, "in0102" }, Game.GameData.Party.ToArray()),
                 });
 
             string board = screen.Replace("\r", "");
@@ -146,9 +163,8 @@ namespace Fenratro.Tests
             Assert.Contains("Message: \"確定要接下此委託嗎？\"", board);
             // The quest's adjustment (two to three members) refuses the player alone.
             Assert.Contains("Message: \"至少還需要 1 人。\"", board);
-            Assert.Equal(new[] { GameConfig.Player, "in0102" }, Game.GameData.Party.ToArray());
             // Its cinematic ends with the evaluation: two of three points, Top.
-            string evaluation = board.Substring(board.LastIndexOf("UIEvaluation"));
+            string evaluation = board.Substring(board.IndexOf("UIEvaluation"));
             Assert.Contains("text: \"書信完好\"", evaluation);
             Assert.Contains("text: \"金創藥  2個\"", evaluation);
             Assert.Equal(medicine + 2, Game.GameData.Inventory.PropsCount("pm0001"));
@@ -156,7 +172,11 @@ namespace Fenratro.Tests
             Assert.Null(Game.GameData.Quest.InProgress[(int)Manager.QuestManager.QuestKind.Commission]);
             Assert.Equal(EvaluationLevel.Top, Game.GameData.Evaluation.Results["q0001"]);
             Assert.Contains(Game.GameData.Commission.GetPassedCommission(), x => x.Id == "q0001");
-            // Closing the evaluation goes back to the nurturance menu.
+            // Closing the evaluation goes back to the nurturance menu; the quest panel tracks the running main quest.
+            Assert.Contains("QuestName: \"入學報到\"", evaluation.Substring(evaluation.IndexOf("UINurturance")));
+            // 後山巡守 (one member or more) ends with its evaluation too: one point, Medium.
+            Assert.Contains("text: \"巡守整夜\"", board.Substring(board.LastIndexOf("UIEvaluation")));
+            Assert.Equal(EvaluationLevel.Medium, Game.GameData.Evaluation.Results["q0002"]);
             Assert.Equal("InNurturance", Game.FSM.enabledState.stateName);
         }
 
@@ -173,12 +193,23 @@ namespace Fenratro.Tests
         [Fact]
         public void ElectiveCourseIsChosenForThePeriod()
         {
-            // A few steps left of the start, the notice of the round's opening stage plays the elective cinematic.
-            string screen = Run(string.Concat(Enumerable.Repeat("A\n", 9)) + "Alpha1\nwait 120\nclick UIElective/course/Content/Item0\nwait 10\n" +
-                "click UIElective/Submit\nwait 10\nscreen\nclick Buttons/confirm\nwait 120", toDorm: false);
+            // A few steps left of the start, the notice of the round's opening stage opens the elective form;
+            // once the course is chosen the notice is gone. Round 2 opens in its room, and the notice is back.
+            string left = string.Concat(Enumerable.Repeat("A\n", 9)), choose = "Alpha1\nwait 120\nclick UIElective/course/Content/Item0\nwait 10\n" +
+                "click UIElective/Submit\nwait 10\nscreen\nclick Buttons/confirm\nwait 200\n";
+            string screen = Run(left + choose + "screen\n" + left + "wait 60\nscreen\n" + string.Concat(Enumerable.Repeat("D\n", 9)) + "Alpha1\nwait 300\n" +
+                "click Btn1\nwait 400\nclick Btn1\nwait 400\n#round2\nAlpha1\nwait 300\n" + left + choose, new Dictionary<string, Action>
+                {
+                    ["#round2"] = () => Assert.Equal((2, TimeStage.Begin, "S0202"), (Game.GameData.Round.CurrentRound, Game.GameData.Round.CurrentStage, Game.GameData.MapId)),
+                }, toDorm: false).Replace("\r", "");
 
             Assert.Contains("Message: \"確定要選修《拳法基礎》嗎？\"", screen);
-            Assert.Contains("el0001", Game.GameData.Elective.Triggered);
+            int first = screen.IndexOf("《拳法基礎》");
+            string afterChoice = screen.Substring(first, screen.IndexOf("《吐納入門》") - first);
+            Assert.DoesNotContain("本期選修課", afterChoice);
+            Assert.Contains("remark\n        text: \"往後山\"", afterChoice);
+            Assert.Contains("Message: \"確定要選修《吐納入門》嗎？\"", screen);
+            Assert.Equal(new[] { "el0001", "el0002" }, Game.GameData.Elective.Triggered);
             Assert.Equal("InGame", Game.FSM.enabledState.stateName);
         }
 
@@ -190,13 +221,14 @@ namespace Fenratro.Tests
             string screen;
             try
             {
-                // On the map: the home's status page, then back to the map with the team panel.
-                screen = Run("C\nwait 60\nclick community/Content/Item0\nwait 10\nscreen\nAlpha2\nwait 60\nscreen\n#windows\nwait 30\nclick Elements/E3\nwait 10\nscreen",
+                // On the map: the home's status page, whose edit button opens the member's four-attribute window;
+                // once confirmed, back to the map with the team panel.
+                screen = Run("C\nwait 60\nclick community/Content/Item0\nwait 10\nclick fourAttributes/editBtn\nwait 30\nscreen\n" +
+                    "click UIFourAttributesWindow/Buttons/confirm\nwait 30\nscreen\nAlpha2\nwait 60\nscreen\n#windows\nwait 30\nclick Elements/E3\nwait 10\nscreen",
                     new Dictionary<string, Action>
                     {
                         ["#windows"] = () =>
                         {
-                            Game.UI.Open<UIFourAttributesWindow>().OpenWindow(GameConfig.Player);
                             Game.UI.Open<UIAttributeList>().SetOriginElement((int)Game.GameData.Character["in0102"].Element, _ => { }, () => { });
                         },
                     }, toDorm: false).Replace("\r", "");
@@ -209,7 +241,12 @@ namespace Fenratro.Tests
             string str = Player.GetUpgradeableProperty(CharacterUpgradableProperty.Str).ToString();
             Assert.Contains("Name\n              text: \"商才\"", screen.Substring(screen.IndexOf("UIStatus")));
             Assert.Contains("UITeamMember", screen);
-            Assert.Contains($"str\n          text: \"{str}\"", screen.Substring(screen.IndexOf("UIFourAttributesWindow")));
+            int window = screen.IndexOf("UIFourAttributesWindow");
+            Assert.Contains($"str\n          text: \"{str}\"", screen.Substring(window));
+            // Confirmed, the window closes and the home shows the member's four attributes as they now stand.
+            string confirmed = screen.Substring(screen.IndexOf("\nCanvas\n", window), screen.IndexOf("UITeamMember") - screen.IndexOf("\nCanvas\n", window));
+            Assert.DoesNotContain("UIFourAttributesWindow", confirmed);
+            Assert.Contains($"fourAttributes\n        editBtn\n        str\n          text: \"{str}\"", confirmed);
             Assert.Contains("水：柔而不弱，剋火。", screen.Substring(screen.IndexOf("UIAttributeList")));
         }
     }
