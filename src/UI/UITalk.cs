@@ -164,6 +164,7 @@ namespace Fenratro.UI
         /// </summary>
         public void OnMessageEnter()
         {
+            message.Show();
             message.Selectable.enabled = true;
             option.Selectable.enabled = false;
             message.Selectable.SetFirstSelected();

@@ -1,4 +1,8 @@
+using System;
+using System.Collections.Generic;
 using System.IO;
+using System.Linq;
+using System.Text.RegularExpressions;
 using Fenratro.Data;
 using Fenratro.Features;
 using Fenratro.FSM.Main;
@@ -11,12 +15,21 @@ using Xunit;
 namespace Fenratro.Tests
 {
     /// <summary>
-    /// The world through the program's own wiring: a new game's map with its townsfolk and event
-    /// cubes, a talk with a choice, an event cube's cinematic and a map change.
+    /// The world from the program's start: a new game's map with its townsfolk and event cubes,
+    /// walked with W/A/S/D, used with Alpha1. Returns what each `screen` showed.
     /// </summary>
-    [Collection("Engine")]
-    public class WorldTests
+    public class WorldTests : ScriptedGame
     {
+        private const string NewGame = "wait 120\nReturn\nwait 120\nclick btnNewGame\nwait 30\nclick Dice\n" +
+            "click U4\nclick UIRegistration/Confirm\nwait 10\ntype InputLastName 林\nclick UIRegistration/Confirm\nwait 300\n";
+
+        private static string Keys(string key, int count) => string.Concat(Enumerable.Repeat(key + "\n", count));
+
+        private static string[] RunWorld(string script, Dictionary<string, Action> hooks) =>
+            Regex.Split(Run(NewGame + script, hooks).Replace("\r", ""), "^Canvas$", RegexOptions.Multiline).Skip(1).ToArray();
+
+        private static Vector3 PlayerAt => Game.EntityManager.GetPlayerEntity().GetComponent<ObjectComponent>().Model.transform.position;
+
         private static PlayerStateMachine StartOnMap(string mapId)
         {
             Host.Reset();
@@ -38,25 +51,6 @@ namespace Fenratro.Tests
             Host.Step(5);
             ScriptRunner.Execute("Alpha1", TextWriter.Null);
             Host.Step(60);
-        }
-
-        [Fact]
-        public void KeysWalkThePlayerAndTheGameKeepsWhereItStands()
-        {
-            StartOnMap("S0605");
-            Transform model = Game.EntityManager.GetPlayerEntity().GetComponent<ObjectComponent>().Model.transform;
-            Vector3 start = model.position;
-            for (int i = 0; i < 30; i++)
-            {
-                ScriptRunner.Execute("D", TextWriter.Null);
-                Host.Step();
-            }
-            Host.Step(30);
-            Assert.True(model.position.x > start.x + 0.5f);
-
-            // Leaving the map for a form writes where the player stands into the game data.
-            Game.FSM.SendEvent("UI");
-            Assert.Equal(model.position, Game.GameData.PlayerPostioion);
         }
 
         [Fact]
@@ -96,6 +90,42 @@ namespace Fenratro.Tests
             Assert.Null(Game.EntityManager.GetEntity("n0102"));
             Assert.NotNull(Game.EntityManager.GetEntity("n0103"));
             Assert.Equal("In_map_02.wav", Game.MusicPlayer.current_music);
+        }
+
+        [Fact]
+        public void TalkTwice()
+        {
+            int money = 0;
+            string[] screens = RunWorld("#map\n" + Keys("S", 8) + "wait 10\nAlpha1\nwait 30\n#talk\nclick TouchArea\nwait 10\n" +
+                "click Option2\nwait 10\nclick TouchArea\nwait 30\n#talked\n" + Keys("W", 30) + "wait 10\n" + Keys("S", 30) + "wait 10\n" +
+                "Alpha1\nwait 30\nscreen\nclick TouchArea\nwait 10\nclick Option1\nwait 10\nscreen\nclick TouchArea\nwait 30\n",
+                new Dictionary<string, Action>
+                {
+                    ["#map"] = () =>
+                    {
+                        Assert.Equal("InGame", Game.FSM.enabledState.stateName);
+                        Assert.True(Game.EntityManager.GetComponent<NpcComponent>("n0102").Model.activeSelf);
+                        Assert.Equal("In_map_01.wav", Game.MusicPlayer.current_music);
+                        money = Game.GameData.Money;
+                    },
+                    // The keys walked the player to the townsperson; the talk over the map wrote where the player stands.
+                    ["#talk"] = () =>
+                    {
+                        Assert.True(PlayerAt.z < -0.5f);
+                        Assert.Equal(PlayerAt, Game.GameData.PlayerPostioion);
+                        Assert.Equal("UIOpen", Game.FSM.enabledState.stateName);
+                    },
+                    // The second choice gives money.
+                    ["#talked"] = () =>
+                    {
+                        Assert.Equal(money + 100, Game.GameData.Money);
+                        Assert.Equal("InGame", Game.FSM.enabledState.stateName);
+                    },
+                });
+
+            // A second talk shows the townsperson's line, and the answer to the first choice.
+            Assert.Contains("talkerName\n          text: \"林若雪\"\n        talkerProtrait\n          image\n        message\n          text: \"師弟，初來書院，可還習慣？\"", screens[0]);
+            Assert.Contains("message\n          text: \"那就好，有事儘管來找我。\"", screens[1]);
         }
     }
 }
