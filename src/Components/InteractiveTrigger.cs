@@ -8,7 +8,8 @@ namespace Fenratro.Components
     /// <summary>
     /// The interaction zone of a townsperson's or event cube's model: it tells the player's state
     /// machine when the player comes within radius of it and when the player leaves. The check is
-    /// made each frame on distance, so it needs no physics.
+    /// made each frame on distance, so it needs no physics. While the player is paused the trigger
+    /// stops; when it starts again, a player inside it is reported as entered.
     /// </summary>
     public class InteractiveTrigger : MonoBehaviour
     {
@@ -44,7 +45,7 @@ namespace Fenratro.Components
                 return;
             Vector3 offset = model.transform.position - transform.position;
             offset.y = 0;
-            bool near = offset.magnitude <= radius;
+            bool near = offset.magnitude <= radius && !fsm.IsPause;
             if (near == inside)
                 return;
             inside = near;

@@ -97,7 +97,7 @@ namespace Fenratro.Tests
         {
             int money = 0;
             string[] screens = RunWorld("#map\n" + Keys("S", 8) + "wait 10\nAlpha1\nwait 30\n#talk\nclick TouchArea\nwait 10\n" +
-                "click Option2\nwait 10\nclick TouchArea\nwait 30\n#talked\n" + Keys("W", 30) + "wait 10\n" + Keys("S", 30) + "wait 10\n" +
+                "click Option2\nwait 10\nclick TouchArea\nwait 30\n#talked\n" +
                 "Alpha1\nwait 30\nscreen\nclick TouchArea\nwait 10\nclick Option1\nwait 10\nscreen\nclick TouchArea\nwait 30\n",
                 new Dictionary<string, Action>
                 {
@@ -123,7 +123,7 @@ namespace Fenratro.Tests
                     },
                 });
 
-            // A second talk shows the townsperson's line, and the answer to the first choice.
+            // A second talk on the same spot shows the townsperson's line, and the answer to the first choice.
             Assert.Contains("talkerName\n          text: \"林若雪\"\n        talkerProtrait\n          image\n        message\n          text: \"師弟，初來書院，可還習慣？\"", screens[0]);
             Assert.Contains("message\n          text: \"那就好，有事儘管來找我。\"", screens[1]);
         }
