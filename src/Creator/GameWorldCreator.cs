@@ -208,7 +208,8 @@ namespace Fenratro.Creator
         }
 
         /// <summary>
-        /// Deletes the townsfolk and event cubes, their models going back to the pool.
+        /// Deletes the townsfolk and event cubes with their billboards, their models going back to
+        /// the pool.
         /// </summary>
         public void ClearWorld()
         {
@@ -217,6 +218,8 @@ namespace Fenratro.Creator
                 foreach (var entity in entityManager.GetEntities(type).ToList())
                 {
                     DisableComponents(entity);
+                    foreach (var billboard in entity.Components.OfType<BillboardComponent>().ToList())
+                        billboard.Destroy();
                     pool.ReturnToPool(entity.GetBaseComponent<ObjectComponent>()?.Model);
                     var fsm = entity.GetComponent<Fenratro.FSM.NPC.NPCStateMachine>();
                     if (fsm != null)

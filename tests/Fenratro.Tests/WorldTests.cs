@@ -54,7 +54,7 @@ namespace Fenratro.Tests
         }
 
         [Fact]
-        public void TalkCinematicAndMapChange()
+        public void TalkAndCinematic()
         {
             var player = StartOnMap("S0605");
             Assert.Equal("InGame", Game.FSM.enabledState.stateName);
@@ -82,23 +82,17 @@ namespace Fenratro.Tests
             Host.Step(600);
             Assert.Equal("InGame", Game.FSM.enabledState.stateName);
             Assert.Equal(new Vector3(1.5f, 0, 2), Game.EntityManager.GetComponent<NpcComponent>("n0102").Model.transform.position);
-
-            // Map change: the new map's townsfolk and music come up, the old ones go.
-            Game.FSM.SendEvent("LOADING", new LoadingEventArgs { MapId = "S0101" });
-            Host.Step(300);
-            Assert.Equal("S0101", Game.GameData.MapId);
-            Assert.Null(Game.EntityManager.GetEntity("n0102"));
-            Assert.NotNull(Game.EntityManager.GetEntity("n0103"));
-            Assert.Equal("In_map_02.wav", Game.MusicPlayer.current_music);
         }
 
         [Fact]
-        public void TalkTwice()
+        public void TalkTwiceThenTheBackHillAndBack()
         {
             int money = 0;
             string[] screens = RunWorld("#map\n" + Keys("S", 8) + "wait 10\nAlpha1\nwait 30\n#talk\nclick TouchArea\nwait 10\n" +
                 "click Option2\nwait 10\nclick TouchArea\nwait 30\n#talked\n" +
-                "Alpha1\nwait 30\nscreen\nclick TouchArea\nwait 10\nclick Option1\nwait 10\nscreen\nclick TouchArea\nwait 30\n",
+                "Alpha1\nwait 30\nscreen\nclick TouchArea\nwait 10\nclick Option1\nwait 10\nscreen\nclick TouchArea\nwait 30\n" +
+                // The path to the back hill, on the left, and on the hill the way back, below.
+                Keys("W", 6) + "wait 10\n" + Keys("A", 14) + "wait 10\nAlpha1\nwait 300\n#hill\nscreen\n" + Keys("S", 16) + "wait 10\nAlpha1\nwait 300\nscreen\n",
                 new Dictionary<string, Action>
                 {
                     ["#map"] = () =>
@@ -121,11 +115,25 @@ namespace Fenratro.Tests
                         Assert.Equal(money + 100, Game.GameData.Money);
                         Assert.Equal("InGame", Game.FSM.enabledState.stateName);
                     },
+                    // The new map's townsfolk and music come up, the old ones go.
+                    ["#hill"] = () =>
+                    {
+                        Assert.Equal("S0101", Game.GameData.MapId);
+                        Assert.Null(Game.EntityManager.GetEntity("n0102"));
+                        Assert.NotNull(Game.EntityManager.GetEntity("n0103"));
+                        Assert.Equal("In_map_02.wav", Game.MusicPlayer.current_music);
+                    },
                 });
 
             // A second talk on the same spot shows the townsperson's line, and the answer to the first choice.
             Assert.Contains("talkerName\n          text: \"林若雪\"\n        talkerProtrait\n          image\n        message\n          text: \"師弟，初來書院，可還習慣？\"", screens[0]);
             Assert.Contains("message\n          text: \"那就好，有事儘管來找我。\"", screens[1]);
+            // Each map shows its own labels only.
+            string hill = screens[2].Substring(screens[2].IndexOf("Canvas3D"));
+            Assert.Contains("text: \"陳守仁\"", hill);
+            Assert.DoesNotContain("text: \"林若雪\"", hill);
+            Assert.Equal(6, Regex.Matches(screens[3], "WGTextBillboard").Count);
+            Assert.Equal("S0605", Game.GameData.MapId);
         }
     }
 }
