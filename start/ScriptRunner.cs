@@ -7,13 +7,14 @@
 //   screen            print the active objects under the canvases, with the text each Text shows
 //   # ...             a comment
 // Every other command is followed by one frame. At the end of the script frames run until the game
-// is idle (at most MaxIdleFrames), or until it asks to quit.
+// is idle and plays no cinematic (at most MaxIdleFrames), or until it asks to quit.
 using System;
 using System.IO;
 using System.Linq;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
+using Fenratro.Global;
 using Fenratro.UI;
 using Object = UnityEngine.Object;
 
@@ -41,7 +42,7 @@ namespace Fenratro.Start
                 catch (Exception e) { Debug.LogException(e); }
                 if (!stepped) UnityEngine.Host.Step();
             }
-            for (int i = 0; i < MaxIdleFrames && !UnityEngine.Host.QuitRequested && !UnityEngine.Host.IsIdle; i++)
+            for (int i = 0; i < MaxIdleFrames && !UnityEngine.Host.QuitRequested && (!UnityEngine.Host.IsIdle || GameGlobal.IsInCinematic); i++)
                 UnityEngine.Host.Step();
             output.Flush();
             return 0;

@@ -85,14 +85,16 @@ namespace Fenratro.Tests
         }
 
         [Fact]
-        public void TalkTwiceThenTheBackHillAndBack()
+        public void TalkTwiceGoToTheBackHillAndBackThenUseTheBoard()
         {
             int money = 0;
             string[] screens = RunWorld("#map\n" + Keys("S", 8) + "wait 10\nAlpha1\nwait 30\n#talk\nclick TouchArea\nwait 10\n" +
                 "click Option2\nwait 10\nclick TouchArea\nwait 30\n#talked\n" +
                 "Alpha1\nwait 30\nscreen\nclick TouchArea\nwait 10\nclick Option1\nwait 10\nscreen\nclick TouchArea\nwait 30\n" +
                 // The path to the back hill, on the left, and on the hill the way back, below.
-                Keys("W", 6) + "wait 10\n" + Keys("A", 14) + "wait 10\nAlpha1\nwait 300\n#hill\nscreen\n" + Keys("S", 16) + "wait 10\nAlpha1\nwait 300\nscreen\n",
+                Keys("W", 6) + "wait 10\n" + Keys("A", 14) + "wait 10\nAlpha1\nwait 300\n#hill\nscreen\n" + Keys("S", 16) + "wait 10\nAlpha1\nwait 300\nscreen\n" +
+                // The script ends as the notice board is used: the program runs until its cinematic ends.
+                Keys("D", 16) + "wait 10\n" + Keys("W", 16) + "wait 10\nAlpha1\n",
                 new Dictionary<string, Action>
                 {
                     ["#map"] = () =>
@@ -134,6 +136,8 @@ namespace Fenratro.Tests
             Assert.DoesNotContain("text: \"林若雪\"", hill);
             Assert.Equal(6, Regex.Matches(screens[3], "WGTextBillboard").Count);
             Assert.Equal("S0605", Game.GameData.MapId);
+            Assert.Equal("InGame", Game.FSM.enabledState.stateName);
+            Assert.Equal(new Vector3(1.5f, 0, 2), Game.EntityManager.GetComponent<NpcComponent>("n0102").Model.transform.position);
         }
     }
 }
