@@ -606,6 +606,9 @@ namespace Fenratro
 
         public static string CinematicPath = "Config/{0}/Cinematic/{1}.json";
 
+        /// <summary>A path's points, which a path move walks through.</summary>
+        public static string MovePathPath = "Config/{0}/Path/{1}.json";
+
         public static string SchedulerPath = "Config/{0}/Schedule/{1}.json";
 
         public static string NpcAnimatorPath = "Characters/Animator/OverrideNPC.overrideController";

@@ -85,6 +85,20 @@ namespace Fenratro.Tests
         }
 
         [Fact]
+        public void NoticeBoardCinematicWalksThePlayerAlongItsPath()
+        {
+            RunWorld(Keys("W", 16) + "wait 10\nAlpha1\nwait 600\n#after\n", new Dictionary<string, Action>
+            {
+                // The cinematic walked the player through the path's points to its end, and play came back to the map.
+                ["#after"] = () =>
+                {
+                    Assert.Equal("InGame", Game.FSM.enabledState.stateName);
+                    Assert.Equal(new Vector3(1.2f, 0, 2.8f), PlayerAt);
+                },
+            });
+        }
+
+        [Fact]
         public void TalkTwiceGoToTheBackHillAndBackThenUseTheBoard()
         {
             int money = 0;
