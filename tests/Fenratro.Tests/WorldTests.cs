@@ -85,17 +85,24 @@ namespace Fenratro.Tests
         }
 
         [Fact]
-        public void NoticeBoardCinematicWalksThePlayerAlongItsPath()
+        public void NoticeBoardCinematicMovesTheTownspersonAndWalksThePlayerAlongItsPath()
         {
-            RunWorld(Keys("W", 16) + "wait 10\nAlpha1\nwait 600\n#after\n", new Dictionary<string, Action>
-            {
-                // The cinematic walked the player through the path's points to its end, and play came back to the map.
-                ["#after"] = () =>
+            string[] screens = RunWorld(Keys("W", 16) + "wait 10\nAlpha1\nwait 600\n#after\nscreen\nAlpha1\nwait 30\nscreen\n",
+                new Dictionary<string, Action>
                 {
-                    Assert.Equal("InGame", Game.FSM.enabledState.stateName);
-                    Assert.Equal(new Vector3(1.2f, 0, 2.8f), PlayerAt);
-                },
-            });
+                    // The cinematic walked the player through the path's points to its end, beside the
+                    // townsperson it moved, and play came back to the map.
+                    ["#after"] = () =>
+                    {
+                        Assert.Equal("InGame", Game.FSM.enabledState.stateName);
+                        Assert.Equal(new Vector3(1.2f, 0, 2.8f), PlayerAt);
+                        Assert.Equal(new Vector3(1.5f, 0, 2), Game.EntityManager.GetComponent<TransformComponent>("n0102").Position);
+                    },
+                });
+
+            // She is what is nearest now, not the board: the target names her and the key talks with her.
+            Assert.Contains("remark\n        text: \"林若雪\"", screens[0]);
+            Assert.Contains("message\n          text: \"師弟，初來書院，可還習慣？\"", screens[1]);
         }
 
         [Fact]

@@ -6,7 +6,7 @@ namespace Fenratro.FSM.NPC
 {
     /// <summary>
     /// A townsperson's state machine: it stands, turns (TURN) and walks (PATHMOVE) on the events
-    /// that talks, schedules and flows send it.
+    /// that talks, schedules and flows send it, and keeps its entity where its model stands.
     /// </summary>
     public class NPCStateMachine : GameStateMachine, IGameComponent
     {
@@ -20,11 +20,14 @@ namespace Fenratro.FSM.NPC
 
         internal ActorController ActorController { get; private set; }
 
+        internal TransformComponent TransformComponent { get; private set; }
+
         public void OnEnabled(Entity e)
         {
             Owner = e;
             ObjectComponent = e.GetBaseComponent<ObjectComponent>();
             ActorController = e.GetComponent<NPCActorController>();
+            TransformComponent = e.GetComponent<TransformComponent>();
         }
 
         public void OnDisabled(Entity e)
@@ -33,6 +36,17 @@ namespace Fenratro.FSM.NPC
             Owner = null;
             ObjectComponent = null;
             ActorController = null;
+            TransformComponent = null;
+        }
+
+        /// <summary>
+        /// The entity's position follows the model, as the player's does, so what the townsperson
+        /// is found by stays where it was walked to.
+        /// </summary>
+        private void LateUpdate()
+        {
+            if (TransformComponent != null && ObjectComponent?.Model != null)
+                TransformComponent.Position = ObjectComponent.Model.transform.position;
         }
     }
 }
