@@ -1,14 +1,8 @@
 using System;
 using System.Collections.Generic;
-using System.IO;
 using System.Linq;
 using System.Text.RegularExpressions;
-using Fenratro.Data;
 using Fenratro.Features;
-using Fenratro.FSM.Main;
-using Fenratro.FSM.Player;
-using Fenratro.Start;
-using Fenratro.UI;
 using UnityEngine;
 using Xunit;
 
@@ -16,7 +10,8 @@ namespace Fenratro.Tests
 {
     /// <summary>
     /// The world from the program's start: a new game's map with its townsfolk and event cubes,
-    /// walked with W/A/S/D, used with Alpha1. Returns what each `screen` showed.
+    /// walked with W/A/S/D and used with Alpha1: talks, an exit cube to the back hill and back, the
+    /// notice board's cinematic. A line of the script named in the hooks reads the game's state there.
     /// </summary>
     public class WorldTests : ScriptedGame
     {
@@ -25,64 +20,11 @@ namespace Fenratro.Tests
 
         private static string Keys(string key, int count) => string.Concat(Enumerable.Repeat(key + "\n", count));
 
+        /// <summary>Runs a new game, then the script; returns what each `screen` showed.</summary>
         private static string[] RunWorld(string script, Dictionary<string, Action> hooks) =>
             Regex.Split(Run(NewGame + script, hooks).Replace("\r", ""), "^Canvas$", RegexOptions.Multiline).Skip(1).ToArray();
 
         private static Vector3 PlayerAt => Game.EntityManager.GetPlayerEntity().GetComponent<ObjectComponent>().Model.transform.position;
-
-        private static PlayerStateMachine StartOnMap(string mapId)
-        {
-            Host.Reset();
-            ScriptRunner.CreateScene();
-            Host.Step();
-            Game.GameData = GameData.GetDefault(Game.Kernel);
-            Game.GameData.Initialize();
-            Game.FSM.SendEvent("LOADING", new LoadingEventArgs { MapId = mapId });
-            Host.Step(300);
-            return Game.EntityManager.GetPlayerEntity().GetComponent<PlayerStateMachine>();
-        }
-
-        /// <summary>
-        /// Stands the player at the position, then uses what is nearest with the Submit key.
-        /// </summary>
-        private static void UseAt(Vector3 position)
-        {
-            Game.EntityManager.GetPlayerEntity().GetComponent<ObjectComponent>().Model.transform.position = position;
-            Host.Step(5);
-            ScriptRunner.Execute("Alpha1", TextWriter.Null);
-            Host.Step(60);
-        }
-
-        [Fact]
-        public void TalkAndCinematic()
-        {
-            var player = StartOnMap("S0605");
-            Assert.Equal("InGame", Game.FSM.enabledState.stateName);
-            Assert.False(player.IsPause);
-            Assert.True(Game.EntityManager.GetComponent<NpcComponent>("n0102").Model.activeSelf);
-            Assert.NotNull(Game.EntityManager.GetEntity("e0001"));
-            Assert.Equal("In_map_01.wav", Game.MusicPlayer.current_music);
-
-            // Talk: the townsperson's line, then the second choice gives money.
-            int money = Game.GameData.Money;
-            UseAt(new Vector3(0, 0, -2));
-            Assert.True(Game.UI.Get<UITalk>().isActiveAndEnabled);
-            ScriptRunner.Execute("click TouchArea", TextWriter.Null);
-            Host.Step(10);
-            ScriptRunner.Execute("click Option2", TextWriter.Null);
-            Host.Step(10);
-            ScriptRunner.Execute("click TouchArea", TextWriter.Null);
-            Host.Step(30);
-            Assert.Equal(money + 100, Game.GameData.Money);
-            Assert.Equal("InGame", Game.FSM.enabledState.stateName);
-
-            // Event cube: its cinematic walks the townsperson over and play returns to the map.
-            UseAt(new Vector3(0, 0, 2));
-            Assert.Equal("InCinematic", Game.FSM.enabledState.stateName);
-            Host.Step(600);
-            Assert.Equal("InGame", Game.FSM.enabledState.stateName);
-            Assert.Equal(new Vector3(1.5f, 0, 2), Game.EntityManager.GetComponent<NpcComponent>("n0102").Model.transform.position);
-        }
 
         [Fact]
         public void NoticeBoardCinematicMovesTheTownspersonAndWalksThePlayerAlongItsPath()
