@@ -1,101 +1,106 @@
-using System.IO;
-using Fenratro.Data;
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Text.RegularExpressions;
 using Fenratro.Features;
-using Fenratro.FSM.Main;
-using Fenratro.FSM.Player;
-using Fenratro.Start;
-using Fenratro.UI;
 using UnityEngine;
 using Xunit;
 
 namespace Fenratro.Tests
 {
     /// <summary>
-    /// The world through the program's own wiring: a new game's map with its townsfolk and event
-    /// cubes, a talk with a choice, an event cube's cinematic and a map change.
+    /// The world from the program's start: a new game's map with its townsfolk and event cubes,
+    /// walked with W/A/S/D and used with Alpha1: talks, an exit cube to the back hill and back, the
+    /// notice board's cinematic. A line of the script named in the hooks reads the game's state there.
     /// </summary>
-    [Collection("Engine")]
-    public class WorldTests
+    public class WorldTests : ScriptedGame
     {
-        private static PlayerStateMachine StartOnMap(string mapId)
-        {
-            Host.Reset();
-            ScriptRunner.CreateScene();
-            Host.Step();
-            Game.GameData = GameData.GetDefault(Game.Kernel);
-            Game.GameData.Initialize();
-            Game.FSM.SendEvent("LOADING", new LoadingEventArgs { MapId = mapId });
-            Host.Step(300);
-            return Game.EntityManager.GetPlayerEntity().GetComponent<PlayerStateMachine>();
-        }
+        private const string NewGame = "wait 120\nReturn\nwait 120\nclick btnNewGame\nwait 30\nclick Dice\n" +
+            "click U4\nclick UIRegistration/Confirm\nwait 10\ntype InputLastName 林\nclick UIRegistration/Confirm\nwait 300\n";
 
-        /// <summary>
-        /// Stands the player at the position, then uses what is nearest with the Submit key.
-        /// </summary>
-        private static void UseAt(Vector3 position)
+        private static string Keys(string key, int count) => string.Concat(Enumerable.Repeat(key + "\n", count));
+
+        /// <summary>Runs a new game, then the script; returns what each `screen` showed.</summary>
+        private static string[] RunWorld(string script, Dictionary<string, Action> hooks) =>
+            Regex.Split(Run(NewGame + script, hooks).Replace("\r", ""), "^Canvas$", RegexOptions.Multiline).Skip(1).ToArray();
+
+        private static Vector3 PlayerAt => Game.EntityManager.GetPlayerEntity().GetComponent<ObjectComponent>().Model.transform.position;
+
+        [Fact]
+        public void NoticeBoardCinematicMovesTheTownspersonAndWalksThePlayerAlongItsPath()
         {
-            Game.EntityManager.GetPlayerEntity().GetComponent<ObjectComponent>().Model.transform.position = position;
-            Host.Step(5);
-            ScriptRunner.Execute("Alpha1", TextWriter.Null);
-            Host.Step(60);
+            string[] screens = RunWorld(Keys("W", 16) + "wait 10\nAlpha1\nwait 600\n#after\nscreen\nAlpha1\nwait 30\nscreen\n",
+                new Dictionary<string, Action>
+                {
+                    // The cinematic walked the player through the path's points to its end, beside the
+                    // townsperson it moved, and play came back to the map.
+                    ["#after"] = () =>
+                    {
+                        Assert.Equal("InGame", Game.FSM.enabledState.stateName);
+                        Assert.Equal(new Vector3(1.2f, 0, 2.8f), PlayerAt);
+                        Assert.Equal(new Vector3(1.5f, 0, 2), Game.EntityManager.GetComponent<TransformComponent>("n0102").Position);
+                    },
+                });
+
+            // She is what is nearest now, not the board: the target names her and the key talks with her.
+            Assert.Contains("remark\n        text: \"林若雪\"", screens[0]);
+            Assert.Contains("message\n          text: \"師弟，初來書院，可還習慣？\"", screens[1]);
         }
 
         [Fact]
-        public void KeysWalkThePlayerAndTheGameKeepsWhereItStands()
+        public void TalkTwiceGoToTheBackHillAndBackThenUseTheBoard()
         {
-            StartOnMap("S0605");
-            Transform model = Game.EntityManager.GetPlayerEntity().GetComponent<ObjectComponent>().Model.transform;
-            Vector3 start = model.position;
-            for (int i = 0; i < 30; i++)
-            {
-                ScriptRunner.Execute("D", TextWriter.Null);
-                Host.Step();
-            }
-            Host.Step(30);
-            Assert.True(model.position.x > start.x + 0.5f);
+            int money = 0;
+            string[] screens = RunWorld("#map\n" + Keys("S", 8) + "wait 10\nAlpha1\nwait 30\n#talk\nclick TouchArea\nwait 10\n" +
+                "click Option2\nwait 10\nclick TouchArea\nwait 30\n#talked\n" +
+                "Alpha1\nwait 30\nscreen\nclick TouchArea\nwait 10\nclick Option1\nwait 10\nscreen\nclick TouchArea\nwait 30\n" +
+                // The path to the back hill, on the left, and on the hill the way back, below.
+                Keys("W", 6) + "wait 10\n" + Keys("A", 14) + "wait 10\nAlpha1\nwait 300\n#hill\nscreen\n" + Keys("S", 16) + "wait 10\nAlpha1\nwait 300\nscreen\n" +
+                // The script ends as the notice board is used: the program runs until its cinematic ends.
+                Keys("D", 16) + "wait 10\n" + Keys("W", 16) + "wait 10\nAlpha1\n",
+                new Dictionary<string, Action>
+                {
+                    ["#map"] = () =>
+                    {
+                        Assert.Equal("InGame", Game.FSM.enabledState.stateName);
+                        Assert.True(Game.EntityManager.GetComponent<NpcComponent>("n0102").Model.activeSelf);
+                        Assert.Equal("In_map_01.wav", Game.MusicPlayer.current_music);
+                        money = Game.GameData.Money;
+                    },
+                    // The keys walked the player to the townsperson; the talk over the map wrote where the player stands.
+                    ["#talk"] = () =>
+                    {
+                        Assert.True(PlayerAt.z < -0.5f);
+                        Assert.Equal(PlayerAt, Game.GameData.PlayerPostioion);
+                        Assert.Equal("UIOpen", Game.FSM.enabledState.stateName);
+                    },
+                    // The second choice gives money.
+                    ["#talked"] = () =>
+                    {
+                        Assert.Equal(money + 100, Game.GameData.Money);
+                        Assert.Equal("InGame", Game.FSM.enabledState.stateName);
+                    },
+                    // The new map's townsfolk and music come up, the old ones go.
+                    ["#hill"] = () =>
+                    {
+                        Assert.Equal("S0101", Game.GameData.MapId);
+                        Assert.Null(Game.EntityManager.GetEntity("n0102"));
+                        Assert.NotNull(Game.EntityManager.GetEntity("n0103"));
+                        Assert.Equal("In_map_02.wav", Game.MusicPlayer.current_music);
+                    },
+                });
 
-            // Leaving the map for a form writes where the player stands into the game data.
-            Game.FSM.SendEvent("UI");
-            Assert.Equal(model.position, Game.GameData.PlayerPostioion);
-        }
-
-        [Fact]
-        public void TalkCinematicAndMapChange()
-        {
-            var player = StartOnMap("S0605");
-            Assert.Equal("InGame", Game.FSM.enabledState.stateName);
-            Assert.False(player.IsPause);
-            Assert.True(Game.EntityManager.GetComponent<NpcComponent>("n0102").Model.activeSelf);
-            Assert.NotNull(Game.EntityManager.GetEntity("e0001"));
-            Assert.Equal("In_map_01.wav", Game.MusicPlayer.current_music);
-
-            // Talk: the townsperson's line, then the second choice gives money.
-            int money = Game.GameData.Money;
-            UseAt(new Vector3(0, 0, -2));
-            Assert.True(Game.UI.Get<UITalk>().isActiveAndEnabled);
-            ScriptRunner.Execute("click TouchArea", TextWriter.Null);
-            Host.Step(10);
-            ScriptRunner.Execute("click Option2", TextWriter.Null);
-            Host.Step(10);
-            ScriptRunner.Execute("click TouchArea", TextWriter.Null);
-            Host.Step(30);
-            Assert.Equal(money + 100, Game.GameData.Money);
-            Assert.Equal("InGame", Game.FSM.enabledState.stateName);
-
-            // Event cube: its cinematic walks the townsperson over and play returns to the map.
-            UseAt(new Vector3(0, 0, 2));
-            Assert.Equal("InCinematic", Game.FSM.enabledState.stateName);
-            Host.Step(600);
+            // A second talk on the same spot shows the townsperson's line, and the answer to the first choice.
+            Assert.Contains("talkerName\n          text: \"林若雪\"\n        talkerProtrait\n          image\n        message\n          text: \"師弟，初來書院，可還習慣？\"", screens[0]);
+            Assert.Contains("message\n          text: \"那就好，有事儘管來找我。\"", screens[1]);
+            // Each map shows its own labels only.
+            string hill = screens[2].Substring(screens[2].IndexOf("Canvas3D"));
+            Assert.Contains("text: \"陳守仁\"", hill);
+            Assert.DoesNotContain("text: \"林若雪\"", hill);
+            Assert.Equal(6, Regex.Matches(screens[3], "WGTextBillboard").Count);
+            Assert.Equal("S0605", Game.GameData.MapId);
             Assert.Equal("InGame", Game.FSM.enabledState.stateName);
             Assert.Equal(new Vector3(1.5f, 0, 2), Game.EntityManager.GetComponent<NpcComponent>("n0102").Model.transform.position);
-
-            // Map change: the new map's townsfolk and music come up, the old ones go.
-            Game.FSM.SendEvent("LOADING", new LoadingEventArgs { MapId = "S0101" });
-            Host.Step(300);
-            Assert.Equal("S0101", Game.GameData.MapId);
-            Assert.Null(Game.EntityManager.GetEntity("n0102"));
-            Assert.NotNull(Game.EntityManager.GetEntity("n0103"));
-            Assert.Equal("In_map_02.wav", Game.MusicPlayer.current_music);
         }
     }
 }
