@@ -236,7 +236,6 @@ namespace Artemis.Manager
 
         public T SetSystem<T>(T system) where T : EntitySystem
         {
-            system.EntityWorld = world;
             systems.Add(system);
             foreach (var e in world.EntityManager.ActiveEntities) system.Check(e);
             return system;
@@ -274,8 +273,6 @@ namespace Artemis.System
         protected EntitySystem(Aspect aspect) { Aspect = aspect; }
 
         public Aspect Aspect { get; }
-
-        public EntityWorld EntityWorld { get; internal set; }
 
         /// <summary>The entities this system holds.</summary>
         public IEnumerable<Entity> ActiveEntities => actives;

@@ -4,8 +4,6 @@ namespace EnumsNET.Unsafe
 {
     public static class UnsafeEnums
     {
-        public static TEnum ToObject<TEnum>(object value) => Enums.ToObjectUnsafe<TEnum>(value);
-        public static TEnum ToObject<TEnum>(int value) => Enums.ToObjectUnsafe<TEnum>(value);
         public static TEnum ToObject<TEnum>(long value) => Enums.ToObjectUnsafe<TEnum>(value);
     }
 }

@@ -40,8 +40,6 @@ namespace Ninject
     public interface IKernel
     {
         BindingBuilder<T> Bind<T>();
-        void Load(params INinjectModule[] modules);
-        object Get(Type service, string name = null);
         T Get<T>();
         T Get<T>(string name);
         void Inject(object instance);
@@ -113,7 +111,7 @@ namespace Ninject
             switch (binding.Kind)
             {
                 case BindingKind.Method:
-                    value = binding.Method(new Context(this, binding));
+                    value = binding.Method(new Context(this));
                     if (value != null) InjectMembers(value);
                     break;
                 default: value = Create(binding.Implementation ?? binding.Service); break;
@@ -253,15 +251,13 @@ namespace Ninject.Activation
     public interface IContext
     {
         IKernel Kernel { get; }
-        Binding Binding { get; }
     }
 
     internal class Context : IContext
     {
         public IKernel Kernel { get; }
-        public Binding Binding { get; }
 
-        internal Context(IKernel kernel, Binding binding) { Kernel = kernel; Binding = binding; }
+        internal Context(IKernel kernel) { Kernel = kernel; }
     }
 }
 
@@ -269,7 +265,6 @@ namespace Ninject.Modules
 {
     public interface INinjectModule
     {
-        IKernel Kernel { get; }
         void OnLoad(IKernel kernel);
     }
 

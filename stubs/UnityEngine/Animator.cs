@@ -13,17 +13,13 @@ namespace UnityEngine
     {
         internal int m_Name;
         internal float m_Length, m_NormalizedTime, m_Speed;
-        public int shortNameHash => m_Name;
-        public float length => m_Length;
         public float normalizedTime => m_NormalizedTime;
-        public float speed => m_Speed;
         public bool IsName(string name) => Animator.StringToHash(name) == m_Name || Animator.StringToHash("Base Layer." + name) == m_Name;
     }
 
     public struct AnimatorClipInfo
     {
         public AnimationClip clip { get; internal set; }
-        public float weight { get; internal set; }
     }
 
     public abstract class StateMachineBehaviour : ScriptableObject
@@ -71,21 +67,14 @@ namespace UnityEngine
         public RuntimeAnimatorController runtimeAnimatorController { get; set; }
         public bool applyRootMotion { get; set; }
         public float speed { get; set; } = 1f;
-        /// <summary>The state last asked for by Play/CrossFade.</summary>
-        public string currentStateName => m_State;
 
         public void SetBool(string name, bool value) => m_Params[StringToHash(name)] = value;
         public void SetBool(int id, bool value) => m_Params[id] = value;
         public bool GetBool(string name) => GetBool(StringToHash(name));
         public bool GetBool(int id) => m_Params.TryGetValue(id, out var v) && v is bool b && b;
-        public void SetFloat(string name, float value) => m_Params[StringToHash(name)] = value;
         public void SetFloat(int id, float value) => m_Params[id] = value;
-        public float GetFloat(string name) => GetFloat(StringToHash(name));
         public float GetFloat(int id) => m_Params.TryGetValue(id, out var v) && v is float f ? f : 0f;
         public void SetInteger(string name, int value) => m_Params[StringToHash(name)] = value;
-        public void SetInteger(int id, int value) => m_Params[id] = value;
-        public int GetInteger(string name) => GetInteger(StringToHash(name));
-        public int GetInteger(int id) => m_Params.TryGetValue(id, out var v) && v is int i ? i : 0;
         /// <summary>With no controller asset to read, a trigger leads to the state of the same name (as the
         /// UI animators' Show/Close/Normal triggers do) and is used up.</summary>
         public void SetTrigger(string name) => Enter(name, StringToHash(name));
@@ -94,7 +83,6 @@ namespace UnityEngine
         public void ResetTrigger(int id) => m_Params.Remove(id);
 
         public void Play(string stateName, int layer = -1, float normalizedTime = 0f) => Enter(stateName, StringToHash(stateName));
-        public void Play(int stateNameHash, int layer = -1, float normalizedTime = 0f) => Enter("", stateNameHash);
 
         /// <summary>Leaves the current state and enters the next one, telling the state behaviours.</summary>
         void Enter(string name, int hash)
@@ -140,7 +128,6 @@ namespace UnityEngine
                     mb.Call(MonoBehaviour.FindMethod(mb.GetType(), e.method));
             }
         }
-        public void CrossFade(string stateName, float transitionDuration, int layer = -1, float normalizedTime = 0f) => Play(stateName, layer, normalizedTime);
         public void Rebind() { m_Params.Clear(); m_State = ""; m_StateHash = StringToHash(""); }
 
         /// <summary>The current state's clip: the override controller's clip for it, else a blank clip named after it.</summary>
@@ -156,7 +143,7 @@ namespace UnityEngine
             };
         }
         public AnimatorClipInfo[] GetCurrentAnimatorClipInfo(int layerIndex) =>
-            Clip is AnimationClip c ? new[] { new AnimatorClipInfo { clip = c, weight = 1f } } : new AnimatorClipInfo[0];
+            Clip is AnimationClip c ? new[] { new AnimatorClipInfo { clip = c } } : new AnimatorClipInfo[0];
         /// <summary>The controller's states carry whatever behaviour is asked for (there is no controller asset to read).</summary>
         public T GetBehaviour<T>() where T : StateMachineBehaviour
         {

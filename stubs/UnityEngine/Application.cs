@@ -23,12 +23,7 @@ namespace UnityEngine
         public static string dataPath => Path.GetDirectoryName(Resources.Root) is string assets && assets.Length > 0 ? assets : Path.Combine(Directory.GetCurrentDirectory(), "Assets");
         public static string streamingAssetsPath => Path.Combine(dataPath, "StreamingAssets");
         public static bool isPlaying => true;
-        public static bool isEditor => false;
-        public static RuntimePlatform platform => RuntimePlatform.WindowsPlayer;
         public static SystemLanguage systemLanguage => SystemLanguage.ChineseSimplified;
-        public static string version => "1.0";
-        public static int targetFrameRate { get; set; } = -1;
-        public static bool runInBackground { get; set; }
         public static void Quit() => s_QuitRequested = true;
     }
 

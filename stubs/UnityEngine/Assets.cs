@@ -27,9 +27,8 @@ namespace UnityEngine
         public Texture2D texture { get; private set; }
         public Rect rect { get; private set; }
         public Rect textureRect => rect;
-        public Vector2 pivot { get; private set; }
         public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot) =>
-            new Sprite { texture = texture, rect = rect, pivot = pivot, name = texture != null ? texture.name : "" };
+            new Sprite { texture = texture, rect = rect, name = texture != null ? texture.name : "" };
         internal static Sprite Placeholder(string name) => new Sprite { name = name, texture = new Texture2D(1, 1) { name = name }, rect = new Rect(0, 0, 1, 1) };
     }
 
@@ -37,13 +36,11 @@ namespace UnityEngine
     {
         static readonly Dictionary<string, Vector4> s_Globals = new Dictionary<string, Vector4>();
         public static void SetGlobalVector(string name, Vector4 value) => s_Globals[name] = value;
-        public static Vector4 GetGlobalVector(string name) => s_Globals.TryGetValue(name, out var v) ? v : Vector4.zero;
     }
 
     public class Material : Object
     {
-        public Material(Shader shader) { this.shader = shader; }
-        public Shader shader { get; set; }
+        public Material(Shader shader) { }
     }
 
     public sealed class Font : Object { }

@@ -6,7 +6,6 @@ namespace UnityEngine
     public class AsyncOperation : YieldInstruction
     {
         public bool isDone => true;
-        public float progress => 1f;
     }
 
     public class ResourceRequest : AsyncOperation

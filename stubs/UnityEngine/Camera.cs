@@ -45,9 +45,7 @@ namespace UnityEngine
             var dir = (nearPoint - transform.position).normalized;
             return transform.position + dir * (v.z / Mathf.Max(1E-6f, Vector3.Dot(dir, fwd)));
         }
-        public Vector3 ScreenToWorldPoint(Vector3 p) => ViewportToWorldPoint(ScreenToViewportPoint(p));
         public Vector3 ScreenToViewportPoint(Vector3 p) => new Vector3(p.x / pixelWidth, p.y / pixelHeight, p.z);
-        public Vector3 ViewportToScreenPoint(Vector3 v) => new Vector3(v.x * pixelWidth, v.y * pixelHeight, v.z);
         public Ray ViewportPointToRay(Vector3 v) => orthographic
             ? new Ray(ViewportToWorldPoint(new Vector3(v.x, v.y, nearClipPlane)), transform.forward)
             : new Ray(transform.position, ViewportToWorldPoint(new Vector3(v.x, v.y, 1f)) - transform.position);
@@ -56,8 +54,5 @@ namespace UnityEngine
 
     public sealed class RenderTexture : Texture
     {
-        public RenderTexture(int width, int height, int depth) { this.width = width; this.height = height; }
-        public bool Create() => true;
-        public void Release() { }
     }
 }

@@ -101,8 +101,6 @@ namespace UnityEngine
         public T GetComponent<T>() { foreach (var c in m_Components) if (c is T t) return t; return default; }
         public Component GetComponent(Type type) { foreach (var c in m_Components) if (type.IsInstanceOfType(c)) return c; return null; }
         public T[] GetComponents<T>() => m_Components.OfType<T>().ToArray();
-        public void GetComponents<T>(List<T> results) { results.Clear(); results.AddRange(m_Components.OfType<T>()); }
-        public Component[] GetComponents(Type type) => m_Components.Where(type.IsInstanceOfType).ToArray();
 
         IEnumerable<GameObject> Descendants(bool includeInactive)
         {
@@ -113,34 +111,13 @@ namespace UnityEngine
         }
 
         public T GetComponentInChildren<T>(bool includeInactive = false) => Descendants(includeInactive).SelectMany(g => g.m_Components).OfType<T>().FirstOrDefault();
-        public Component GetComponentInChildren(Type type, bool includeInactive = false) => Descendants(includeInactive).SelectMany(g => g.m_Components).FirstOrDefault(type.IsInstanceOfType);
         public T[] GetComponentsInChildren<T>(bool includeInactive = false) => Descendants(includeInactive).SelectMany(g => g.m_Components).OfType<T>().ToArray();
-        public void GetComponentsInChildren<T>(bool includeInactive, List<T> results) { results.Clear(); results.AddRange(GetComponentsInChildren<T>(includeInactive)); }
-        public Component[] GetComponentsInChildren(Type type, bool includeInactive = false) => Descendants(includeInactive).SelectMany(g => g.m_Components).Where(type.IsInstanceOfType).ToArray();
 
         IEnumerable<GameObject> Ancestors()
         {
             for (var t = transform; t != null; t = t.m_Parent) yield return t.gameObject;
         }
         public T GetComponentInParent<T>(bool includeInactive = false) => Ancestors().SelectMany(g => g.m_Components).OfType<T>().FirstOrDefault();
-        public Component GetComponentInParent(Type type) => Ancestors().SelectMany(g => g.m_Components).FirstOrDefault(type.IsInstanceOfType);
-
-        // ---- find ----
-        public static GameObject Find(string name)
-        {
-            if (name.Contains('/'))
-            {
-                var parts = name.TrimStart('/').Split(new[] { '/' }, 2);
-                foreach (var root in Host.SceneObjects())
-                    if (root.transform.m_Parent == null && root.name == parts[0] && root.activeInHierarchy)
-                    {
-                        var t = root.transform.Find(parts[1]);
-                        if (t != null && t.gameObject.activeInHierarchy) return t.gameObject;
-                    }
-                return null;
-            }
-            return Host.SceneObjects().FirstOrDefault(g => g.name == name && g.activeInHierarchy);
-        }
 
         public static GameObject CreatePrimitive(PrimitiveType type)
         {

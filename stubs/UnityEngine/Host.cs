@@ -59,8 +59,6 @@ namespace UnityEngine
             Time.Advance();
         }
 
-        public static void Step(int frames) { for (int i = 0; i < frames; i++) Step(); }
-
         /// <summary>Nothing queued for the loop, no key still to go down or up, no coroutine waiting on time or a
         /// condition (or Invoke pending), no busy frame hook, no behaviour waiting for Start.</summary>
         public static bool IsIdle =>

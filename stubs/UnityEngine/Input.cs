@@ -81,16 +81,7 @@ namespace UnityEngine
         public static bool GetKey(KeyCode key) => s_Held.Contains(key);
         public static bool GetKeyDown(KeyCode key) => s_Down.Contains(key);
         public static bool GetKeyUp(KeyCode key) => s_Up.Contains(key);
-        public static bool GetKey(string name) => GetKey(ToKey(name));
-        public static bool GetKeyDown(string name) => GetKeyDown(ToKey(name));
-        public static bool GetKeyUp(string name) => GetKeyUp(ToKey(name));
-        public static bool anyKey => s_Held.Count > 0;
         public static bool anyKeyDown => s_Down.Count > 0;
-        public static string inputString => s_InputString;
-
-        public static bool GetButton(string name) => Any(name, s_Held);
-        public static bool GetButtonDown(string name) => Any(name, s_Down);
-        public static bool GetButtonUp(string name) => Any(name, s_Up);
         static bool Any(string button, HashSet<KeyCode> set)
         {
             if (!s_Buttons.TryGetValue(button, out var keys)) throw new ArgumentException($"Input Button {button} is not setup.");
@@ -98,23 +89,7 @@ namespace UnityEngine
             return false;
         }
 
-        public static float GetAxis(string axisName) => GetAxisRaw(axisName);
-        public static float GetAxisRaw(string axisName)
-        {
-            switch (axisName)
-            {
-                case "Horizontal": return (GetKey(KeyCode.RightArrow) || GetKey(KeyCode.D) ? 1f : 0f) - (GetKey(KeyCode.LeftArrow) || GetKey(KeyCode.A) ? 1f : 0f);
-                case "Vertical": return (GetKey(KeyCode.UpArrow) || GetKey(KeyCode.W) ? 1f : 0f) - (GetKey(KeyCode.DownArrow) || GetKey(KeyCode.S) ? 1f : 0f);
-                case "Mouse X": case "Mouse Y": case "Mouse ScrollWheel": return 0f;
-            }
-            if (s_Buttons.ContainsKey(axisName)) return GetButton(axisName) ? 1f : 0f;
-            throw new ArgumentException($"Input Axis {axisName} is not setup.");
-        }
-
         public static Vector3 mousePosition { get; internal set; }
-        public static bool GetMouseButton(int button) => GetKey(KeyCode.Mouse0 + button);
-        public static bool GetMouseButtonDown(int button) => GetKeyDown(KeyCode.Mouse0 + button);
-        public static bool GetMouseButtonUp(int button) => GetKeyUp(KeyCode.Mouse0 + button);
         public static string[] GetJoystickNames() => new string[0];
     }
 }

@@ -17,7 +17,6 @@ namespace UnityEngine
         static readonly string[] s_Names = { "Default", "TransparentFX", "Ignore Raycast", "", "Water", "UI", "", "", "Ground", "Terrain", "Player", "Npc", "EventCube" };
 
         int m_Mask;
-        public int value { get => m_Mask; set => m_Mask = value; }
         public static implicit operator int(LayerMask mask) => mask.m_Mask;
         public static implicit operator LayerMask(int i) => new LayerMask { m_Mask = i };
 

@@ -77,8 +77,6 @@ namespace UnityEngine
             }
             return Host.StartCoroutine(this, routine);
         }
-        public void StopCoroutine(Coroutine routine) { if (routine != null) Host.StopCoroutines(this, routine); }
-        public void StopCoroutine(IEnumerator routine) { if (routine != null) Host.StopCoroutines(this, routine); }
         public void StopAllCoroutines() => Host.StopCoroutines(this, null);
 
         /// <summary>Calls the named method after time seconds (scaled time).</summary>

@@ -14,7 +14,6 @@ namespace UnityEngine
         [NonSerialized] readonly int m_InstanceID = --s_NextId;
 
         public virtual string name { get => m_Name; set => m_Name = value ?? ""; }
-        public int GetInstanceID() => m_InstanceID;
         public override int GetHashCode() => m_InstanceID;
         public override bool Equals(object other) => other is Object o ? this == o : other == null && !IsAlive(this);
         public override string ToString() => $"{name} ({GetType().FullName})";
@@ -32,9 +31,6 @@ namespace UnityEngine
         public static implicit operator bool(Object o) => IsAlive(o);
 
         // ---- Instantiate ----
-        public static Object Instantiate(Object original) => Clone(original, null, null);
-        public static Object Instantiate(Object original, Transform parent) => Clone(original, parent, null);
-        public static Object Instantiate(Object original, Vector3 position, Quaternion rotation) => Clone(original, null, (position, rotation));
         public static T Instantiate<T>(T original) where T : Object => (T)Clone(original, null, null);
         public static T Instantiate<T>(T original, Transform parent) where T : Object => (T)Clone(original, parent, null);
         public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object => (T)Clone(original, null, (position, rotation));
@@ -83,9 +79,7 @@ namespace UnityEngine
 
         // ---- Find ----
         public static T FindObjectOfType<T>() where T : Object => FindAll(typeof(T), false).OfType<T>().FirstOrDefault();
-        public static T FindObjectOfType<T>(bool includeInactive) where T : Object => FindAll(typeof(T), includeInactive).OfType<T>().FirstOrDefault();
         public static T[] FindObjectsOfType<T>() where T : Object => FindAll(typeof(T), false).OfType<T>().ToArray();
-        public static T[] FindObjectsOfType<T>(bool includeInactive) where T : Object => FindAll(typeof(T), includeInactive).OfType<T>().ToArray();
 
         static IEnumerable<Object> FindAll(Type type, bool includeInactive)
         {

@@ -6,16 +6,6 @@ namespace UnityEngine
     public sealed class ParticleSystem : Component
     {
         bool m_Playing;
-
-        public bool isPlaying => m_Playing;
-
-        public void Play() => Play(true);
-        public void Play(bool withChildren)
-        {
-            m_Playing = true;
-            if (withChildren) foreach (var p in GetComponentsInChildren<ParticleSystem>(true)) p.m_Playing = true;
-        }
-        public void Stop() => Stop(true);
         public void Stop(bool withChildren, ParticleSystemStopBehavior stopBehavior) => Stop(withChildren);
         public void Stop(bool withChildren)
         {

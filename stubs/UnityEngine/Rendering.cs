@@ -4,7 +4,6 @@ namespace UnityEngine
 {
     public class Renderer : Component
     {
-        public bool enabled { get; set; } = true;
         public Bounds bounds => new Bounds(transform.position, Vector3.zero);
     }
     public class MeshRenderer : Renderer { }
@@ -13,8 +12,6 @@ namespace UnityEngine
 
     public sealed class Light : Behaviour
     {
-        public Color color { get; set; } = Color.white;
         public float intensity { get; set; } = 1f;
-        public float range { get; set; } = 10f;
     }
 }

@@ -8,7 +8,6 @@ namespace UnityEngine
 
         public static float timeScale { get => s_TimeScale; set => s_TimeScale = value < 0f ? 0f : value; }
         public static float deltaTime => Frame * s_TimeScale;
-        public static float unscaledDeltaTime => Frame;
         public static float fixedDeltaTime { get; set; } = 0.02f;
         public static float time { get; private set; }
         public static float unscaledTime { get; private set; }

@@ -4,10 +4,7 @@ namespace UnityEngine.EventSystems
 {
     public class BaseEventData
     {
-        public BaseEventData(EventSystem eventSystem) { this.eventSystem = eventSystem; }
-
-        /// <summary>The event system that sent the event (may be null).</summary>
-        public readonly EventSystem eventSystem;
+        public BaseEventData(EventSystem eventSystem) { }
     }
 
     public class PointerEventData : BaseEventData

@@ -4,15 +4,12 @@ namespace UnityEngine.SceneManagement
 {
     public struct Scene
     {
-        public string name { get; internal set; }
-        public int buildIndex { get; internal set; }
     }
 
     public enum LoadSceneMode { Single, Additive }
 
     public static class SceneManager
     {
-        public static Scene GetActiveScene() => new Scene { name = "Main", buildIndex = 0 };
         public static AsyncOperation LoadSceneAsync(string sceneName, LoadSceneMode mode = LoadSceneMode.Single) => new AsyncOperation();
     }
 }

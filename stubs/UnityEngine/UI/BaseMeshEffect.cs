@@ -17,9 +17,6 @@ namespace UnityEngine.UI
         private readonly List<Vector2> uvs = new List<Vector2>();
         private readonly List<int> indices = new List<int>();
 
-        public int currentVertCount => positions.Count;
-        public int currentIndexCount => indices.Count;
-
         public void Clear()
         {
             positions.Clear(); colors.Clear(); uvs.Clear(); indices.Clear();

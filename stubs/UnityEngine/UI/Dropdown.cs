@@ -14,7 +14,6 @@ namespace UnityEngine.UI
         public class OptionData
         {
             public string text;
-            public Sprite image;
 
             public OptionData() { }
             public OptionData(string text) { this.text = text; }
@@ -64,12 +63,6 @@ namespace UnityEngine.UI
         public void AddOptions(List<OptionData> options)
         {
             this.options.AddRange(options);
-            RefreshShownValue();
-        }
-
-        public void AddOptions(List<string> options)
-        {
-            foreach (var o in options) this.options.Add(new OptionData(o));
             RefreshShownValue();
         }
 

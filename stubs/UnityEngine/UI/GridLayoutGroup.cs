@@ -9,8 +9,6 @@ namespace UnityEngine.UI
         public enum Constraint { Flexible = 0, FixedColumnCount = 1, FixedRowCount = 2 }
 
         public Vector2 cellSize = new Vector2(100, 100);
-        public Vector2 spacing;
         public Constraint constraint;
-        public int constraintCount = 2;
     }
 }

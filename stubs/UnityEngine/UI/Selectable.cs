@@ -14,12 +14,6 @@ namespace UnityEngine.UI
 
         private bool isPointerInside, isPointerDown, hasSelection;
 
-        public bool interactable
-        {
-            get => m_Interactable;
-            set { if (m_Interactable == value) return; m_Interactable = value; EvaluateAndTransitionToSelectionState(); }
-        }
-
         /// <summary>The target graphic when it is an Image.</summary>
         public Image image => targetGraphic as Image;
 

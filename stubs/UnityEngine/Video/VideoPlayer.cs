@@ -11,7 +11,6 @@ namespace UnityEngine.Video
         int m_PlayId;
 
         public string url { get; set; }
-        public bool isPlaying => m_Playing;
         public RenderTexture targetTexture { get; set; }
         public event EventHandler loopPointReached;
 
