@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Text.RegularExpressions;
 using Fenratro.Battle;
 using Fenratro.Data;
 using Fenratro.Hexagon;
@@ -67,8 +68,12 @@ namespace Fenratro.Tests
                 },
             }).Replace("\r", "");
 
-            // The hit's damage and the chief's HP left, as the screen shows them.
+            // The hit's damage and the chief's HP left, as the screen shows them; the preview is the
+            // battle computer's (the hit rolls its damage within 5 % of it).
             Assert.Contains($"message: \"-{120 - chiefHp}\"", screen);
+            Assert.Contains("hit_rate: \"100%\"", screen);
+            int preview = int.Parse(Regex.Match(screen, "damage: \"(\\d+)\"").Groups[1].Value);
+            Assert.InRange(120 - chiefHp, (int)(preview * 0.95f), (int)(preview * 1.05f) + 1);
             Assert.Contains($"uint_info_enemy\n        HP\n          bar\n          display\n            text: \"{chiefHp} /  120\"", screen);
             Assert.Contains("Settlement\n        Success\n          Label: \"勝利\"", screen);
             // The area's drops are listed on the result and given.

@@ -83,23 +83,25 @@ namespace Fenratro.FSM.Battle
             var target = cell.Unit;
             if (target == null || !Manager.IsTarget(unit, skill, target)) return;
 
-            int damage = skill.GetPredictionDamage(unit.GetFormulaProperty(), unit.info, 0, unit);
-            int critical = unit[BattleProperty.Critical] + unit[BattleProperty.Critical_Rate];
-            int hit = 100 - target[BattleProperty.Dodge] - target[BattleProperty.Dodge_Rate];
+            var computer = BattleComputer.Instantiate;
+            computer.Initialize();
+            computer.AttachBattleComputerProperty(unit, target);
+            int critical = (int)computer.Calculate_Critical_Rate();
             var table = Manager.ElementTable[unit.Element];
             bool weak = (int)table.Item1 == target.Element && target.Element != (int)Element.None;
             if (skill.Item.DamageType == DamageType.Heal || skill.Item.DamageType == DamageType.MpRecover)
-                fsm.UI.OpenHealInfo(100, critical, damage, weak, target);
-            else
-                fsm.UI.OpenAttackInfo(hit, critical, damage, GetDirection(target), weak, target);
-        }
-
-        private DamageDirection GetDirection(WuxiaUnit target)
-        {
-            float angle = UnityEngine.Vector3.Angle(target.transform.forward, target.transform.position - unit.transform.position);
-            if (angle <= 45) return DamageDirection.Back;
-            if (angle < 100) return DamageDirection.Side;
-            return DamageDirection.Front;
+            {
+                fsm.UI.OpenHealInfo(100, critical, skill.GetPredictionDamage(unit.GetFormulaProperty(), unit.info, 0, unit), weak, target);
+                return;
+            }
+            // The unit turns to its target before it strikes, so it faces along the line to it.
+            var damage = new Damage(unit, target);
+            var direction = computer.ProcessTargetOrientation(damage, target.transform.position - unit.transform.position, target.transform.forward);
+            damage.basic_damage = skill.Item.DamageType == DamageType.Throwing ? computer.Calculate_Basic_Dart_Damage(false) : computer.Calculate_Basic_Damage(false);
+            damage.element_coefficient = computer.ProcessElementTable(Manager.ElementTable);
+            damage.skill_coefficient = computer.Calculate_Skill_Coefficient(skill);
+            computer.Calculate_Final_Damage(damage, skill);
+            fsm.UI.OpenAttackInfo((int)computer.Calculate_Hit_Rate(damage), critical, damage.final_damage, direction, weak, target);
         }
 
         public override async void OnCellClicked(WuxiaCell cell, PointerEventData.InputButton btn)
