@@ -7,7 +7,8 @@ namespace Fenratro.Battle
 {
     /// <summary>
     /// A strike back (counter, pursuit or support): one hit at the counter rate, with no counters
-    /// of its own and no pushing or pulling.
+    /// of its own and no pushing or pulling; a counter or support counter also takes the counter's
+    /// damage coefficient.
     /// </summary>
     public class CounterProcessStrategy : BattleProcessStrategy
     {
@@ -27,7 +28,8 @@ namespace Fenratro.Battle
             foreach (var damage in damageInfo.damages)
             {
                 damage.IsCounterAttack = false;
-                damage.final_damage = (int)(damage.final_damage * e.Rate_Of_Counter_For_Dodge);
+                damage.final_damage = (int)(damage.final_damage * e.Rate_Of_Counter_For_Dodge
+                    * (e.Type == CounterEventArgs.CounterType.Pursuit ? 1 : BattleComputer.Instantiate.Calculate_Counter_Damage()));
             }
             Logger.Log($"{e.Attacker.FullName} {e.Type}");
 

@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
 using Fenratro.Battle;
@@ -20,8 +21,9 @@ namespace Fenratro.Tests
         private static WuxiaBattleManager StartBattle()
         {
             Host.Reset();
-            var data = new DataManager(new BuiltinResourceProvider(null));
-            typeof(Game).GetProperty(nameof(Game.Data)).GetSetMethod(true).Invoke(null, new object[] { data });
+            var resource = new BuiltinResourceProvider(null);
+            typeof(Game).GetProperty(nameof(Game.Resource)).GetSetMethod(true).Invoke(null, new object[] { resource });
+            typeof(Game).GetProperty(nameof(Game.Data)).GetSetMethod(true).Invoke(null, new object[] { new DataManager(resource) });
             Game.GameData = new GameData();
             Game.GameData.Character[GameConfig.Player] = Game.GameData.Character["in0101"];
 
@@ -87,6 +89,32 @@ namespace Fenratro.Tests
             Assert.Equal(1.5f, damage.dir_coefficient, 3);
             Assert.Equal(DamageDirection.Front, computer.ProcessTargetOrientation(damage, Vector3.forward, Vector3.back));
             Assert.Equal(1f, damage.dir_coefficient, 3);
+        }
+
+        [Fact]
+        public void CounterStrikesAtItsDamageCoefficient()
+        {
+            var manager = StartBattle();
+            var bandit = manager.UnitGenerator["in0901"];
+            var player = manager.UnitGenerator[GameConfig.Player];
+            var skill = bandit.LearnedSkills[bandit.EquipSkills[0]];
+            var targets = new List<WuxiaUnit> { player };
+            int Strike(BattleProcessStrategy strategy, BattleEventArgs args)
+            {
+                int hp = player.HP;
+                Random.InitState(2);
+                var task = strategy.Process(args);
+                while (!task.IsCompleted) Host.Step();
+                int lost = hp - player.HP;
+                player.HP = hp;
+                return lost;
+            }
+            // With the same rolls as a plain attack, a counter lands for damage_coefficient_of_counter (0.5) of it.
+            int counter = Strike(new CounterProcessStrategy(manager, Game.Data, Game.Resource),
+                new CounterEventArgs(bandit, player.Cell, targets, skill, 1, CounterEventArgs.CounterType.Counter));
+            int hit = Strike(new AttackProcessStrategy(manager, Game.Data, Game.Resource), new AttackEventArgs(bandit, player.Cell, targets, skill));
+            Assert.True(hit > 1);
+            Assert.Equal(hit / 2, counter);
         }
 
         [Fact]
