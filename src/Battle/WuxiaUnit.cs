@@ -100,6 +100,8 @@ namespace Fenratro.Battle
                 FullName = data.FullName;
                 ProtraitId = data.Id;
                 element = (int)data.Element;
+                foreach (var mantra in data.Mantra.Values)
+                    if (mantra.IsWork) CurrentMantra = mantra;
                 SetBase(BattleProperty.Max_HP, data.Property[CharacterProperty.Max_HP].Value);
                 SetBase(BattleProperty.Max_MP, data.Property[CharacterProperty.Max_MP].Value);
                 SetBase(BattleProperty.Attack, data.Property[CharacterProperty.Attack].Value);

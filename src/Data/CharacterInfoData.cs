@@ -25,6 +25,8 @@ namespace Fenratro.Data
 
         private Dictionary<EquipType, string> attachedEquip = new Dictionary<EquipType, string>();
 
+        private Dictionary<CharacterProperty, int> attachedMantra = new Dictionary<CharacterProperty, int>();
+
         public event PropertyChangedEventHandler PropertyChanged;
 
         public CharacterInfoData()
@@ -59,6 +61,7 @@ namespace Fenratro.Data
                 foreach (string trait in info.Talents)
                     LearnTrait(trait);
             }
+            AttachMantraEffect();
             UpgradeProperty(true);
             AttachEquipEffect();
         }
@@ -283,6 +286,33 @@ namespace Fenratro.Data
                 Mantra.Add(id, mantra);
             }
             mantra.AddExp(exp);
+            AttachMantraEffect();
+        }
+
+        /// <summary>
+        /// Puts the property effects of the working mantra that its level reaches on the values,
+        /// in place of those put on before (call it again when the working mantra or its level
+        /// changes); life and inner power stay within their maximum.
+        /// </summary>
+        public void AttachMantraEffect()
+        {
+            foreach (var pair in attachedMantra)
+                Property[pair.Key].Equip_Attach -= pair.Value;
+            attachedMantra.Clear();
+            foreach (MantraData mantra in Mantra.Values)
+            {
+                if (!mantra.IsWork || mantra.Item?.MantraPropertyEffects == null) continue;
+                foreach (MantraPropertyEffect effect in mantra.Item.MantraPropertyEffects)
+                {
+                    if (!Enum.TryParse(effect.Property.ToString(), out CharacterProperty key)) continue;
+                    int change = effect.GetValue(mantra.Level, mantra.MaxLevel, Property[key].BaseValue);
+                    Property[key].Equip_Attach += change;
+                    attachedMantra[key] = (attachedMantra.TryGetValue(key, out int before) ? before : 0) + change;
+                }
+            }
+            if (Property[CharacterProperty.HP].Value > Property[CharacterProperty.Max_HP].Value) Fill(CharacterProperty.HP, CharacterProperty.Max_HP);
+            if (Property[CharacterProperty.MP].Value > Property[CharacterProperty.Max_MP].Value) Fill(CharacterProperty.MP, CharacterProperty.Max_MP);
+            OnPropertyChanged(nameof(Property));
         }
 
         #endregion

@@ -69,6 +69,7 @@ namespace Fenratro.Data
             {
                 pair.Value.Id = pair.Key;
                 pair.Value.AttachEquipEffect();
+                pair.Value.AttachMantraEffect();
                 pair.Value.AttachTraitEffect();
                 pair.Value.OnRoundChange(GameData.Round.CurrentRound, true);
             }

@@ -68,7 +68,9 @@ namespace Fenratro.UI
         {
             if (info.Type == MartialArtsWindowInfo.ListType.Mantra)
             {
-                GameData.Character[mapping.InfoId].Mantra.SetWork(info.Mantras[index].Id);
+                var character = GameData.Character[mapping.InfoId];
+                character.Mantra.SetWork(info.Mantras[index].Id);
+                character.AttachMantraEffect();
             }
             view.ExecuteResult(true);
         }

@@ -124,6 +124,11 @@ namespace Fenratro.Tests
             string[] screens = RunTrade("martialarts");
 
             Assert.Contains("\"連環踢擊。\"", screens[0]);
+            // Her values follow the working mantra: 吐納功 gives Max_MP +20, 鐵布衫 Defense +10.
+            Assert.Contains("mp\n          text: \"90/90\"", screens[0]);
+            Assert.Contains("defense\n          text: \"18\"", screens[0]);
+            Assert.Contains("mp\n          text: \"70/70\"", screens[2]);
+            Assert.Contains("defense\n          text: \"28\"", screens[2]);
             Assert.Contains("\"鐵布衫\"", screens[1]);
             var mantras = Data.Character["in0102"].Mantra;
             Assert.True(mantras["mt0102"].IsWork);
