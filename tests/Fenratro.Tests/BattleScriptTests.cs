@@ -12,8 +12,9 @@ namespace Fenratro.Tests
 {
     /// <summary>
     /// A battle from the program's start (Scripts/battle.txt): the bandits' event cube starts it,
-    /// the hero moves and hits with a skill, a target out of reach is refused, the turn ends, the
-    /// bandits act, and the win's result screen leads back to the map. The rolls are seeded.
+    /// the hero moves and hits with a skill (its preview shown), a target out of reach is refused,
+    /// the turn ends, the bandits act, the hero's status shows, and the win's result screen leads
+    /// back to the map. The rolls are seeded.
     /// </summary>
     public class BattleScriptTests : ScriptedGame
     {
@@ -75,6 +76,12 @@ namespace Fenratro.Tests
             int preview = int.Parse(Regex.Match(screen, "damage: \"(\\d+)\"").Groups[1].Value);
             Assert.InRange(120 - chiefHp, (int)(preview * 0.95f), (int)(preview * 1.05f) + 1);
             Assert.Contains($"uint_info_enemy\n        HP\n          bar\n          display\n            text: \"{chiefHp} /  120\"", screen);
+            // The hero's status: his working mantra, his weapon and the chief's 破綻 on him, each with its tip.
+            string tip = "Battle_Status_Tip\n          ability_info\n            ability_tip\n              V0\n                Title: ";
+            Assert.Contains(tip + "\"吐納功\"", screen);
+            Assert.Contains(tip + "\"木劍\"", screen);
+            Assert.Contains(tip + "\"破綻\"", screen);
+            Assert.Contains("Title: \"防禦\"\n                Value: \"-3\"", screen);
             Assert.Contains("Settlement\n        Success\n          Label: \"勝利\"", screen);
             // The area's drops are listed on the result and given.
             Assert.Contains("Amount: \"x100\"\n            Name: \"金錢\"", screen);
