@@ -296,11 +296,17 @@ namespace Fenratro.Battle
         }
 
         /// <summary>
-        /// Clears the battle's buffers and skill cooldowns when the battle is over.
+        /// Clears the battle's buffers and skill cooldowns when the battle is over, and leaves the
+        /// character the HP and MP the unit ends with.
         /// </summary>
         public void OnBattleEnd()
         {
             Buffer.RemoveAll();
+            if (info != null)
+            {
+                info.Property[CharacterProperty.HP].Base += hp - info.Property[CharacterProperty.HP].Value;
+                info.Property[CharacterProperty.MP].Base += mp - info.Property[CharacterProperty.MP].Value;
+            }
             if (LearnedSkills != null)
             {
                 foreach (var skill in LearnedSkills.Values) skill.CurrentCD = 0;

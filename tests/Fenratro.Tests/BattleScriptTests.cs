@@ -27,7 +27,7 @@ namespace Fenratro.Tests
         [Fact]
         public void ScriptedBattleMovesHitsRefusesAndEndsInTheResult()
         {
-            int enemyHp = 0, allyHp = 0, chiefHp = 0;
+            int enemyHp = 0, allyHp = 0, chiefHp = 0, companionHp = 0;
             string screen = Run(ScriptFile("battle.txt"), new Dictionary<string, Action>
             {
                 ["#seed"] = () => UnityEngine.Random.InitState(1),
@@ -60,12 +60,16 @@ namespace Fenratro.Tests
                 ["#result"] = () =>
                 {
                     Assert.Equal(WinLoseType.Win, Fsm.WinLose.Type);
+                    companionHp = Unit("in0102").HP;
+                    Assert.True(companionHp < Unit("in0102").MaxHP);
                     Assert.True(Game.UI.Get<UIBattle>().battle_settlement.gameObject.activeInHierarchy);
                 },
                 ["#map"] = () =>
                 {
                     Assert.Equal("InGame", Game.FSM.enabledState.stateName);
                     Assert.Equal("S0605", Game.GameData.MapId);
+                    // The companion leaves the fight as hurt as she ended it.
+                    Assert.Equal(companionHp, Game.GameData.Character["in0102"].Property[CharacterProperty.HP].Value);
                 },
             }).Replace("\r", "");
 
