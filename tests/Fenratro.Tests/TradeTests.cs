@@ -9,8 +9,8 @@ using Xunit;
 namespace Fenratro.Tests
 {
     /// <summary>
-    /// Issue 9's jobs, each a script of Scripts/Trade run from the program's start: a new game,
-    /// the walk to the dorm (whose enrolment gives money, the facilities, a forge drawing and an
+    /// Issue 9's jobs, each a script of Scripts/Trade run from the program's start: a new game
+    /// (for the medicine, with the fight of battle.txt), the walk to the dorm (whose enrolment gives money, the facilities, a forge drawing and an
     /// alchemy recipe), then the job. A line of the script named in the hooks runs code in the
     /// test at that point. Returns what each `screen` showed.
     /// </summary>
@@ -111,10 +111,18 @@ namespace Fenratro.Tests
         [Fact]
         public void MedicineTreatsTheChosenMember()
         {
-            string[] screens = RunTrade("medicine", new Dictionary<string, Action> { ["#hurt"] = Hurt("in0102") });
+            int hurt = 0;
+            string output = Run(ScriptFile("battle.txt") + ScriptFile(Path.Combine("Trade", "medicine.txt")), new Dictionary<string, Action>
+            {
+                ["#seed"] = () => UnityEngine.Random.InitState(1),
+                ["#hurt"] = () => hurt = Hp("in0102").Value,
+            });
 
-            Assert.Contains("Message: \"要讓林若雪使用回春丹嗎？\"", screens[0]);
-            Assert.Equal(Data.Character["in0102"].Property[CharacterProperty.Max_HP].Value - 50, Hp("in0102").Value);
+            // 林若雪 comes home hurt from the fight, and 回春丹 gives her up to 100 HP.
+            Assert.Contains("Message: \"要讓林若雪使用回春丹嗎？\"", output);
+            int max = Data.Character["in0102"].Property[CharacterProperty.Max_HP].Value;
+            Assert.InRange(hurt, 1, max - 1);
+            Assert.Equal(Math.Min(max, hurt + 100), Hp("in0102").Value);
             Assert.Equal(0, Count("pm0101"));
         }
 
