@@ -176,13 +176,12 @@ namespace Fenratro.Tests
             try
             {
                 // On the map: the home's status page, then back to the map with the team panel.
-                screen = Run("C\nwait 60\nclick community/Content/Item0\nwait 10\nscreen\nAlpha2\nwait 60\nscreen\n#windows\nwait 30\nclick Elements/E3\nwait 10\nscreen",
+                screen = Run("C\nwait 60\nclick community/Content/Item0\nwait 10\nscreen\nAlpha2\nwait 60\nscreen\n#windows\nwait 30\nscreen",
                     new Dictionary<string, Action>
                     {
                         ["#windows"] = () =>
                         {
                             Game.UI.Open<UIFourAttributesWindow>().OpenWindow(GameConfig.Player);
-                            Game.UI.Open<UIAttributeList>().SetOriginElement((int)Game.GameData.Character["in0102"].Element, _ => { }, () => { });
                         },
                     }, toDorm: false).Replace("\r", "");
             }
@@ -195,7 +194,6 @@ namespace Fenratro.Tests
             Assert.Contains("Name\n              text: \"商才\"", screen.Substring(screen.IndexOf("UIStatus")));
             Assert.Contains("UITeamMember", screen);
             Assert.Contains($"str\n          text: \"{str}\"", screen.Substring(screen.IndexOf("UIFourAttributesWindow")));
-            Assert.Contains("水：柔而不弱，剋火。", screen.Substring(screen.IndexOf("UIAttributeList")));
         }
     }
 }

@@ -290,7 +290,27 @@ namespace Fenratro.FSM.Battle
 
             // A skill still on cooldown only refreshes the info panel and does nothing else.
             if (_skill.CurrentCD > 0) return;
-            AfterSkillClick(_skill);
+            if (_skill.Id == "changeelement")
+                ChangeElement(_skill);
+            else
+                AfterSkillClick(_skill);
+        }
+
+        /// <summary>
+        /// The element list opens on the unit's element; the chosen one becomes the unit's and the
+        /// skill is its action. Cancelling goes back to the unit's menu.
+        /// </summary>
+        private void ChangeElement(SkillData _skill)
+        {
+            var unit = SelectedUnit;
+            fsm.UI.CloseMenu();
+            fsm.UI.OpenAttributeList(unit.Element, element =>
+            {
+                unit.Element = element;
+                unit.IsAction = true;
+                _skill.CurrentCD = _skill.MaxCD;
+                InitBeginUnit();
+            }, InitBeginUnit);
         }
 
         public async void AfterSkillClick(SkillData _skill)
