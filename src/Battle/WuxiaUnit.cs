@@ -100,6 +100,8 @@ namespace Fenratro.Battle
                 FullName = data.FullName;
                 ProtraitId = data.Id;
                 element = (int)data.Element;
+                foreach (var mantra in data.Mantra.Values)
+                    if (mantra.IsWork) CurrentMantra = mantra;
                 SetBase(BattleProperty.Max_HP, data.Property[CharacterProperty.Max_HP].Value);
                 SetBase(BattleProperty.Max_MP, data.Property[CharacterProperty.Max_MP].Value);
                 SetBase(BattleProperty.Attack, data.Property[CharacterProperty.Attack].Value);
@@ -294,11 +296,17 @@ namespace Fenratro.Battle
         }
 
         /// <summary>
-        /// Clears the battle's buffers and skill cooldowns when the battle is over.
+        /// Clears the battle's buffers and skill cooldowns when the battle is over, and leaves the
+        /// character the HP and MP the unit ends with.
         /// </summary>
         public void OnBattleEnd()
         {
             Buffer.RemoveAll();
+            if (info != null)
+            {
+                info.Property[CharacterProperty.HP].Base += hp - info.Property[CharacterProperty.HP].Value;
+                info.Property[CharacterProperty.MP].Base += mp - info.Property[CharacterProperty.MP].Value;
+            }
             if (LearnedSkills != null)
             {
                 foreach (var skill in LearnedSkills.Values) skill.CurrentCD = 0;

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Text.RegularExpressions;
 using Fenratro.Battle;
 using Fenratro.Data;
 using Fenratro.Hexagon;
@@ -11,8 +12,9 @@ namespace Fenratro.Tests
 {
     /// <summary>
     /// A battle from the program's start (Scripts/battle.txt): the bandits' event cube starts it,
-    /// the hero moves and hits with a skill, a target out of reach is refused, the turn ends, the
-    /// bandits act, and the win's result screen leads back to the map. The rolls are seeded.
+    /// the hero moves and hits with a skill (its preview shown), a target out of reach is refused,
+    /// the companion changes her element, the turn ends, the bandits act, the hero's status shows,
+    /// and the win's result screen leads back to the map. The rolls are seeded.
     /// </summary>
     public class BattleScriptTests : ScriptedGame
     {
@@ -25,7 +27,7 @@ namespace Fenratro.Tests
         [Fact]
         public void ScriptedBattleMovesHitsRefusesAndEndsInTheResult()
         {
-            int enemyHp = 0, allyHp = 0, chiefHp = 0;
+            int enemyHp = 0, allyHp = 0, chiefHp = 0, companionHp = 0;
             string screen = Run(ScriptFile("battle.txt"), new Dictionary<string, Action>
             {
                 ["#seed"] = () => UnityEngine.Random.InitState(1),
@@ -49,27 +51,53 @@ namespace Fenratro.Tests
                     chiefHp = Unit("in0903").HP;
                     Assert.InRange(chiefHp, 1, 119);
                 },
-                ["#endturn"] = () => allyHp = Hp(Faction.Player),
+                ["#endturn"] = () =>
+                {
+                    Assert.Equal((int)Element.Earth, Unit("in0102").Element);
+                    allyHp = Hp(Faction.Player);
+                },
                 ["#turn2"] = () =>
                 {
                     Assert.Equal((2, Faction.Player), (Fsm.Turn, Fsm.CurrentFaction));
                     Assert.True(Hp(Faction.Player) < allyHp);
                 },
+                ["#menu"] = () =>
+                {
+                    Assert.Equal("BeginUnit", Fsm.CurrentState.stateName);
+                    Assert.False(Game.UI.Get<UIBattle>().GetComponentInChildren<UIAttributeList>());
+                    Assert.Equal((int)Element.Earth, Unit("in0102").Element);
+                },
                 ["#result"] = () =>
                 {
                     Assert.Equal(WinLoseType.Win, Fsm.WinLose.Type);
+                    companionHp = Unit("in0102").HP;
+                    Assert.True(companionHp < Unit("in0102").MaxHP);
                     Assert.True(Game.UI.Get<UIBattle>().battle_settlement.gameObject.activeInHierarchy);
                 },
                 ["#map"] = () =>
                 {
                     Assert.Equal("InGame", Game.FSM.enabledState.stateName);
                     Assert.Equal("S0605", Game.GameData.MapId);
+                    // The companion leaves the fight as hurt as she ended it.
+                    Assert.Equal(companionHp, Game.GameData.Character["in0102"].Property[CharacterProperty.HP].Value);
                 },
             }).Replace("\r", "");
 
-            // The hit's damage and the chief's HP left, as the screen shows them.
+            // The hit's damage and the chief's HP left, as the screen shows them; the preview is the
+            // battle computer's (the hit rolls its damage within 5 % of it).
             Assert.Contains($"message: \"-{120 - chiefHp}\"", screen);
+            Assert.Contains("hit_rate: \"100%\"", screen);
+            int preview = int.Parse(Regex.Match(screen, "damage: \"(\\d+)\"").Groups[1].Value);
+            Assert.InRange(120 - chiefHp, (int)(preview * 0.95f), (int)(preview * 1.05f) + 1);
             Assert.Contains($"uint_info_enemy\n        HP\n          bar\n          display\n            text: \"{chiefHp} /  120\"", screen);
+            // The element list of 林若雪's 五行轉換, earth's tip shown as it is chosen.
+            Assert.Contains("土：厚重沉穩，剋水。", screen.Substring(screen.IndexOf("attr_list")));
+            // The hero's status: his working mantra, his weapon and the chief's 破綻 on him, each with its tip.
+            string tip = "Battle_Status_Tip\n          ability_info\n            ability_tip\n              V0\n                Title: ";
+            Assert.Contains(tip + "\"吐納功\"", screen);
+            Assert.Contains(tip + "\"木劍\"", screen);
+            Assert.Contains(tip + "\"破綻\"", screen);
+            Assert.Contains("Title: \"防禦\"\n                Value: \"-3\"", screen);
             Assert.Contains("Settlement\n        Success\n          Label: \"勝利\"", screen);
             // The area's drops are listed on the result and given.
             Assert.Contains("Amount: \"x100\"\n            Name: \"金錢\"", screen);
