@@ -1,5 +1,5 @@
 // Stand-in for UnityEngine.Input (Unity engine): answers from keys queued by the host (Host.PressKey):
-// a key goes down in the next frame and up in the frame after. Axes come from arrows/WASD.
+// a key goes down in the next frame and up in the frame after.
 using System;
 using System.Collections.Generic;
 using System.Text;
