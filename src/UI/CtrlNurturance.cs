@@ -679,6 +679,7 @@ namespace Fenratro.UI
                             RunCinematicAction run = new RunCinematicAction();
                             run.cinematicId = UIInfo.eventmovienumber;
                             run.GetValue();
+                            favorability.RankUp(tree.DoorPlate);
                             view.TransitionOut();
                             return;
                         }
