@@ -105,22 +105,38 @@ namespace Fenratro.Tests
         [Fact]
         public void RelationshipShowsFavorabilityAndAGiftRaisesIt()
         {
-            // The gift is bought at the shop (the facilities' seventh order, its fifth good), then back up;
+            // The gifts are bought at the shop (the facilities' seventh order, its fifth good), then back up;
             // after her reaction, travel with her plays its cinematic and comes back at the next time.
+            // Three more gifts (exp 20 of 15) and travel plays her rank-up cinematic, which ends the round;
+            // back through the dorm's door, her next travel plays the level-2 one.
+            const string gift = "click Gift\nwait 30\nclick UIGiftInvertoryWindow/props/Content/Item0\nwait 30\n";
+            const string reaction = "click Buttons/confirm\nwait 120\nclick UITalk/TouchArea\nwait 30\n";
             int time = 0;
-            string screen = Run("#before\nclick Btn4\nwait 30\nclick Btn7\nwait 30\nclick shop/Content/Item4\nwait 5\nclick Buttons/confirm\nwait 5\n" +
-                "Alpha2\nwait 30\nclick Btn0\nwait 30\nclick Btn5\nwait 60\nscreen\nclick Gift\nwait 30\nclick UIGiftInvertoryWindow/props/Content/Item0\n" +
-                "wait 30\nscreen\nclick Buttons/confirm\nwait 120\nscreen\nclick UITalk/TouchArea\nwait 30\nclick Travel\nwait 400",
-                new Dictionary<string, Action> { ["#before"] = () => time = Game.GameData.Round.TotalTime });
+            var favorability = new Func<FavorabilityData>(() => Game.GameData.Community["in0102"].Favorability);
+            string screen = Run("#before\nclick Btn4\nwait 30\nclick Btn7\nwait 30\n" +
+                string.Concat(Enumerable.Repeat("click shop/Content/Item4\nwait 5\nclick Buttons/confirm\nwait 5\n", 4)) +
+                "Alpha2\nwait 30\nclick Btn0\nwait 30\nclick Btn5\nwait 60\nscreen\n" + gift + "screen\nclick Buttons/confirm\nwait 120\nscreen\n" +
+                "click UITalk/TouchArea\nwait 30\n#gift\nclick Travel\nwait 400\n#travel\nclick Btn5\nwait 60\n" +
+                string.Concat(Enumerable.Repeat(gift + reaction, 3)) + "click Travel\nwait 400\n#rankup\n" +
+                "Alpha1\nwait 300\nAlpha1\nwait 300\nclick Btn5\nwait 60\nscreen\nclick Travel\nwait 400",
+                new Dictionary<string, Action>
+                {
+                    ["#before"] = () => time = Game.GameData.Round.TotalTime,
+                    ["#gift"] = () => Assert.Equal(5, favorability().Exp),
+                    ["#travel"] = () => Assert.Equal((time + 1, "InNurturance"), (Game.GameData.Round.TotalTime, Game.FSM.enabledState.stateName)),
+                    // Level 2, the exp past 15 carried over.
+                    ["#rankup"] = () => Assert.Equal((2, 5, time + 2), (favorability().Level, favorability().Exp, Game.GameData.Round.TotalTime)),
+                }).Replace("\r", "");
 
             Assert.Contains("community_name: \"林若雪\"", screen);
-            Assert.Contains("Level1\n          title: \"相識\"\n          content: \"初入書院時照顧過你的師姐。\"", screen.Replace("\r", ""));
+            Assert.Contains("Level1\n          title: \"相識\"\n          content: \"初入書院時照顧過你的師姐。\"", screen);
             Assert.Contains("Message: \"要讓林若雪使用胭脂嗎？\"", screen);
             // Her reaction to a gift of its value.
-            Assert.Contains("message\n          text: \"真是好東西，謝謝你！\"", screen.Replace("\r", ""));
-            Assert.Equal(5, Game.GameData.Community["in0102"].Favorability.Exp);
+            Assert.Contains("message\n          text: \"真是好東西，謝謝你！\"", screen);
+            Assert.Contains("Level2\n          title: \"朋友\"\n          content: \"願意與你談心的師姐。\"", screen);
+            Assert.Equal((2, 5), (favorability().Level, favorability().Exp));
             Assert.Equal(0, Game.GameData.Inventory.PropsCount("pp0101"));
-            Assert.Equal(time + 1, Game.GameData.Round.TotalTime);
+            Assert.Equal(time + 3, Game.GameData.Round.TotalTime);
             Assert.Equal("InNurturance", Game.FSM.enabledState.stateName);
         }
 
