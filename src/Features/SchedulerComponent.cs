@@ -10,9 +10,9 @@ namespace Fenratro.Features
 {
     /// <summary>
     /// Runs a schedule on an updater: each entry's node starts when the schedule's clock reaches
-    /// its time (a runnable action is started and waited for, any other action is evaluated),
-    /// and the schedule completes once every entry has started and every started action has
-    /// completed.
+    /// its time (a runnable action is started and waited for, as is a sequence of nodes, any other
+    /// action is evaluated), and the schedule completes once every entry has started and every
+    /// started action has completed.
     /// </summary>
     public class SchedulerComponent : IComponent
     {
@@ -133,6 +133,8 @@ namespace Fenratro.Features
 
         private void Run(FlowNode node)
         {
+            if (node is LogicalNode sequence)
+                node = new Sequence { nodes = sequence };
             if (node is RunnableAction action)
             {
                 running.Add(action);
@@ -143,6 +145,16 @@ namespace Fenratro.Features
             {
                 node.GetOutput();
             }
+        }
+
+        /// <summary>
+        /// An entry's nodes run in turn, each runnable one waited for; it completes after the last.
+        /// </summary>
+        private class Sequence : RunnableAction
+        {
+            public LogicalNode nodes;
+
+            public override void Start() => nodes.Run(OnComplete);
         }
     }
 

@@ -210,11 +210,12 @@ namespace Fenratro.Tests
         public void ElectiveCourseIsChosenForThePeriod()
         {
             // A few steps left of the start, the notice of the round's opening stage opens the elective form;
-            // once the course is chosen the notice is gone. Round 2 opens in its room, and the notice is back.
+            // once the course is chosen the notice is gone. Round 2 opens in its room, and the notice is back;
+            // chosen after its cinematics, nothing of the notice's cinematic is left on screen.
             string left = string.Concat(Enumerable.Repeat("A\n", 9)), choose = "Alpha1\nwait 120\nclick UIElective/course/Content/Item0\nwait 10\n" +
                 "click UIElective/Submit\nwait 10\nscreen\nclick Buttons/confirm\nwait 200\n";
             string screen = Run(left + choose + "screen\n" + left + "wait 60\nscreen\n" + string.Concat(Enumerable.Repeat("D\n", 9)) + "Alpha1\nwait 300\n" +
-                "click Btn1\nwait 400\nclick Btn1\nwait 400\n#round2\nAlpha1\nwait 300\n" + left + choose, new Dictionary<string, Action>
+                "click Btn1\nwait 400\nclick Btn1\nwait 400\n#round2\nAlpha1\nwait 300\n" + left + choose + "screen", new Dictionary<string, Action>
                 {
                     ["#round2"] = () => Assert.Equal((2, TimeStage.Begin, "S0202"), (Game.GameData.Round.CurrentRound, Game.GameData.Round.CurrentStage, Game.GameData.MapId)),
                 }, toDorm: false).Replace("\r", "");
@@ -225,6 +226,7 @@ namespace Fenratro.Tests
             Assert.DoesNotContain("本期選修課", afterChoice);
             Assert.Contains("remark\n        text: \"往後山\"", afterChoice);
             Assert.Contains("Message: \"確定要選修《吐納入門》嗎？\"", screen);
+            Assert.DoesNotContain("UIFastMovie", screen.Substring(screen.IndexOf("《吐納入門》")));
             Assert.Equal(new[] { "el0001", "el0002" }, Game.GameData.Elective.Triggered);
             Assert.Equal("InGame", Game.FSM.enabledState.stateName);
         }
