@@ -12,7 +12,8 @@ namespace Fenratro.Tests
 {
     /// <summary>
     /// A battle from the program's start (Scripts/battle.txt): the bandits' event cube starts it,
-    /// the hero moves and hits with a skill (its preview shown), a target out of reach is refused,
+    /// the hero moves, a target out of reach is refused, the skill chosen with the cursor on the chief
+    /// hits him (its preview shown),
     /// the companion changes her element, the turn ends, the bandits act, the hero's status shows,
     /// and the win's result screen leads back to the map. The rolls are seeded.
     /// </summary>
@@ -38,7 +39,7 @@ namespace Fenratro.Tests
                     Assert.Equal(1, Unit(GameConfig.Player).Cell.CellNumber);
                     enemyHp = Hp(Faction.Enemy);
                 },
-                ["#moved"] = () => Assert.Equal(13, Unit(GameConfig.Player).Cell.CellNumber),
+                ["#moved"] = () => Assert.Equal(14, Unit(GameConfig.Player).Cell.CellNumber),
                 ["#refused"] = () =>
                 {
                     // The fist reaches one cell; the cursor stands two away, so nothing happens.
@@ -50,6 +51,7 @@ namespace Fenratro.Tests
                 {
                     chiefHp = Unit("in0903").HP;
                     Assert.InRange(chiefHp, 1, 119);
+                    Assert.Equal(Unit("in0902").MaxHP, Unit("in0902").HP);
                 },
                 ["#endturn"] = () =>
                 {

@@ -328,7 +328,7 @@ namespace Fenratro.FSM.Battle
             SendEvent("ABILITYRANGE", args);
             if (CurrentCell.Unit != null && CurrentCell.Unit != SelectedUnit)
             {
-                CurrentState?.OnCellSelected(CurrentCell);
+                fsm.OnCursorSelected(CurrentCell);
             }
             await 0.5f;
             fsm.UI.CloseMenu();
