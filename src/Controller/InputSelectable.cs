@@ -37,10 +37,12 @@ namespace Fenratro.Controller
         }
 
         /// <summary>
-        /// Selects the given entry, or the first usable one.
+        /// Selects the given entry, or the first usable one, anew: it hears of its selection even
+        /// when it already had it.
         /// </summary>
         public void SetFirstSelected(InputNavigation first = null)
         {
+            CurrentSelected = null;
             CurrentSelected = first ?? InputNavigations.Find(IsUsable);
         }
 

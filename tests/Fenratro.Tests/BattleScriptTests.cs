@@ -14,7 +14,7 @@ namespace Fenratro.Tests
     /// A battle from the program's start (Scripts/battle.txt): the bandits' event cube starts it,
     /// the hero moves, a target out of reach is refused, the skill chosen with the cursor on the chief
     /// hits him (its preview shown),
-    /// the companion changes her element, the turn ends, the bandits act, the hero's status shows,
+    /// the companion changes her element, the turn ends, the bandits act, the hero's status shows, then the companion's,
     /// and the win's result screen leads back to the map. The rolls are seeded.
     /// </summary>
     public class BattleScriptTests : ScriptedGame
@@ -100,6 +100,8 @@ namespace Fenratro.Tests
             Assert.Contains(tip + "\"木劍\"", screen);
             Assert.Contains(tip + "\"破綻\"", screen);
             Assert.Contains("Title: \"防禦\"\n                Value: \"-3\"", screen);
+            // 林若雪's status, opened after his was left on his buffs, starts on her working mantra's tip.
+            Assert.Contains(tip + "\"吐納功\"", screen.Substring(screen.LastIndexOf("battleStatus")));
             Assert.Contains("Settlement\n        Success\n          Label: \"勝利\"", screen);
             // The area's drops are listed on the result and given.
             Assert.Contains("Amount: \"x100\"\n            Name: \"金錢\"", screen);
