@@ -5,9 +5,9 @@ namespace Fenratro.Controller
 {
     /// <summary>
     /// A group of navigation entries that takes a form's keys: the direction keys move the
-    /// selection (an entry's own neighbour first, else the next or previous entry of the list,
-    /// skipping inactive or disabled ones, and tells the entry that had it), Submit submits the
-    /// selected entry and Cancel cancels it.
+    /// selection (an entry's own neighbour first, going on past inactive or disabled ones, else
+    /// the next or previous entry of the list, skipping them too, and tells the entry that had
+    /// it), Submit submits the selected entry and Cancel cancels it.
     /// </summary>
     public class InputSelectable : MonoBehaviour
     {
@@ -65,6 +65,8 @@ namespace Fenratro.Controller
                 return InputNavigations.Find(IsUsable);
 
             InputNavigation next = currentSelected.Find(direction);
+            for (int i = 0; next != null && !IsUsable(next) && i < InputNavigations.Count; i++)
+                next = next.Find(direction);
             if (next != null)
                 return IsUsable(next) ? next : currentSelected;
 

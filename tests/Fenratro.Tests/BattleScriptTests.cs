@@ -14,7 +14,7 @@ namespace Fenratro.Tests
     /// A battle from the program's start (Scripts/battle.txt): the bandits' event cube starts it,
     /// the hero moves, a target out of reach is refused, the skill chosen with the cursor on the chief
     /// hits him (its preview shown),
-    /// the companion changes her element, the turn ends, the bandits act, the hero's status shows, then the companion's,
+    /// the companion changes her element by keys, the turn ends, the bandits act, the hero's status shows, then the companion's,
     /// and the win's result screen leads back to the map. The rolls are seeded.
     /// </summary>
     public class BattleScriptTests : ScriptedGame
@@ -55,7 +55,7 @@ namespace Fenratro.Tests
                 },
                 ["#endturn"] = () =>
                 {
-                    Assert.Equal((int)Element.Earth, Unit("in0102").Element);
+                    Assert.Equal((int)Element.Fire, Unit("in0102").Element);
                     allyHp = Hp(Faction.Player);
                 },
                 ["#turn2"] = () =>
@@ -67,7 +67,7 @@ namespace Fenratro.Tests
                 {
                     Assert.Equal("BeginUnit", Fsm.CurrentState.stateName);
                     Assert.False(Game.UI.Get<UIBattle>().GetComponentInChildren<UIAttributeList>());
-                    Assert.Equal((int)Element.Earth, Unit("in0102").Element);
+                    Assert.Equal((int)Element.Fire, Unit("in0102").Element);
                 },
                 ["#result"] = () =>
                 {
@@ -92,8 +92,8 @@ namespace Fenratro.Tests
             int preview = int.Parse(Regex.Match(screen, "damage: \"(\\d+)\"").Groups[1].Value);
             Assert.InRange(120 - chiefHp, (int)(preview * 0.95f), (int)(preview * 1.05f) + 1);
             Assert.Contains($"uint_info_enemy\n        HP\n          bar\n          display\n            text: \"{chiefHp} /  120\"", screen);
-            // The element list of 林若雪's 五行轉換, earth's tip shown as it is chosen.
-            Assert.Contains("土：厚重沉穩，剋水。", screen.Substring(screen.IndexOf("attr_list")));
+            // 林若雪 took fire by keys from the element list; her fist's preview marks the metal bandit weak to it.
+            Assert.Contains("image_weak", screen);
             // The hero's status: his working mantra, his weapon and the chief's 破綻 on him, each with its tip.
             string tip = "Battle_Status_Tip\n          ability_info\n            ability_tip\n              V0\n                Title: ";
             Assert.Contains(tip + "\"吐納功\"", screen);
