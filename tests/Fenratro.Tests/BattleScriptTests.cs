@@ -12,8 +12,9 @@ namespace Fenratro.Tests
 {
     /// <summary>
     /// A battle from the program's start (Scripts/battle.txt): the bandits' event cube starts it,
-    /// the hero moves and hits with a skill (its preview shown), a target out of reach is refused,
-    /// the companion changes her element, the turn ends, the bandits act, the hero's status shows,
+    /// the hero moves, a target out of reach is refused, the skill chosen with the cursor on the chief
+    /// hits him (its preview shown),
+    /// the companion changes her element by keys, the turn ends, the bandits act, the hero's status shows, then the companion's,
     /// and the win's result screen leads back to the map. The rolls are seeded.
     /// </summary>
     public class BattleScriptTests : ScriptedGame
@@ -38,7 +39,7 @@ namespace Fenratro.Tests
                     Assert.Equal(1, Unit(GameConfig.Player).Cell.CellNumber);
                     enemyHp = Hp(Faction.Enemy);
                 },
-                ["#moved"] = () => Assert.Equal(13, Unit(GameConfig.Player).Cell.CellNumber),
+                ["#moved"] = () => Assert.Equal(14, Unit(GameConfig.Player).Cell.CellNumber),
                 ["#refused"] = () =>
                 {
                     // The fist reaches one cell; the cursor stands two away, so nothing happens.
@@ -50,10 +51,11 @@ namespace Fenratro.Tests
                 {
                     chiefHp = Unit("in0903").HP;
                     Assert.InRange(chiefHp, 1, 119);
+                    Assert.Equal(Unit("in0902").MaxHP, Unit("in0902").HP);
                 },
                 ["#endturn"] = () =>
                 {
-                    Assert.Equal((int)Element.Earth, Unit("in0102").Element);
+                    Assert.Equal((int)Element.Fire, Unit("in0102").Element);
                     allyHp = Hp(Faction.Player);
                 },
                 ["#turn2"] = () =>
@@ -65,7 +67,7 @@ namespace Fenratro.Tests
                 {
                     Assert.Equal("BeginUnit", Fsm.CurrentState.stateName);
                     Assert.False(Game.UI.Get<UIBattle>().GetComponentInChildren<UIAttributeList>());
-                    Assert.Equal((int)Element.Earth, Unit("in0102").Element);
+                    Assert.Equal((int)Element.Fire, Unit("in0102").Element);
                 },
                 ["#result"] = () =>
                 {
@@ -90,14 +92,16 @@ namespace Fenratro.Tests
             int preview = int.Parse(Regex.Match(screen, "damage: \"(\\d+)\"").Groups[1].Value);
             Assert.InRange(120 - chiefHp, (int)(preview * 0.95f), (int)(preview * 1.05f) + 1);
             Assert.Contains($"uint_info_enemy\n        HP\n          bar\n          display\n            text: \"{chiefHp} /  120\"", screen);
-            // The element list of 林若雪's 五行轉換, earth's tip shown as it is chosen.
-            Assert.Contains("土：厚重沉穩，剋水。", screen.Substring(screen.IndexOf("attr_list")));
+            // 林若雪 took fire by keys from the element list; her fist's preview marks the metal bandit weak to it.
+            Assert.Contains("image_weak", screen);
             // The hero's status: his working mantra, his weapon and the chief's 破綻 on him, each with its tip.
             string tip = "Battle_Status_Tip\n          ability_info\n            ability_tip\n              V0\n                Title: ";
             Assert.Contains(tip + "\"吐納功\"", screen);
             Assert.Contains(tip + "\"木劍\"", screen);
             Assert.Contains(tip + "\"破綻\"", screen);
             Assert.Contains("Title: \"防禦\"\n                Value: \"-3\"", screen);
+            // 林若雪's status, opened after his was left on his buffs, starts on her working mantra's tip.
+            Assert.Contains(tip + "\"吐納功\"", screen.Substring(screen.LastIndexOf("battleStatus")));
             Assert.Contains("Settlement\n        Success\n          Label: \"勝利\"", screen);
             // The area's drops are listed on the result and given.
             Assert.Contains("Amount: \"x100\"\n            Name: \"金錢\"", screen);
