@@ -3,6 +3,7 @@
 //   <KeyCode name>    the key goes down in the next frame and up after it (held while repeated)
 //   click PATH        a pointer click on the active object whose hierarchy path ends with PATH
 //   type PATH TEXT    the InputField at PATH takes TEXT as typed (PATH may be "quoted")
+//   scroll PATH N     the mouse wheel over PATH turns N notches down (up if N is negative)
 //   wait N            run N frames (an empty line runs one)
 //   screen            print the active objects under the canvases, with the text each Text shows
 //   # ...             a comment
@@ -104,6 +105,11 @@ namespace Fenratro.Start
                     }
                     TypeText(path, text, output);
                     return false;
+                case "scroll":
+                    int at = rest.LastIndexOf(' ');
+                    int.TryParse(rest.Substring(at + 1), out int notches);
+                    Scroll(at < 0 ? rest : rest.Substring(0, at), notches, output);
+                    return false;
                 case "screen":
                     Screen(output);
                     return false;
@@ -156,6 +162,19 @@ namespace Fenratro.Start
             GameObject clickHandler = ExecuteEvents.GetEventHandler<IPointerClickHandler>(go);
             if (pressed != null) ExecuteEvents.Execute(pressed, data, ExecuteEvents.pointerUpHandler);
             if (clickHandler != null) ExecuteEvents.Execute(clickHandler, data, ExecuteEvents.pointerClickHandler);
+        }
+
+        /// <summary>
+        /// Turns the mouse wheel over the object: Unity's scroll delta is up, so notches down are
+        /// negative; the event goes to the first scroll handler from the object upwards.
+        /// </summary>
+        public static void Scroll(string path, int notches, TextWriter output)
+        {
+            GameObject go = Find(path);
+            if (go == null) { output.WriteLine("No active object at " + path); return; }
+            UnityEngine.Host.SetMousePosition(go.transform.position);
+            var data = new PointerEventData(EventSystem.current) { position = go.transform.position, scrollDelta = new Vector2(0, -notches) };
+            ExecuteEvents.ExecuteHierarchy(go, data, ExecuteEvents.scrollHandler);
         }
 
         /// <summary>

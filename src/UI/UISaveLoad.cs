@@ -206,7 +206,14 @@ namespace Fenratro.UI {
             }
         }
 
-        public void OnSaveLoadUpdated(IScrollItme item) => controller.UpdateSaveLoadBtn(item);
+        /// <summary>
+        /// A slot button that is on and scrolled to another slot selects that slot.
+        /// </summary>
+        public void OnSaveLoadUpdated(IScrollItme item)
+        {
+            controller.UpdateSaveLoadBtn(item);
+            if (((WGTabBtn)item).IsOn) OnSaveLoadBtnIsOn(item.Index, true);
+        }
 
         public void OnSaveLoadBtnIsOn(int index, bool isOn)
         {

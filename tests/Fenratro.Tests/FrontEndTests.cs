@@ -64,23 +64,29 @@ namespace Fenratro.Tests
             var loaded = new List<(int, int, string, Gender, string)>();
             (int, int, string, Gender, string) State() => (Game.GameData.Money, Game.GameData.Round.CurrentRound, Game.GameData.MapId,
                 Game.GameData.Exterior[GameConfig.Player].Gender, Game.GameData.Exterior[GameConfig.Player].Protrait);
-            // In game: the settings menu's save into slot 2 (a used slot asks first), then back to the title.
-            string Save(string overwrite) => "Alpha2\nwait 60\nclick Buttons/Save\nwait 60\nclick Slot2\nwait 10\n" + overwrite +
+            // In game: the settings menu's save into a slot (a used slot asks first), then back to the title.
+            string Save(string slot) => "Alpha2\nwait 60\nclick Buttons/Save\nwait 60\n" + slot +
                 "wait 60\n#saved\nAlpha2\nwait 60\nAlpha2\nwait 60\nclick Buttons/Title\nwait 30\nclick Buttons/confirm\nwait 200\n#title\n";
+            var hooks = new Dictionary<string, Action>
+            {
+                ["#change"] = () => { Game.GameData.AddMoney(500); Game.GameData.Round.NextRound(); },
+                ["#saved"] = () => saved.Add(State()),
+                ["#title"] = () => Assert.Equal("MainMenu", Game.FSM.enabledState.stateName),
+                ["#loaded"] = () => loaded.Add(State()),
+            };
 
-            Run(NewGame + "#change\n" + Save("") + "click btnContinue\nwait 300\n#loaded\n" +
-                "#change\n" + Save("click Buttons/confirm\n") + "click btnLoadGame\nwait 30\nclick Slot2\nwait 10\nclick Buttons/confirm\nwait 300\n#loaded",
-                new Dictionary<string, Action>
-                {
-                    ["#change"] = () => { Game.GameData.AddMoney(500); Game.GameData.Round.NextRound(); },
-                    ["#saved"] = () => saved.Add(State()),
-                    ["#title"] = () => Assert.Equal("MainMenu", Game.FSM.enabledState.stateName),
-                    ["#loaded"] = () => loaded.Add(State()),
-                });
+            Run(NewGame + "#change\n" + Save("click Slot2\nwait 10\n") + "click btnContinue\nwait 300\n#loaded\n" +
+                "#change\n" + Save("click Slot2\nwait 10\nclick Buttons/confirm\n") + "click btnLoadGame\nwait 30\nclick Slot2\nwait 10\nclick Buttons/confirm\nwait 300\n#loaded\n" +
+                // the wheel brings slot 10 into the first row, which is the one selected
+                "#change\n" + Save("scroll Slots 10\nwait 2\nclick Slot0\nwait 10\n"), hooks);
+            RestoreConfig();
+            UnityEngine.Host.Reset();
+            Run(ToMainMenu + "click btnLoadGame\nwait 30\nscroll Slot0 9\nwait 2\nclick Slot1\nwait 10\nclick Buttons/confirm\nwait 300\n#loaded", hooks);
 
-            Assert.Equal(2, loaded.Count);
+            Assert.Equal(3, loaded.Count);
             Assert.Equal(saved, loaded);
             Assert.NotEqual(saved[0], saved[1]);
+            Assert.Single(Directory.GetFiles(Path.Combine(Folder, "PersistentData", "SaveData"), "*_10.save"));
             Assert.Equal(GameConfig.DefaultMapId, loaded[1].Item3);
             Assert.Equal((Gender.Female, "in0115_5"), (loaded[1].Item4, loaded[1].Item5));
             Assert.Single(Directory.GetFiles(Path.Combine(Folder, "PersistentData", "SaveData"), "*_02.save"));
@@ -89,10 +95,12 @@ namespace Fenratro.Tests
         [Fact]
         public void OptionsHoldAfterRestart()
         {
-            // Music volume two steps down, the battle grid on, then Up's main key rebound to I.
+            // Music volume two steps down, the battle grid on, then Up's main key rebound to I and,
+            // scrolled to the fifteenth row, X's to K.
             Run(ToMainMenu + "click btnSystem\nwait 30\nAlpha1\nwait 2\nLeftArrow\nwait 2\nLeftArrow\nwait 2\nAlpha2\nwait 2\n" +
                 "click Row3/Controls/Selections/Two/B1\nclick UIOption/Store\nwait 10\nclick Buttons/confirm\nwait 30\n" +
                 "click TabHotKey\nwait 10\nclick Row1/Controls/HotKey/MainBtn\nwait 5\nI\nwait 10\n" +
+                "scroll HotKeySetting 12\nwait 2\nclick Row2/Controls/HotKey/MainBtn\nwait 5\nK\nwait 10\n" +
                 "click UIOption/Store\nwait 10\nclick Buttons/confirm\nwait 30");
             Assert.True(File.Exists("Config.json") && File.Exists("Hotkey_Keyboard.json"));
 
@@ -103,6 +111,7 @@ namespace Fenratro.Tests
             Assert.Equal(0.8f, GameConfig.MusicVolume, 3);
             Assert.True(GameConfig.IsShowNormalGrid);
             Assert.Equal(UnityEngine.KeyCode.I, Game.Input.GetKeyCode(Controller.InputType.Keyboard, Controller.Key.Up));
+            Assert.Equal(UnityEngine.KeyCode.K, Game.Input.GetKeyCode(Controller.InputType.Keyboard, Controller.Key.X));
             // Each key once, with its title (Up shares its value with the left stick's up).
             Assert.Single(Regex.Matches(screen, "Text: \"I\""));
             Assert.Equal(new[] { "選單", "上移", "下移", "左移", "右移" },

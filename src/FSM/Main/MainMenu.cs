@@ -68,7 +68,8 @@ namespace Fenratro.FSM.Main
             main.Hide();
             var saveLoad = UI.Open<UISaveLoad>();
             saveLoad.SetSaveLoad(false);
-            saveLoad.OnEnterMain = OpenMain;
+            // the same form opens in game too, where closing it leaves the main menu closed
+            saveLoad.OnEnterMain = () => { if (enabled) OpenMain(); };
         }
 
         private void OnOption()

@@ -16,5 +16,6 @@ namespace UnityEngine.EventSystems
         public InputButton button;
         public Vector2 position;
         public int clickCount;
+        public Vector2 scrollDelta;
     }
 }
