@@ -114,6 +114,8 @@ namespace Fenratro.Tests
             Assert.Equal(UnityEngine.KeyCode.K, Game.Input.GetKeyCode(Controller.InputType.Keyboard, Controller.Key.X));
             // Each key once, with its title (Up shares its value with the left stick's up).
             Assert.Single(Regex.Matches(screen, "Text: \"I\""));
+            // a key that the table names, as Up's second key, shows that name
+            Assert.Contains("Text: \"↑\"", screen);
             Assert.Equal(new[] { "選單", "上移", "下移", "左移", "右移" },
                 Regex.Matches(screen, "HotKeyTitle: \"(.*)\"").Select(m => m.Groups[1].Value).Take(5));
         }
