@@ -2,6 +2,8 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Reflection;
+using System.Text.RegularExpressions;
 using Fenratro.Data;
 using Fenratro.Manager;
 using Fenratro.UI;
@@ -219,12 +221,25 @@ namespace Fenratro.Tests
             bool explore = GameConfig.IsShowExploreInfo;
             GameConfig.IsShowExploreInfo = true;
             string screen;
+            (CharacterUpgradableProperty, bool) pressed = default;
             try
             {
-                // On the map: the home's status page, whose edit button opens the member's four-attribute window;
+                // On the map: the home's status page, whose edit button opens the member's four-attribute window,
+                // its first button highlighted; the arrow key and the pointer highlight others, a button is pressed;
                 // once confirmed, back to the map with the team panel.
                 screen = Run("C\nwait 60\nclick community/Content/Item0\nwait 10\nclick fourAttributes/editBtn\nwait 30\nscreen\n" +
-                    "click UIFourAttributesWindow/Buttons/confirm\nwait 30\nscreen\nAlpha2\nwait 60\nscreen", toDorm: false).Replace("\r", "");
+                    "DownArrow\nwait 5\nscreen\nclick VitLess\nclick DexLess\nwait 5\n#pressed\nscreen\n" +
+                    "click UIFourAttributesWindow/Buttons/confirm\nwait 30\nscreen\nAlpha2\nwait 60\nscreen", new Dictionary<string, Action>
+                    {
+                        // the press reaches the controller, which keeps the attribute and the way it steps
+                        ["#pressed"] = () =>
+                        {
+                            const BindingFlags field = BindingFlags.NonPublic | BindingFlags.Instance;
+                            object controller = typeof(UIFourAttributesWindow).GetField("controller", field).GetValue(UnityEngine.Object.FindObjectOfType<UIFourAttributesWindow>());
+                            pressed = ((CharacterUpgradableProperty)typeof(CtrlFourAttributesWindow).GetField("fourAttributes", field).GetValue(controller),
+                                (bool)typeof(CtrlFourAttributesWindow).GetField("isAdd", field).GetValue(controller));
+                        },
+                    }, toDorm: false).Replace("\r", "");
             }
             finally
             {
@@ -236,7 +251,11 @@ namespace Fenratro.Tests
             Assert.Contains("UITeamMember", screen);
             int window = screen.IndexOf("UIFourAttributesWindow");
             Assert.Contains($"str\n          text: \"{str}\"", screen.Substring(window));
+            Assert.Equal(new[] { "臂力：影響攻擊力", "根骨：影響生命與防禦", "身法：影響命中與閃避" },
+                Regex.Matches(screen, "description\n          text\n            text: \"(.*)\"").Select(m => m.Groups[1].Value));
+            Assert.Equal((CharacterUpgradableProperty.Dex, false), pressed);
             // Confirmed, the window closes and the home shows the member's four attributes as they now stand.
+            window = screen.LastIndexOf("UIFourAttributesWindow");
             string confirmed = screen.Substring(screen.IndexOf("\nCanvas\n", window), screen.IndexOf("UITeamMember") - screen.IndexOf("\nCanvas\n", window));
             Assert.DoesNotContain("UIFourAttributesWindow", confirmed);
             Assert.Contains($"fourAttributes\n        editBtn\n        str\n          text: \"{str}\"", confirmed);
