@@ -55,7 +55,7 @@ namespace Fenratro.UI
         private void ShowEffect()
         {
             View.UpdateView(model.Current.Id, "EffectID");
-            if (!string.IsNullOrEmpty(model.Current.Animation)) View.UpdateView(model.Current.Animation, "AnimList");
+            View.UpdateView(model.Current.Animation, "AnimList");
             ShowEvents();
             View.PlayBar.UpdatePlayBar(model);
         }

@@ -128,6 +128,7 @@ namespace Fenratro.UI
         {
             data = new AppearanceData();
             ShowAll();
+            View.UpdateView(data.Id, nameof(AppearanceData.load));
         }
 
         public void Load(string id, int index)

@@ -51,8 +51,12 @@ namespace Fenratro.Tests
         [Fact]
         public void AppearanceEditorSavesANewLookWithThePartsItShows()
         {
-            // A new look shows no parts until one is chosen; the first hair of the list can be.
-            string screen = Open("UIAppearanceEditor", "click 新建\ntype id ap0009\nclick hair/drop\nclick Item 1: Hair_01\nscreen\nclick 存檔\n");
+            // After New the look loaded before can be loaded again. A new look shows no parts until one is
+            // chosen; the first hair of the list can be.
+            string[] screens = Open("UIAppearanceEditor", "click load/drop\nclick Item 2: ap0002\nclick 新建\nclick load/drop\nclick Item 2: ap0002\nscreen\n" +
+                "click 新建\ntype id ap0009\nclick hair/drop\nclick Item 1: Hair_01\nscreen\nclick 存檔\n").Split("Canvas3D");
+            Assert.Contains("input: \"主角（女）\"", screens[0]);
+            string screen = screens[1];
             Assert.Matches("elementModel\\s+drop\\s+Label\\n", screen);
             Assert.Matches("hair\\s+drop\\s+Label: \"Hair_01\"", screen);
 
@@ -131,12 +135,15 @@ namespace Fenratro.Tests
             Assert.Contains("warringText: \"EffectID: abc ?\"", screen);
             Assert.DoesNotContain("abc", File.ReadAllText(Path.Combine(Folder, "PersistentData", "Editor", "AnimEffect.json")));
 
-            screen = Open("UIAnimEffectEditor", "click EffectDesList/Use\nscreen\n");
+            // After New the animation list is empty, and the effect's animation chosen again is the new one's.
+            screen = Open("UIAnimEffectEditor", "click EffectDesList/Use\nscreen\n" +
+                "click 9000101\nclick AnimList/drop\nclick Item 1: Fist_Await\ntype EffectID 9002\nclick 9000104\n");
             Assert.Matches("EffectDesList\\s+drop\\s+Label: \"9001\"", screen);
             Assert.Matches("AnimList\\s+drop\\s+Label: \"Fist_Await\"", screen);
             Assert.Matches("events\\s+drop\\s+Label: \"0.50 播放特效\"", screen);
             Assert.Matches("prefabName\\s+input: \"fx_hit\"", screen);
             Assert.Matches("timeout\\s+input: \"2.5\"", screen);
+            Assert.Equal("Fist_Await", (string)JObject.Parse(File.ReadAllText(Path.Combine(Folder, "PersistentData", "Editor", "AnimEffect.json")))["9002"]["Animation"]);
         }
     }
 }
