@@ -1,3 +1,4 @@
+using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 using Fenratro.Data;
@@ -100,7 +101,16 @@ namespace Fenratro.UI
             GameData.Money -= props.Price;
             GameData.Inventory.Add(props.Id, 1, true);
             string message = Data.Get<StringTable>(finishHintId)?.Text ?? "{0}";
-            view.OpenFinishWindow(string.Format(message, props.Name));
+            view.StartCoroutine(OpenFinishWindow(string.Format(message, props.Name)));
+        }
+
+        /// <summary>
+        /// The confirm window closes after its callback has run, so the message opens once it is gone.
+        /// </summary>
+        private IEnumerator OpenFinishWindow(string message)
+        {
+            while (UI.Get<UIMessageWindow>() != null) yield return null;
+            view.OpenFinishWindow(message);
         }
     }
 }

@@ -108,7 +108,7 @@ namespace Fenratro.Tests
             // The gift is bought at the shop (the facilities' seventh order, its fifth good), then back up;
             // after her reaction, travel with her plays its cinematic and comes back at the next time.
             int time = 0;
-            string screen = Run("#before\nclick Btn4\nwait 30\nclick Btn7\nwait 30\nclick shop/Content/Item4\nwait 5\nclick Buttons/confirm\nwait 5\n" +
+            string screen = Run("#before\nclick Btn4\nwait 30\nclick Btn7\nwait 30\nclick shop/Content/Item4\nwait 5\nclick Buttons/confirm\nwait 5\nclick Buttons/submit\nwait 5\n" +
                 "Alpha2\nwait 30\nclick Btn0\nwait 30\nclick Btn5\nwait 60\nscreen\nclick Gift\nwait 30\nclick UIGiftInvertoryWindow/props/Content/Item0\n" +
                 "wait 30\nscreen\nclick Buttons/confirm\nwait 120\nscreen\nclick UITalk/TouchArea\nwait 30\nclick Travel\nwait 400",
                 new Dictionary<string, Action> { ["#before"] = () => time = Game.GameData.Round.TotalTime });

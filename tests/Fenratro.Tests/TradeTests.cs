@@ -78,9 +78,10 @@ namespace Fenratro.Tests
                 },
             });
 
+            Assert.Contains("Message: \"購買了回春丹。\"", screens[0]);
             // back in the facilities, none is marked new any more
-            Assert.Contains("商店", screens[0]);
-            Assert.DoesNotContain("NoticeNew", screens[0]);
+            Assert.Contains("商店", screens[1]);
+            Assert.DoesNotContain("NoticeNew", screens[1]);
             Assert.Equal(470, Data.Money);
             Assert.Equal(0, Count("pm0101"));
         }
