@@ -56,6 +56,7 @@ namespace Fenratro.UI
             info.ItemIcon = Resource.Load<Sprite>(string.Format(GameConfig.PropsCategoryPath, (int)props.PropsCategory));
             info.Remark = props.Price.ToString();
             info.IsConditionPass = props.Price <= GameData.Money;
+            info.IsShowSign = !GameData.Shop.Watched.Contains(shop.Id);
             item.UpdateWidget(info);
         }
 

@@ -78,10 +78,13 @@ namespace Fenratro.Tests
                 },
             });
 
-            Assert.Contains("Message: \"購買了回春丹。\"", screens[0]);
+            // the goods unseen are marked new in the list, and none once all are seen
+            Assert.Contains("sign", screens[0]);
+            Assert.DoesNotContain("sign", screens[1]);
+            Assert.Contains("Message: \"購買了回春丹。\"", screens[1]);
             // back in the facilities, none is marked new any more
-            Assert.Contains("商店", screens[1]);
-            Assert.DoesNotContain("NoticeNew", screens[1]);
+            Assert.Contains("商店", screens[2]);
+            Assert.DoesNotContain("NoticeNew", screens[2]);
             Assert.Equal(470, Data.Money);
             Assert.Equal(0, Count("pm0101"));
         }
