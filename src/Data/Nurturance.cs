@@ -23,7 +23,7 @@ namespace Fenratro.Data
         [DisplayName("心法修練")] Mantra = 8,
         [DisplayName("朋友")] Firend = 9,
         [DisplayName("介面")] UI = 10,
-        [DisplayName("開啟介面")] OpenUI = 11,
+        [DisplayName("開啟介面")] OpenUI = UI,
         [DisplayName("進入回合")] EnterRound = 12
     }
 

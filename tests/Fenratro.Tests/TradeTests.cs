@@ -80,11 +80,12 @@ namespace Fenratro.Tests
 
             // the goods unseen are marked new in the list, and none once all are seen
             Assert.Contains("sign", screens[0]);
-            Assert.DoesNotContain("sign", screens[1]);
-            Assert.Contains("Message: \"購買了回春丹。\"", screens[1]);
-            // back in the facilities, none is marked new any more
-            Assert.Contains("商店", screens[2]);
-            Assert.DoesNotContain("NoticeNew", screens[2]);
+            Assert.DoesNotContain("sign", screens[2]);
+            Assert.Contains("Message: \"購買了回春丹。\"", screens[2]);
+            // the shop's facility button shows its notice while goods are unseen, and not after
+            Assert.Matches("\"商店\"[^\"]*NoticeNew", screens[1]);
+            Assert.Contains("商店", screens[3]);
+            Assert.DoesNotMatch("\"商店\"[^\"]*NoticeNew", screens[3]);
             Assert.Equal(470, Data.Money);
             Assert.Equal(0, Count("pm0101"));
         }
