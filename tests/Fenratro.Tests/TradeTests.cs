@@ -40,8 +40,9 @@ namespace Fenratro.Tests
             Assert.DoesNotContain("\"當歸\"", screens[0]);
             Assert.Contains("\"當歸\"", screens[1]);
             Assert.DoesNotContain("\"胭脂\"", screens[1]);
-            Assert.Equal(Data.Character[GameConfig.Player].Property[CharacterProperty.Max_HP].Value - 50, Hp(GameConfig.Player).Value);
-            Assert.Equal(0, Count("pm0101"));
+            // 金創藥 (Hp, 50, 0, 0) gives back 50 of the 150 lost
+            Assert.Equal(Data.Character[GameConfig.Player].Property[CharacterProperty.Max_HP].Value - 100, Hp(GameConfig.Player).Value);
+            Assert.Equal(0, Count("pm0001"));
         }
 
         [Fact]
