@@ -116,7 +116,7 @@ namespace Fenratro.Tests
             int time = 0;
             var favorability = new Func<FavorabilityData>(() => Game.GameData.Community["in0102"].Favorability);
             string screen = Run("#before\nclick Btn4\nwait 30\nclick Btn7\nwait 30\n" +
-                string.Concat(Enumerable.Repeat("click shop/Content/Item4\nwait 5\nclick Buttons/confirm\nwait 5\n", 4)) +
+                string.Concat(Enumerable.Repeat("click shop/Content/Item4\nwait 5\nclick Buttons/confirm\nwait 5\nclick Buttons/submit\nwait 5\n", 4)) +
                 "Alpha2\nwait 30\nclick Btn0\nwait 30\nclick Btn5\nwait 60\nscreen\n" + gift + "screen\nclick Buttons/confirm\nwait 120\nscreen\n" +
                 "click UITalk/TouchArea\nwait 30\n#gift\nclick Travel\nwait 400\n#travel\nclick Btn5\nwait 60\n" +
                 string.Concat(Enumerable.Repeat(gift + reaction, 3)) + "click Travel\nwait 400\n#rankup\n" +

@@ -40,8 +40,9 @@ namespace Fenratro.Tests
             Assert.DoesNotContain("\"當歸\"", screens[0]);
             Assert.Contains("\"當歸\"", screens[1]);
             Assert.DoesNotContain("\"胭脂\"", screens[1]);
-            Assert.Equal(Data.Character[GameConfig.Player].Property[CharacterProperty.Max_HP].Value - 50, Hp(GameConfig.Player).Value);
-            Assert.Equal(0, Count("pm0101"));
+            // 金創藥 (Hp, 50, 0, 0) gives back 50 of the 150 lost
+            Assert.Equal(Data.Character[GameConfig.Player].Property[CharacterProperty.Max_HP].Value - 100, Hp(GameConfig.Player).Value);
+            Assert.Equal(0, Count("pm0001"));
         }
 
         [Fact]
@@ -78,9 +79,14 @@ namespace Fenratro.Tests
                 },
             });
 
-            // back in the facilities, none is marked new any more
-            Assert.Contains("商店", screens[0]);
-            Assert.DoesNotContain("NoticeNew", screens[0]);
+            // the goods unseen are marked new in the list, and none once all are seen
+            Assert.Contains("sign", screens[0]);
+            Assert.DoesNotContain("sign", screens[2]);
+            Assert.Contains("Message: \"購買了回春丹。\"", screens[2]);
+            // the shop's facility button shows its notice while goods are unseen, and not after
+            Assert.Matches("\"商店\"[^\"]*NoticeNew", screens[1]);
+            Assert.Contains("商店", screens[3]);
+            Assert.DoesNotMatch("\"商店\"[^\"]*NoticeNew", screens[3]);
             Assert.Equal(470, Data.Money);
             Assert.Equal(0, Count("pm0101"));
         }
