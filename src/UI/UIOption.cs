@@ -499,7 +499,7 @@ namespace Fenratro.UI
                     optionData.ControllerInput[key].KeyCode[0] = keyCode;
                     break;
             }
-            controller.HotkeyOptionsOnShow(optionData);
+            controller.HotkeyOptionsOnShow(optionData, false);
 
             
             currentBtn.SetKeyText(Pos, controller.codeChange.KeyCodeTostring(keyCode), true);
@@ -674,7 +674,7 @@ namespace Fenratro.UI
                 if (!IsJoystick) optionData.KeyboardInput[ChangeKey].KeyCode[ChangeKeyIndex] = 0;
                 else optionData.ControllerInput[ChangeKey].KeyCode[ChangeKeyIndex] = 0;
 
-                controller.HotkeyOptionsOnShow(optionData);
+                controller.HotkeyOptionsOnShow(optionData, false);
 
                 controller.CheckBtnInfo(ChangeKey, pos, 0);
             }

@@ -1,6 +1,7 @@
 // Stand-in for UnityEngine.Animator / AnimatorStateInfo / AnimatorClipInfo / StateMachineBehaviour /
 // Animation / AnimationState (Unity engine): no playback; parameters are kept by name/hash, Play/CrossFade
-// (and a trigger) set the current state, state behaviours hear enter/exit, and the values are reported back.
+// (and a trigger, or an integer parameter that the view's transitions name) set the current state, state
+// behaviours hear enter/exit, and the values are reported back.
 // The clips' events, which Unity reads from the clip assets, are data in the view: entering a state
 // calls the methods listed for it on the object's behaviours.
 using System;
@@ -58,6 +59,10 @@ namespace UnityEngine
         /// played, at once as its clip is blank.</summary>
         [SerializeField] List<string> exitStates = new List<string>();
 
+        /// <summary>The controller's transitions on an integer parameter, as "State>Next?Name=value": setting the
+        /// parameter to that value while in State goes on to Next.</summary>
+        [SerializeField] List<string> paramStates = new List<string>();
+
         /// <summary>The state entered each time the animator starts playing (its object turns active).</summary>
         [SerializeField] string defaultState;
 
@@ -74,7 +79,12 @@ namespace UnityEngine
         public bool GetBool(int id) => m_Params.TryGetValue(id, out var v) && v is bool b && b;
         public void SetFloat(int id, float value) => m_Params[id] = value;
         public float GetFloat(int id) => m_Params.TryGetValue(id, out var v) && v is float f ? f : 0f;
-        public void SetInteger(string name, int value) => m_Params[StringToHash(name)] = value;
+        public void SetInteger(string name, int value)
+        {
+            m_Params[StringToHash(name)] = value;
+            string next = paramStates.Find(e => e.StartsWith(m_State + ">") && e.EndsWith("?" + name + "=" + value));
+            if (next != null) Play(next.Substring(m_State.Length + 1, next.IndexOf('?') - m_State.Length - 1));
+        }
         /// <summary>With no controller asset to read, a trigger leads to the state of the same name (as the
         /// UI animators' Show/Close/Normal triggers do) and is used up.</summary>
         public void SetTrigger(string name) => Enter(name, StringToHash(name));

@@ -96,22 +96,29 @@ namespace Fenratro.Tests
         public void OptionsHoldAfterRestart()
         {
             // Music volume two steps down, the battle grid on, then Up's main key rebound to I and,
-            // scrolled to the fifteenth row, X's to K.
-            Run(ToMainMenu + "click btnSystem\nwait 30\nAlpha1\nwait 2\nLeftArrow\nwait 2\nLeftArrow\nwait 2\nAlpha2\nwait 2\n" +
+            // scrolled to the fifteenth row, X's to Q, which the camera's left turn gives up.
+            string rebound = Run(ToMainMenu + "click btnSystem\nwait 30\nAlpha1\nwait 2\nLeftArrow\nwait 2\nLeftArrow\nwait 2\nAlpha2\nwait 2\n" +
                 "click Row3/Controls/Selections/Two/B1\nclick UIOption/Store\nwait 10\nclick Buttons/confirm\nwait 30\n" +
                 "click TabHotKey\nwait 10\nclick Row1/Controls/HotKey/MainBtn\nwait 5\nI\nwait 10\n" +
-                "scroll HotKeySetting 12\nwait 2\nclick Row2/Controls/HotKey/MainBtn\nwait 5\nK\nwait 10\n" +
+                "scroll HotKeySetting 12\nwait 2\nclick Row2/Controls/HotKey/MainBtn\nwait 5\nQ\nwait 10\nclick Buttons/confirm\nwait 10\nscreen\n" +
                 "click UIOption/Store\nwait 10\nclick Buttons/confirm\nwait 30");
             Assert.True(File.Exists("Config.json") && File.Exists("Hotkey_Keyboard.json"));
+            // the list stays where it was, and the rebound row shows its new key
+            Assert.Matches("Row2\\s+HotKeyTitle: \"任務\"\\s+Controls\\s+HotKey\\s+MainBtn\\s+Text: \"Q\"", rebound);
 
             RestoreConfig();
             UnityEngine.Host.Reset();
-            string screen = Run(ToMainMenu + "click btnSystem\nwait 30\nclick TabHotKey\nwait 10\nscreen");
+            // the whole list, a screen at a time
+            string screen = Run(ToMainMenu + "click btnSystem\nwait 30\nclick TabHotKey\nwait 10\nscreen\n" +
+                string.Concat(Enumerable.Repeat("scroll HotKeySetting 6\nwait 2\nscreen\n", 4)));
 
             Assert.Equal(0.8f, GameConfig.MusicVolume, 3);
             Assert.True(GameConfig.IsShowNormalGrid);
             Assert.Equal(UnityEngine.KeyCode.I, Game.Input.GetKeyCode(Controller.InputType.Keyboard, Controller.Key.Up));
-            Assert.Equal(UnityEngine.KeyCode.K, Game.Input.GetKeyCode(Controller.InputType.Keyboard, Controller.Key.X));
+            Assert.Equal(UnityEngine.KeyCode.Q, Game.Input.GetKeyCode(Controller.InputType.Keyboard, Controller.Key.X));
+            Assert.Equal(UnityEngine.KeyCode.None, Game.Input.GetKeyCode(Controller.InputType.Keyboard, Controller.Key.Right2));
+            // no key slot is blank: a locked one shows its label over its cover, or the controller's icon
+            Assert.DoesNotMatch("(?m)^( *)\\w+Btn\\n +Cover\\n(?!\\1ControllerIcon)", screen);
             // Each key once, with its title (Up shares its value with the left stick's up).
             Assert.Single(Regex.Matches(screen, "Text: \"I\""));
             // a key that the table names, as Up's second key, shows that name

@@ -83,8 +83,10 @@ namespace Fenratro.Tests
             Assert.Contains("sign", screens[0]);
             Assert.DoesNotContain("sign", screens[2]);
             Assert.Contains("Message: \"購買了回春丹。\"", screens[2]);
-            // the shop's facility button shows its notice while goods are unseen, and not after
+            // the shop's facility button shows its notice while goods are unseen, and not after;
+            // the pawnshop's, passed by keys, is gone
             Assert.Matches("\"商店\"[^\"]*NoticeNew", screens[1]);
+            Assert.DoesNotMatch("\"當鋪\"[^\"]*NoticeNew", screens[1]);
             Assert.Contains("商店", screens[3]);
             Assert.DoesNotMatch("\"商店\"[^\"]*NoticeNew", screens[3]);
             Assert.Equal(470, Data.Money);

@@ -51,8 +51,9 @@ namespace Fenratro.Tests
         public void TalkTwiceGoToTheBackHillAndBackThenUseTheBoard()
         {
             int money = 0;
-            string[] screens = RunWorld("#map\n" + Keys("S", 8) + "wait 10\nAlpha1\nwait 30\n#talk\nclick TouchArea\nwait 10\n" +
-                "click Option2\nwait 10\nclick TouchArea\nwait 30\n#talked\n" +
+            // The first talk by keys: on to the choices, down to the second, picked, and on to the end.
+            string[] screens = RunWorld("#map\n" + Keys("S", 8) + "wait 10\nAlpha1\nwait 30\n#talk\nAlpha1\nwait 10\n" +
+                "S\nwait 5\nAlpha1\nwait 10\nAlpha1\nwait 30\n#talked\n" +
                 "Alpha1\nwait 30\nscreen\nclick TouchArea\nwait 10\nclick Option1\nwait 10\nscreen\nclick TouchArea\nwait 30\n" +
                 // The path to the back hill, on the left, and on the hill the way back, below.
                 Keys("W", 6) + "wait 10\n" + Keys("A", 14) + "wait 10\nAlpha1\nwait 300\n#hill\nscreen\n" + Keys("S", 16) + "wait 10\nAlpha1\nwait 300\nscreen\n" +
