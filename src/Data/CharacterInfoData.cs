@@ -145,13 +145,15 @@ namespace Fenratro.Data
         public int GetUpgradeablePropertyMaxLevel(CharacterUpgradableProperty property) => UpgradeableProperty[property].MaxLevel;
 
         /// <summary>
-        /// Sets an attribute's level (0 to its highest) and starts it at no experience.
+        /// Sets an attribute's level (0 to its highest); a changed level starts at no experience.
         /// </summary>
         public void SetUpgradeablePropertyLevel(CharacterUpgradableProperty property, int level)
         {
             var value = UpgradeableProperty[property];
-            value.Exp = 0;
-            value.Level = Mathf.Clamp(level, 0, value.MaxLevel);
+            level = Mathf.Clamp(level, 0, value.MaxLevel);
+            if (value.Level != level)
+                value.Exp = 0;
+            value.Level = level;
         }
 
         /// <summary>

@@ -32,6 +32,9 @@ namespace Fenratro.Tests
         private static int Str => Player.GetUpgradeablePropertyLevel(CharacterUpgradableProperty.Str) * 100 +
             Player.GetUpgradeablePropertyExp(CharacterUpgradableProperty.Str);
 
+        private static int Vit => Player.GetUpgradeablePropertyLevel(CharacterUpgradableProperty.Vit) * 100 +
+            Player.GetUpgradeablePropertyExp(CharacterUpgradableProperty.Vit);
+
         [Fact]
         public void HomeShowsAttributesMoneyAndDate()
         {
@@ -64,17 +67,22 @@ namespace Fenratro.Tests
         [Fact]
         public void NurturancePickAdvancesTimeAndGivesItsReward()
         {
-            int str = 0, time = 0, emotion = 0;
-            Run("#before\nclick Btn1\nwait 400", new Dictionary<string, Action>
-            {
-                ["#before"] = () => (str, time, emotion) = (Str, Game.GameData.Round.TotalTime, Game.GameData.Emotion),
-            });
+            // Four 打工 (mood -15 each; two a round, then out of the room and back through the dorm's door) leave mood 40.
+            const string work = "click Btn3\nwait 400\nclick Btn3\nwait 400\nAlpha1\nwait 300\nAlpha1\nwait 300\n";
+            int str = 0, vit = 0, time = 0, emotion = 0;
+            // After 練武 the home's four-attribute window is confirmed unchanged, and 練武 again.
+            Run(work + work + "#before\nclick Btn1\nwait 400\n#first\nC\nwait 60\nclick community/Content/Item0\nwait 10\n" +
+                "click fourAttributes/editBtn\nwait 30\nclick UIFourAttributesWindow/Buttons/confirm\nwait 30\nC\nwait 60\nclick Btn1\nwait 400",
+                new Dictionary<string, Action>
+                {
+                    ["#before"] = () => (str, vit, time, emotion) = (Str, Vit, Game.GameData.Round.TotalTime, Game.GameData.Emotion),
+                    // 練武 at mood 40 gives 70%: Str +140 exp, Vit +70; mood -10, and its movie loads the room at the next time.
+                    ["#first"] = () => Assert.Equal((str + 140, vit + 70, emotion - 10, time + 1, "InNurturance"),
+                        (Str, Vit, Game.GameData.Emotion, Game.GameData.Round.TotalTime, Game.FSM.enabledState.stateName)),
+                });
 
-            // 練武: Str +200 exp, mood -10, and its movie loads the room at the next time.
-            Assert.Equal(str + 200, Str);
-            Assert.Equal(emotion - 10, Game.GameData.Emotion);
-            Assert.Equal(time + 1, Game.GameData.Round.TotalTime);
-            Assert.Equal("InNurturance", Game.FSM.enabledState.stateName);
+            // The window kept the exp that gave no level.
+            Assert.Equal((str + 280, vit + 140), (Str, Vit));
         }
 
         [Fact]
@@ -110,17 +118,20 @@ namespace Fenratro.Tests
             // The gifts are bought at the shop (the facilities' seventh order, its fifth good), then back up;
             // after her reaction, travel with her plays its cinematic and comes back at the next time.
             // Three more gifts (exp 20 of 15) and travel plays her rank-up cinematic, which ends the round;
-            // back through the dorm's door, her next travel plays the level-2 one.
+            // back through the dorm's door, her next travel plays the level-2 one. 打工 ends that round; with its pay,
+            // three more gifts (the shop's seventh good from round 3) and travel rank her up to level 3.
             const string gift = "click Gift\nwait 30\nclick UIGiftInvertoryWindow/props/Content/Item0\nwait 30\n";
             const string reaction = "click Buttons/confirm\nwait 120\nclick UITalk/TouchArea\nwait 30\n";
+            string Buy(int item, int count) => "click Btn4\nwait 30\nclick Btn7\nwait 30\n" + string.Concat(Enumerable.Repeat(
+                $"click shop/Content/Item{item}\nwait 5\nclick Buttons/confirm\nwait 5\nclick Buttons/submit\nwait 5\n", count)) + "Alpha2\nwait 30\nclick Btn0\nwait 30\n";
             int time = 0;
             var favorability = new Func<FavorabilityData>(() => Game.GameData.Community["in0102"].Favorability);
-            string screen = Run("#before\nclick Btn4\nwait 30\nclick Btn7\nwait 30\n" +
-                string.Concat(Enumerable.Repeat("click shop/Content/Item4\nwait 5\nclick Buttons/confirm\nwait 5\nclick Buttons/submit\nwait 5\n", 4)) +
-                "Alpha2\nwait 30\nclick Btn0\nwait 30\nclick Btn5\nwait 60\nscreen\n" + gift + "screen\nclick Buttons/confirm\nwait 120\nscreen\n" +
+            string screen = Run("#before\n" + Buy(4, 4) + "click Btn5\nwait 60\nscreen\n" + gift + "screen\nclick Buttons/confirm\nwait 120\nscreen\n" +
                 "click UITalk/TouchArea\nwait 30\n#gift\nclick Travel\nwait 400\n#travel\nclick Btn5\nwait 60\n" +
                 string.Concat(Enumerable.Repeat(gift + reaction, 3)) + "click Travel\nwait 400\n#rankup\n" +
-                "Alpha1\nwait 300\nAlpha1\nwait 300\nclick Btn5\nwait 60\nscreen\nclick Travel\nwait 400",
+                "Alpha1\nwait 300\nAlpha1\nwait 300\nclick Btn5\nwait 60\nscreen\nclick Travel\nwait 400\n#level2\n" +
+                "click Btn3\nwait 400\nAlpha1\nwait 300\nAlpha1\nwait 300\n" + Buy(6, 3) + "click Btn5\nwait 60\n" +
+                string.Concat(Enumerable.Repeat(gift + reaction, 3)) + "click Travel\nwait 400\nclick Btn5\nwait 60\nscreen",
                 new Dictionary<string, Action>
                 {
                     ["#before"] = () => time = Game.GameData.Round.TotalTime,
@@ -128,6 +139,8 @@ namespace Fenratro.Tests
                     ["#travel"] = () => Assert.Equal((time + 1, "InNurturance"), (Game.GameData.Round.TotalTime, Game.FSM.enabledState.stateName)),
                     // Level 2, the exp past 15 carried over.
                     ["#rankup"] = () => Assert.Equal((2, 5, time + 2), (favorability().Level, favorability().Exp, Game.GameData.Round.TotalTime)),
+                    ["#level2"] = () => Assert.Equal((2, 5, time + 3, "InNurturance"),
+                        (favorability().Level, favorability().Exp, Game.GameData.Round.TotalTime, Game.FSM.enabledState.stateName)),
                 }).Replace("\r", "");
 
             Assert.Contains("community_name: \"林若雪\"", screen);
@@ -136,10 +149,10 @@ namespace Fenratro.Tests
             // Her reaction to a gift of its value.
             Assert.Contains("message\n          text: \"真是好東西，謝謝你！\"", screen);
             Assert.Contains("Level2\n          title: \"朋友\"\n          content: \"願意與你談心的師姐。\"", screen);
-            Assert.Equal((2, 5), (favorability().Level, favorability().Exp));
+            Assert.Contains("Level3\n          title: \"好友\"\n          content: \"常與你結伴同行的師姐。\"", screen);
+            Assert.Equal((3, 0), (favorability().Level, favorability().Exp));
             Assert.Equal(0, Game.GameData.Inventory.PropsCount("pp0101"));
-            Assert.Equal(time + 3, Game.GameData.Round.TotalTime);
-            Assert.Equal("InNurturance", Game.FSM.enabledState.stateName);
+            Assert.Equal(time + 5, Game.GameData.Round.TotalTime);
         }
 
         [Fact]
@@ -243,10 +256,10 @@ namespace Fenratro.Tests
             try
             {
                 // On the map: the home's status page, whose edit button opens the member's four-attribute window,
-                // its first button highlighted; the arrow key and the pointer highlight others, a button is pressed;
+                // its first button highlighted; the arrow key highlights another, a click right after it a third, whose button is pressed;
                 // once confirmed, back to the map with the team panel.
                 screen = Run("C\nwait 60\nclick community/Content/Item0\nwait 10\nclick fourAttributes/editBtn\nwait 30\nscreen\n" +
-                    "DownArrow\nwait 5\nscreen\nclick VitLess\nclick DexLess\nwait 5\n#pressed\nscreen\n" +
+                    "DownArrow\nwait 5\nscreen\nclick DexLess\nwait 5\n#pressed\nscreen\n" +
                     "click UIFourAttributesWindow/Buttons/confirm\nwait 30\nscreen\nAlpha2\nwait 60\nscreen", new Dictionary<string, Action>
                     {
                         // the press reaches the controller, which keeps the attribute and the way it steps
