@@ -17,9 +17,9 @@ namespace Fenratro.Battle
         public List<WuxiaUnit> WuxiaUnits { get; private set; } = new List<WuxiaUnit>();
 
         /// <summary>
-        /// Ids of the units that fell in this battle.
+        /// Units that fell in this battle.
         /// </summary>
-        public List<string> DeadUnits { get; private set; } = new List<string>();
+        public List<WuxiaUnit> DeadUnits { get; private set; } = new List<WuxiaUnit>();
 
         /// <summary>
         /// The first unit on the grid with this id, or null.
@@ -68,7 +68,7 @@ namespace Fenratro.Battle
         {
             if (unit == null) return;
             WuxiaUnits.Remove(unit);
-            if (isDead && !DeadUnits.Contains(unit.UnitID)) DeadUnits.Add(unit.UnitID);
+            if (isDead && !DeadUnits.Contains(unit)) DeadUnits.Add(unit);
             if (unit.Cell != null && unit.Cell.Unit == unit) unit.Cell.Unit = null;
             unit.gameObject.SetActive(false);
         }

@@ -88,6 +88,7 @@ namespace Fenratro.UI
 			// Converts to a zero-based index; an element of 0 would give index -1 here.
 			_element = _element - 1;
 
+			InputSelectable.InputNavigations.ForEach(nav => nav.enabled = true);
 			// The current element's navigation entry is disabled, so it cannot be chosen again.
 			InputSelectable.InputNavigations[_element].enabled = false;
 

@@ -15,7 +15,7 @@ namespace Fenratro.Tests
     /// the hero moves, a target out of reach is refused, the skill chosen with the cursor on the chief
     /// hits him (its preview shown),
     /// the companion changes her element by keys, the turn ends, the bandits act, the hero's status shows, then the companion's,
-    /// and the win's result screen leads back to the map. The rolls are seeded.
+    /// she changes back to her first element by keys, and the win's result screen leads back to the map. The rolls are seeded.
     /// </summary>
     public class BattleScriptTests : ScriptedGame
     {
@@ -72,6 +72,7 @@ namespace Fenratro.Tests
                 ["#result"] = () =>
                 {
                     Assert.Equal(WinLoseType.Win, Fsm.WinLose.Type);
+                    Assert.Equal((int)Element.Wood, Unit("in0102").Element);
                     companionHp = Unit("in0102").HP;
                     Assert.True(companionHp < Unit("in0102").MaxHP);
                     Assert.True(Game.UI.Get<UIBattle>().battle_settlement.gameObject.activeInHierarchy);
@@ -106,6 +107,39 @@ namespace Fenratro.Tests
             // The area's drops are listed on the result and given.
             Assert.Contains("Amount: \"x100\"\n            Name: \"金錢\"", screen);
             Assert.Contains("Amount: \"x2\"\n            Name: \"金創藥\"", screen);
+        }
+
+        /// <summary>
+        /// A lost fight (Scripts/defeat.txt): the hero, his points unspent, falls right after his 療傷.
+        /// The end of the fight reaches him all the same, so he is home with the HP he ended with, and
+        /// the next fight opens with his 療傷 ready and is fought to its end.
+        /// </summary>
+        [Fact]
+        public void FallenHeroEndsTheLostFightAndTheNextOneIsFoughtOut()
+        {
+            SkillData Heal() => Game.GameData.Character[GameConfig.Player].Skill["sk0103"];
+            int HomeHp() => Game.GameData.Character[GameConfig.Player].Property[CharacterProperty.HP].Value;
+            Run(ScriptFile("defeat.txt"), new Dictionary<string, Action>
+            {
+                ["#seed"] = () => UnityEngine.Random.InitState(1),
+                ["#lost"] = () =>
+                {
+                    Assert.Equal(WinLoseType.Lose, Fsm.WinLose.Type);
+                    Assert.Null(Unit(GameConfig.Player));
+                    Assert.True(Heal().CurrentCD > 0);
+                },
+                ["#again"] = () =>
+                {
+                    Assert.Equal(0, HomeHp());
+                    Assert.Equal(0, Heal().CurrentCD);
+                    Assert.Equal(Unit(GameConfig.Player).MaxHP, Unit(GameConfig.Player).HP);
+                },
+                ["#end"] = () =>
+                {
+                    Assert.Equal("InGame", Game.FSM.enabledState.stateName);
+                    Assert.Equal(0, HomeHp());
+                },
+            });
         }
     }
 }

@@ -48,7 +48,7 @@ namespace Fenratro.FSM.Battle
         /// <summary>
         /// Living units of the side whose turn it is.
         /// </summary>
-        protected IEnumerable<WuxiaUnit> ThisTurnUnits => fsm[fsm.CurrentFaction];
+        protected IEnumerable<WuxiaUnit> ThisTurnUnits => fsm[fsm.CurrentFaction].Where(u => !u.IsDead);
 
         /// <summary>
         /// The state now enabled in the machine.

@@ -58,9 +58,9 @@ namespace Fenratro.FSM.Battle
         public BattleState CurrentState => enabledState as BattleState;
 
         /// <summary>
-        /// Living units of a side.
+        /// Units of a side that fought, fallen ones too.
         /// </summary>
-        public List<WuxiaUnit> this[Faction faction] => WuxiaUnits.Where(u => u.faction == faction && !u.IsDead).ToList();
+        public List<WuxiaUnit> this[Faction faction] => WuxiaUnits.Concat(UnitGenerator.DeadUnits).Where(u => u.faction == faction).ToList();
 
         /// <summary>
         /// Builds the battle of the BattleArea row battleId under this machine and opens the battle
@@ -91,7 +91,7 @@ namespace Fenratro.FSM.Battle
         }
 
         /// <summary>
-        /// The next side in turn order that still has units; turns wrap round to Player.
+        /// The next side in turn order that still has living units; turns wrap round to Player.
         /// </summary>
         public Faction NextFaction()
         {
@@ -99,7 +99,7 @@ namespace Fenratro.FSM.Battle
             for (int i = 1; i <= turnOrder.Length; i++)
             {
                 var faction = turnOrder[(index + i) % turnOrder.Length];
-                if (this[faction].Count > 0) return faction;
+                if (this[faction].Exists(u => !u.IsDead)) return faction;
             }
             return CurrentFaction;
         }

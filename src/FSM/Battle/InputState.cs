@@ -59,7 +59,7 @@ namespace Fenratro.FSM.Battle
         /// </summary>
         protected virtual void ChangeUnit(bool isReverse = false)
         {
-            var units = fsm[fsm.CurrentFaction].FindAll(u => !u.IsEndUnit);
+            var units = fsm[fsm.CurrentFaction].FindAll(u => !u.IsEndUnit && !u.IsDead);
             if (units.Count == 0) return;
             int index = units.IndexOf(SelectedUnit);
             index = isReverse ? index - 1 : index + 1;
