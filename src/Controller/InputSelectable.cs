@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using UnityEngine;
+using UnityEngine.EventSystems;
 
 namespace Fenratro.Controller
 {
@@ -26,9 +27,12 @@ namespace Fenratro.Controller
             get => currentSelected;
             set
             {
-                if (currentSelected == value)
+                // The event system holds one selection for all groups: the entry is selected anew
+                // when another group's object took the selection since.
+                var eventSystem = EventSystem.current;
+                if (currentSelected == value && (value == null || eventSystem == null || eventSystem.currentSelectedGameObject == value.gameObject))
                     return;
-                if (currentSelected != null)
+                if (currentSelected != null && currentSelected != value)
                     currentSelected.OnDeselect();
                 currentSelected = value;
                 if (currentSelected != null)

@@ -95,9 +95,10 @@ namespace Fenratro.Tests
         [Fact]
         public void OptionsHoldAfterRestart()
         {
-            // Music volume two steps down, the battle grid on, then Up's main key rebound to I and,
-            // scrolled to the fifteenth row, X's to Q, which the camera's left turn gives up.
-            string rebound = Run(ToMainMenu + "click btnSystem\nwait 30\nAlpha1\nwait 2\nLeftArrow\nwait 2\nLeftArrow\nwait 2\nAlpha2\nwait 2\n" +
+            // After a visit to the key tab, music volume two steps down by keys, the battle grid on,
+            // then Up's main key rebound to I and, scrolled to the fifteenth row, X's to Q, which
+            // the camera's left turn gives up.
+            string rebound = Run(ToMainMenu + "click btnSystem\nwait 30\nclick TabHotKey\nwait 10\nclick TabGame\nwait 10\nAlpha1\nwait 2\nLeftArrow\nwait 2\nLeftArrow\nwait 2\nAlpha2\nwait 2\n" +
                 "click Row3/Controls/Selections/Two/B1\nclick UIOption/Store\nwait 10\nclick Buttons/confirm\nwait 30\n" +
                 "click TabHotKey\nwait 10\nclick Row1/Controls/HotKey/MainBtn\nwait 5\nI\nwait 10\n" +
                 "scroll HotKeySetting 12\nwait 2\nclick Row2/Controls/HotKey/MainBtn\nwait 5\nQ\nwait 10\nclick Buttons/confirm\nwait 10\nscreen\n" +

@@ -93,10 +93,13 @@ namespace Fenratro.Tests
             Assert.Equal(0, Count("pm0101"));
         }
 
-        [Fact]
-        public void PawnshopPaysHalfThePriceForEach()
+        [Theory]
+        [InlineData("click props/Content/Item0")]
+        [InlineData("Alpha1")]
+        public void PawnshopPaysHalfThePriceForEach(string chooseGood)
         {
-            string[] screens = RunTrade("pawnshop");
+            string script = ScriptFile(Path.Combine("Trade", "pawnshop.txt")).Replace("click props/Content/Item0", chooseGood);
+            string[] screens = Regex.Split(Run(script), "^Canvas\r?$", RegexOptions.Multiline).Skip(1).ToArray();
 
             Assert.Contains("Message: \"確定要典當當歸×2嗎？\"", screens[0]);
             Assert.Equal(480, Data.Money);
