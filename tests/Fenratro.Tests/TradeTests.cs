@@ -17,11 +17,11 @@ namespace Fenratro.Tests
     /// </summary>
     public class TradeTests : ScriptedGame
     {
-        private static string[] RunTrade(string name, Dictionary<string, Action> hooks = null)
-        {
-            string output = Run(ScriptFile(Path.Combine("Trade", name + ".txt")), hooks);
-            return Regex.Split(output, "^Canvas\r?$", RegexOptions.Multiline).Skip(1).ToArray();
-        }
+        private static string[] RunTrade(string name, Dictionary<string, Action> hooks = null) =>
+            Screens(Run(ScriptFile(Path.Combine("Trade", name + ".txt")), hooks));
+
+        private static string[] Screens(string output) =>
+            Regex.Split(output, "^Canvas\r?$", RegexOptions.Multiline).Skip(1).ToArray();
 
         private static GameData Data => Game.GameData;
 
@@ -99,7 +99,7 @@ namespace Fenratro.Tests
         public void PawnshopPaysHalfThePriceForEach(string chooseGood)
         {
             string script = ScriptFile(Path.Combine("Trade", "pawnshop.txt")).Replace("click props/Content/Item0", chooseGood);
-            string[] screens = Regex.Split(Run(script), "^Canvas\r?$", RegexOptions.Multiline).Skip(1).ToArray();
+            string[] screens = Screens(Run(script));
 
             Assert.Contains("Message: \"確定要典當當歸×2嗎？\"", screens[0]);
             Assert.Equal(480, Data.Money);
