@@ -2,6 +2,7 @@
 // frame loop under a script, one command a line:
 //   <KeyCode name>    the key goes down in the next frame and up after it (held while repeated)
 //   click PATH        a pointer click on the active object whose hierarchy path ends with PATH
+//   rightclick PATH   the same with the right mouse button
 //   type PATH TEXT    the InputField at PATH takes TEXT as typed (PATH may be "quoted")
 //   scroll PATH N     the mouse wheel over PATH turns N notches down (up if N is negative)
 //   wait N            run N frames (an empty line runs one)
@@ -91,6 +92,9 @@ namespace Fenratro.Start
                 case "click":
                     Click(rest, output);
                     return false;
+                case "rightclick":
+                    Click(rest, output, PointerEventData.InputButton.Right);
+                    return false;
                 case "type":
                     string path = rest, text = "";
                     if (rest.StartsWith("\""))
@@ -142,14 +146,16 @@ namespace Fenratro.Start
         /// <summary>
         /// Moves the pointer onto the object and clicks it: exit from the object under the pointer
         /// before, enter, down, up and click, each sent to the first handler from the object upwards.
+        /// The mouse button goes down for Input in the next frame, as a key does.
         /// </summary>
-        public static void Click(string path, TextWriter output)
+        public static void Click(string path, TextWriter output, PointerEventData.InputButton button = PointerEventData.InputButton.Left)
         {
             GameObject go = Find(path);
             if (go == null) { output.WriteLine("No active object at " + path); return; }
             UnityEngine.Host.SetMousePosition(go.transform.position);
+            UnityEngine.Host.PressKey(button == PointerEventData.InputButton.Right ? KeyCode.Mouse1 : KeyCode.Mouse0);
             EventSystem es = EventSystem.current;
-            var data = new PointerEventData(es) { button = PointerEventData.InputButton.Left, position = go.transform.position, clickCount = 1 };
+            var data = new PointerEventData(es) { button = button, position = go.transform.position, clickCount = 1 };
             if (hovered != go)
             {
                 if (hovered != null) ExecuteEvents.ExecuteHierarchy(hovered, data, ExecuteEvents.pointerExitHandler);

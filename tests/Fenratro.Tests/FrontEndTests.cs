@@ -20,10 +20,12 @@ namespace Fenratro.Tests
         private const string NewGame = ToMainMenu + "click btnNewGame\nwait 30\nclick Gender_Female\nwait 5\nclick Head_5\nwait 5\nclick Dice\nclick StrLess\nclick StrAdd\n" +
             "click U4\nclick UIRegistration/Confirm\nwait 10\ntype InputLastName 林\nclick UIRegistration/Confirm\nwait 300\n";
 
-        [Fact]
-        public void StartShowsTitleThenMainMenu()
+        [Theory]
+        [InlineData("Return")]
+        [InlineData("click UITitle/Tip")]
+        public void StartShowsTitleThenMainMenu(string anyKey)
         {
-            string screen = Run("wait 10\nscreen\n" + ToMainMenu + "screen");
+            string screen = Run("wait 10\nscreen\n" + ToMainMenu.Replace("Return", anyKey) + "screen");
             int menu = screen.IndexOf("UIMain");
             Assert.True(screen.IndexOf("UITitle") is int title && title >= 0 && title < menu);
             Assert.Contains("btnNewGame: \"新遊戲\"", screen.Substring(menu));
