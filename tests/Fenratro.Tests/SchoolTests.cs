@@ -67,11 +67,11 @@ namespace Fenratro.Tests
         [Fact]
         public void NurturancePickAdvancesTimeAndGivesItsReward()
         {
-            // Four 打工 (mood -15 each; two a round, then out of the room and back through the dorm's door) leave mood 40.
+            // Four 打工 (mood -15 each; two a round, then out of the room and back through the dorm's door, by key, then by clicks on the prompt) leave mood 40.
             const string work = "click Btn3\nwait 400\nclick Btn3\nwait 400\nAlpha1\nwait 300\nAlpha1\nwait 300\n";
             int str = 0, vit = 0, time = 0, emotion = 0;
             // After 練武 the home's four-attribute window is confirmed unchanged, and 練武 again.
-            Run(work + work + "#before\nclick Btn1\nwait 400\n#first\nC\nwait 60\nclick community/Content/Item0\nwait 10\n" +
+            Run(work + work.Replace("Alpha1", "click UITarget") + "#before\nclick Btn1\nwait 400\n#first\nC\nwait 60\nclick community/Content/Item0\nwait 10\n" +
                 "click fourAttributes/editBtn\nwait 30\nclick UIFourAttributesWindow/Buttons/confirm\nwait 30\nC\nwait 60\nclick Btn1\nwait 400",
                 new Dictionary<string, Action>
                 {
