@@ -35,20 +35,29 @@ namespace Fenratro.Tests
         private static int Vit => Player.GetUpgradeablePropertyLevel(CharacterUpgradableProperty.Vit) * 100 +
             Player.GetUpgradeablePropertyExp(CharacterUpgradableProperty.Vit);
 
-        [Fact]
-        public void HomeShowsAttributesMoneyAndDate()
+        [Theory]
+        // On the first map by keys: C opens the home on the first companion, R (LB) picks the player, Home (RT) the next page, Alpha2 closes.
+        [InlineData(false, "C\nwait 60\nR\nwait 10\n", "Home\nwait 10\n", "Alpha2\nwait 60\n", "InGame")]
+        // From the dorm menu's 狀態 by clicks: the player, the next page's tab, a right click closes.
+        [InlineData(true, "click Btn6\nwait 60\nclick community/Content/Item0\nwait 10\n", "click tab/MartialArts\nwait 10\n",
+            "rightclick UIHome/TouchArea\nwait 60\n", "InNurturance")]
+        public void HomeShowsAttributesMoneyAndDate(bool dorm, string open, string nextPage, string close, string state)
         {
-            // On the first map, where the home opens on the first companion; the player is picked.
-            string screen = Run("screen\nC\nwait 60\nclick community/Content/Item0\nwait 10\n#home\nscreen", new Dictionary<string, Action>
+            string[] screens = Regex.Split(Run("screen\n" + open + "#home\nscreen\n" + nextPage + "screen\n" + close + "screen", new Dictionary<string, Action>
             {
                 ["#home"] = () => Assert.Equal("UIOpen", Game.FSM.enabledState.stateName),
-            }, toDorm: false);
+            }, toDorm: dorm).Replace("\r", ""), "^Canvas$", RegexOptions.Multiline).Skip(1).ToArray();
 
-            Assert.Contains("Date: \"第1年 第1旬 時段1\"", screen);
-            string home = screen.Substring(screen.IndexOf("UIHome"));
-            Assert.Contains($"money\n        text: \"{Game.GameData.Money}\"", home.Replace("\r", ""));
-            Assert.Contains($"str\n          text: \"{Player.GetUpgradeableProperty(CharacterUpgradableProperty.Str)}\"", home.Replace("\r", ""));
-            Assert.Contains("fullName\n          text: \"林", home.Replace("\r", ""));
+            Assert.Contains("Date: \"第1年 第1旬 時段1\"", screens[0]);
+            string home = screens[1].Substring(screens[1].IndexOf("UIHome"));
+            CharacterExteriorData exterior = Game.GameData.Exterior[GameConfig.Player];
+            Assert.Contains($"money\n        text: \"{Game.GameData.Money}\"", home);
+            Assert.Contains($"str\n          text: \"{Player.GetUpgradeableProperty(CharacterUpgradableProperty.Str)}\"", home);
+            Assert.Contains($"fullName\n          text: \"{exterior.SurName + exterior.Name}\"", home);
+            Assert.DoesNotContain("UIMartialArts", home);
+            Assert.Contains("UIMartialArts", screens[2]);
+            Assert.DoesNotContain("UIHome", screens[3]);
+            Assert.Equal(state, Game.FSM.enabledState.stateName);
         }
 
         [Fact]
@@ -116,7 +125,8 @@ namespace Fenratro.Tests
         public void RelationshipShowsFavorabilityAndAGiftRaisesIt()
         {
             // The gifts are bought at the shop (the facilities' seventh order, its fifth good), then back up;
-            // after her reaction, travel with her plays its cinematic and comes back at the next time.
+            // after her reaction, travel with her plays its cinematic and comes back at the next time (the first gift and travel by keys:
+            // Alpha1 on 贈禮, the first entry, and Down to 遊歷).
             // Three more gifts (exp 20 of 15) and travel plays her rank-up cinematic, which ends the round;
             // back through the dorm's door, her next travel plays the level-2 one. 打工 ends that round; with its pay,
             // three more gifts (the shop's seventh good from round 3) and travel rank her up to level 3.
@@ -126,8 +136,8 @@ namespace Fenratro.Tests
                 $"click shop/Content/Item{item}\nwait 5\nclick Buttons/confirm\nwait 5\nclick Buttons/submit\nwait 5\n", count)) + "Alpha2\nwait 30\nclick Btn0\nwait 30\n";
             int time = 0;
             var favorability = new Func<FavorabilityData>(() => Game.GameData.Community["in0102"].Favorability);
-            string screen = Run("#before\n" + Buy(4, 4) + "click Btn5\nwait 60\nscreen\n" + gift + "screen\nclick Buttons/confirm\nwait 120\nscreen\n" +
-                "click UITalk/TouchArea\nwait 30\n#gift\nclick Travel\nwait 400\n#travel\nclick Btn5\nwait 60\n" +
+            string screen = Run("#before\n" + Buy(4, 4) + "click Btn5\nwait 60\nscreen\nAlpha1\nwait 30\nclick UIGiftInvertoryWindow/props/Content/Item0\nwait 30\n" +
+                "screen\nclick Buttons/confirm\nwait 120\nscreen\nclick UITalk/TouchArea\nwait 30\n#gift\nDownArrow\nAlpha1\nwait 400\n#travel\nclick Btn5\nwait 60\n" +
                 string.Concat(Enumerable.Repeat(gift + reaction, 3)) + "click Travel\nwait 400\n#rankup\n" +
                 "Alpha1\nwait 300\nAlpha1\nwait 300\nclick Btn5\nwait 60\nscreen\nclick Travel\nwait 400\n#level2\n" +
                 "click Btn3\nwait 400\nAlpha1\nwait 300\nAlpha1\nwait 300\n" + Buy(6, 3) + "click Btn5\nwait 60\n" +
@@ -158,10 +168,13 @@ namespace Fenratro.Tests
         [Fact]
         public void GiftWithNothingToGiveIsRefused()
         {
-            string screen = Run("click Btn5\nwait 60\nclick Gift\nwait 30\nscreen");
+            // A right click closes the relationship screen.
+            string screen = Run("click Btn5\nwait 60\nclick Gift\nwait 30\nscreen\nclick Buttons/submit\nwait 30\nrightclick UIRelationship/TouchArea\nwait 30\nscreen");
 
             Assert.Contains("Message: \"沒有可以贈送的禮物。\"", screen);
             Assert.Equal(0, Game.GameData.Community["in0102"].Favorability.Exp);
+            Assert.DoesNotContain("UIRelationship", screen.Substring(screen.LastIndexOf("UINurturance")));
+            Assert.Equal("InNurturance", Game.FSM.enabledState.stateName);
         }
 
         [Fact]
