@@ -164,13 +164,16 @@ namespace Fenratro.Tests
             Assert.Equal(0, Game.GameData.Community["in0102"].Favorability.Exp);
         }
 
-        [Fact]
-        public void CommissionIsTakenAdjustedForAndItsEvaluationGivesTheReward()
+        [Theory]
+        [InlineData("click UIAdjustment/community/Content/Item1\nwait 10\nclick UIAdjustment/Confirm")]
+        // by keys: down to 林若雪, who joins, then down past the list to 確定
+        [InlineData("S\nwait 10\nS\nwait 10\nAlpha1\nwait 10\nS\nwait 10\nAlpha1")]
+        public void CommissionIsTakenAdjustedForAndItsEvaluationGivesTheReward(string joinAndConfirm)
         {
             int medicine = 0;
             string screen = Run("click Btn4\nwait 60\nclick Btn3\nwait 60\nclick UICommission/commission/Content/Item0\nwait 30\nscreen\n" +
                 "click Buttons/confirm\nwait 120\n#taken\nclick UIAdjustment/Confirm\nwait 10\nscreen\nclick Buttons/submit\nwait 10\n" +
-                "click UIAdjustment/community/Content/Item1\nwait 10\nclick UIAdjustment/Confirm\nwait 10\nclick Buttons/confirm\nwait 300\nscreen\nAlpha2\nwait 120\nscreen\n#first\n" +
+                joinAndConfirm + "\nwait 10\nclick Buttons/confirm\nwait 300\nscreen\nAlpha2\nwait 120\nscreen\n#first\n" +
                 // Two rounds on (each new round out of the room and back through the dorm's door), 後山巡守 is on the board.
                 string.Concat(Enumerable.Repeat("click Btn1\nwait 400\nclick Btn1\nwait 400\nAlpha1\nwait 300\nAlpha1\nwait 300\n", 2)) +
                 "click Btn4\nwait 60\nclick Btn3\nwait 60\nclick UICommission/commission/Content/Item0\nwait 30\nclick Buttons/confirm\nwait 120\n" +
