@@ -20,6 +20,15 @@ namespace Fenratro.Tests
         private static string[] RunTrade(string name, Dictionary<string, Action> hooks = null) =>
             Screens(Run(ScriptFile(Path.Combine("Trade", name + ".txt")), hooks));
 
+        /// <summary>The script with each click of the pairs (a click, then its keys) given by its keys.</summary>
+        private static string[] RunTradeByKeys(string name, params string[] clickThenKeys)
+        {
+            string script = ScriptFile(Path.Combine("Trade", name + ".txt"));
+            for (int i = 0; i < clickThenKeys.Length; i += 2)
+                script = script.Replace(clickThenKeys[i], clickThenKeys[i + 1]);
+            return Screens(Run(script));
+        }
+
         private static string[] Screens(string output) =>
             Regex.Split(output, "^Canvas\r?$", RegexOptions.Multiline).Skip(1).ToArray();
 
@@ -94,12 +103,13 @@ namespace Fenratro.Tests
         }
 
         [Theory]
-        [InlineData("click props/Content/Item0")]
-        [InlineData("Alpha1")]
-        public void PawnshopPaysHalfThePriceForEach(string chooseGood)
+        [InlineData(false)]
+        [InlineData(true)]
+        public void PawnshopPaysHalfThePriceForEach(bool keys)
         {
-            string script = ScriptFile(Path.Combine("Trade", "pawnshop.txt")).Replace("click props/Content/Item0", chooseGood);
-            string[] screens = Screens(Run(script));
+            // the good, the count (up twice, down once) and the deal by clicks, or the same by keys
+            string[] screens = keys ? RunTradeByKeys("pawnshop", "click props/Content/Item0", "Alpha1", "click itemdeal/Add", "RightArrow",
+                "click itemdeal/Sub", "LeftArrow", "click itemdeal/Deal", "Alpha1") : RunTrade("pawnshop");
 
             Assert.Contains("Message: \"確定要典當當歸×2嗎？\"", screens[0]);
             Assert.Equal(480, Data.Money);
@@ -117,15 +127,17 @@ namespace Fenratro.Tests
             Assert.Equal(1, Count("pw0003"));
         }
 
-        [Fact]
-        public void AlchemyRefinesAnElixir()
+        [Theory]
+        [InlineData(false)]
+        [InlineData(true)]
+        public void AlchemyRefinesAnElixir(bool keys)
         {
-            string[] screens = RunTrade("alchemy");
+            string[] screens = keys ? RunTradeByKeys("alchemy", "click alchemyDeal/Add", "RightArrow", "click alchemyDeal/Deal", "Alpha1") : RunTrade("alchemy");
 
-            Assert.Contains("Message: \"確定要煉製金創藥×1嗎？\"", screens[0]);
-            Assert.Equal(450, Data.Money);
+            Assert.Contains("Message: \"確定要煉製金創藥×2嗎？\"", screens[0]);
+            Assert.Equal(400, Data.Money);
             Assert.Equal(0, Count("ph0001"));
-            Assert.Equal(1, Count("pm0001"));
+            Assert.Equal(2, Count("pm0001"));
         }
 
         [Fact]
