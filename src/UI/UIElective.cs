@@ -257,24 +257,23 @@ namespace Fenratro.UI
 			keyTip.SetString(WGKeyTip.TipType.Facility);
 			switch (key)
 			{
-				// LT and RT step tabs left and right, stopping at the ends instead of wrapping.
+				// LT and RT step to the next shown tab left and right (a grade with no course has
+				// its tab hidden), staying where there is none instead of wrapping.
 				case Key.LT:
 					if (!tab.isActiveAndEnabled)
 						break;
-					if (tab.Selectable.CurrentSelected == tab.Selectable.InputNavigations[0])
+					var previous = tab.Selectable.FindNavigation(Direction.Left);
+					if (tab.Selectable.CurrentSelected == previous)
 						return;
-					var currentIndex= tab.Selectable.InputNavigations.IndexOf(tab.Selectable.CurrentSelected);
-					var count = tab.Selectable.InputNavigations.Count;
-					tab.IsOn(currentIndex - 1);
+					tab.IsOn(tab.Selectable.InputNavigations.IndexOf(previous));
 					return;
 				case Key.RT:
 					if (!tab.isActiveAndEnabled)
 						break;
-					var count2 = tab.Selectable.InputNavigations.Count;
-					if (tab.Selectable.CurrentSelected == tab.Selectable.InputNavigations[count2-1])
+					var next = tab.Selectable.FindNavigation(Direction.Right);
+					if (tab.Selectable.CurrentSelected == next)
 						return;
-					var currentIndex2 = tab.Selectable.InputNavigations.IndexOf(tab.Selectable.CurrentSelected);
-					tab.IsOn(currentIndex2 + 1);
+					tab.IsOn(tab.Selectable.InputNavigations.IndexOf(next));
 					return;
 				// Cancel backs out of the skill list; the screen itself closes by Cancel only in
 				// view mode.

@@ -221,14 +221,16 @@ namespace Fenratro.Tests
             Assert.Contains("Description: \"到書院報到，安頓下來。\"", screen);
         }
 
-        [Fact]
-        public void ElectiveCourseIsChosenForThePeriod()
+        [Theory]
+        [InlineData("click UIElective/course/Content/Item0", "click UIElective/Submit", "click Buttons/confirm")]
+        [InlineData("Alpha1", "Alpha1", "Alpha1")]
+        public void ElectiveCourseIsChosenForThePeriod(string course, string submit, string confirm)
         {
             // A few steps left of the start, the notice of the round's opening stage opens the elective form;
             // once the course is chosen the notice is gone. Round 2 opens in its room, and the notice is back;
             // chosen after its cinematics, nothing of the notice's cinematic is left on screen.
-            string left = string.Concat(Enumerable.Repeat("A\n", 9)), choose = "Alpha1\nwait 120\nclick UIElective/course/Content/Item0\nwait 10\n" +
-                "click UIElective/Submit\nwait 10\nscreen\nclick Buttons/confirm\nwait 200\n";
+            string left = string.Concat(Enumerable.Repeat("A\n", 9)), choose = $"Alpha1\nwait 120\n{course}\nwait 10\n" +
+                $"{submit}\nwait 10\nscreen\n{confirm}\nwait 200\n";
             string screen = Run(left + choose + "screen\n" + left + "wait 60\nscreen\n" + string.Concat(Enumerable.Repeat("D\n", 9)) + "Alpha1\nwait 300\n" +
                 "click Btn1\nwait 400\nclick Btn1\nwait 400\n#round2\nAlpha1\nwait 300\n" + left + choose + "screen", new Dictionary<string, Action>
                 {
@@ -244,6 +246,16 @@ namespace Fenratro.Tests
             Assert.DoesNotContain("UIFastMovie", screen.Substring(screen.IndexOf("《吐納入門》")));
             Assert.Equal(new[] { "el0001", "el0002" }, Game.GameData.Elective.Triggered);
             Assert.Equal("InGame", Game.FSM.enabledState.stateName);
+        }
+
+        [Fact]
+        public void ElectiveOfTheDormKeepsItsCoursesOnThePageKeys()
+        {
+            // 設施, then 選修: only the first grade has courses, so RT and LT find no other tab to show.
+            string screen = Run(string.Concat(Enumerable.Repeat("DownArrow\nwait 2\n", 4)) + "Alpha1\nwait 60\nDownArrow\nwait 2\nAlpha1\nwait 60\n" +
+                "Home\nwait 10\nscreen\nEnd\nwait 10\nscreen");
+
+            Assert.Equal(2, Regex.Matches(screen, "text: \"吐納入門\"").Count);
         }
 
         [Fact]
