@@ -764,8 +764,10 @@ namespace Fenratro.UI
                         controller.GetHotkeyOptionsConfig();
                         break;
                 }
-                // Loading a tab discards pending edits, so the change flag resets.
+                // Loading a tab discards pending edits, so the change flag resets, and the tab starts at
+                // its rows.
                 IsChanged = false;
+                currentState = OptionState.Item;
                 SetInputSelectable(currentSelectable);
                 currentSelectable.CurrentSelected = currentSelectable.InputNavigations[0];
             }

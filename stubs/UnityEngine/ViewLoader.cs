@@ -33,7 +33,7 @@ namespace UnityEngine
                 if (json["name"] == null) root.name = name;
                 foreach (var (go, node) in pending) ApplyFields(go, node, root, file);
                 foreach (var (go, node) in pending) ApplyCalls(go, node, root, file);
-                foreach (var (go, _) in pending) AutoWire(go, 0, new HashSet<Type>());
+                foreach (var (go, node) in pending) AutoWire(go, 0, new HashSet<Type>(), node["fields"] as JObject);
                 root.m_Template = true;
                 return root;
             }
@@ -216,8 +216,9 @@ namespace UnityEngine
         }
 
         /// <summary>Fills unset serialized fields as Unity's serializer would: Component/GameObject refs get a new
-        /// child named after the field; lists, arrays, strings, UnityEvents and serializable classes are never null.</summary>
-        static void AutoWire(GameObject go, int depth, HashSet<Type> chain)
+        /// child named after the field (one that the view sets to null stays so); lists, arrays, strings, UnityEvents
+        /// and serializable classes are never null.</summary>
+        static void AutoWire(GameObject go, int depth, HashSet<Type> chain, JObject fields = null)
         {
             foreach (var c in go.m_Components.ToArray())
             {
@@ -227,7 +228,7 @@ namespace UnityEngine
                     if (t.Namespace != null && t.Namespace.StartsWith("UnityEngine")) continue;
                     foreach (var f in t.GetFields(Inst | BindingFlags.DeclaredOnly))
                     {
-                        if (!Cloner.IsSerialized(f)) continue;
+                        if (!Cloner.IsSerialized(f) || fields?[f.Name]?.Type == JTokenType.Null) continue;
                         var ft = f.FieldType;
                         var v = f.GetValue(c);
                         if (typeof(Object).IsAssignableFrom(ft))

@@ -34,10 +34,21 @@ namespace Fenratro.Tests
             Assert.DoesNotContain("btnContinue", screen);
         }
 
-        [Fact]
-        public void NewGameRefusesUnspentPointsAndEmptyNameThenLoadsFirstMap()
+        private static string Keys(string key, int times = 1) => string.Concat(Enumerable.Repeat(key + "\nwait 2\n", times));
+
+        [Theory]
+        [InlineData(false)]
+        [InlineData(true)]
+        public void NewGameRefusesUnspentPointsAndEmptyNameThenLoadsFirstMap(bool byKeys)
         {
-            string screen = Run(ToMainMenu + "click btnNewGame\nwait 30\nclick UIRegistration/Confirm\nwait 10\nscreen\n" +
+            // By keys 確定 follows the learned traits on the property page and the first name on the name page.
+            string screen = Run(byKeys ? ToMainMenu + "Alpha1\nwait 30\n" + Keys("RightArrow", 5) + "Alpha1\nwait 10\nscreen\nAlpha2\nwait 10\n" +
+                Keys("LeftArrow", 3) + Keys("Alpha1") + Keys("RightArrow", 8) + Keys("Alpha1") + Keys("Alpha2") + Keys("RightArrow", 3) + "Alpha1\nwait 10\nscreen\nAlpha2\nwait 10\n" +
+                Keys("LeftArrow", 2) + Keys("Alpha1") + Keys("DownArrow", 3) + Keys("Alpha1") + Keys("Alpha2") + Keys("RightArrow", 2) + "Alpha1\nwait 10\n" +
+                Keys("RightArrow", 2) + "Alpha1\nwait 10\nscreen\nAlpha1\nwait 10\nAlpha2\nwait 10\n" + Keys("Alpha1", 2) + Keys("Alpha2") +
+                Keys("RightArrow") + Keys("Alpha1") + Keys("RightArrow", 2) + Keys("Alpha1") + Keys("Alpha2") + Keys("RightArrow", 4) + "Alpha1\nwait 10\n" +
+                "type InputLastName 林\ntype InputFirstName 小雨\n" + Keys("RightArrow", 2) + "Alpha1\nwait 300" :
+                ToMainMenu + "click btnNewGame\nwait 30\nclick UIRegistration/Confirm\nwait 10\nscreen\n" +
                 "click Buttons/cancel\nwait 10\nclick Dice\nclick UIRegistration/Confirm\nwait 10\nscreen\nclick Buttons/cancel\nwait 10\n" +
                 "click U4\nclick UIRegistration/Confirm\nwait 10\nclick UIRegistration/Confirm\nwait 10\nscreen\n" +
                 "click Buttons/submit\nwait 10\nclick Gender_Male\nwait 5\nclick Head_3\nwait 5\ntype InputLastName 林\ntype InputFirstName 小雨\nclick UIRegistration/Confirm\nwait 300");
@@ -97,14 +108,16 @@ namespace Fenratro.Tests
         [Fact]
         public void OptionsHoldAfterRestart()
         {
-            // After a visit to the key tab, music volume two steps down by keys, the battle grid on,
-            // then Up's main key rebound to I and, scrolled to the fifteenth row, X's to Q, which
-            // the camera's left turn gives up.
-            string rebound = Run(ToMainMenu + "click btnSystem\nwait 30\nclick TabHotKey\nwait 10\nclick TabGame\nwait 10\nAlpha1\nwait 2\nLeftArrow\nwait 2\nLeftArrow\nwait 2\nAlpha2\nwait 2\n" +
-                "click Row3/Controls/Selections/Two/B1\nclick UIOption/Store\nwait 10\nclick Buttons/confirm\nwait 30\n" +
-                "click TabHotKey\nwait 10\nclick Row1/Controls/HotKey/MainBtn\nwait 5\nI\nwait 10\n" +
+            // Up's main key rebound to I and, scrolled to the fifteenth row, X's to Q, which the
+            // camera's left turn gives up; then on the game tab music volume two steps down by keys
+            // and the battle grid on; then, after a key capture left by Escape, sound three steps down.
+            string rebound = Run(ToMainMenu + "click btnSystem\nwait 30\nclick TabHotKey\nwait 10\nclick Row1/Controls/HotKey/MainBtn\nwait 5\nI\nwait 10\n" +
                 "scroll HotKeySetting 12\nwait 2\nclick Row2/Controls/HotKey/MainBtn\nwait 5\nQ\nwait 10\nclick Buttons/confirm\nwait 10\nscreen\n" +
-                "click UIOption/Store\nwait 10\nclick Buttons/confirm\nwait 30");
+                "click UIOption/Store\nwait 10\nclick Buttons/confirm\nwait 30\n" +
+                "click TabGame\nwait 10\nAlpha1\nwait 2\nLeftArrow\nwait 2\nLeftArrow\nwait 2\nAlpha2\nwait 2\n" +
+                "click Row3/Controls/Selections/Two/B1\nclick UIOption/Store\nwait 10\nclick Buttons/confirm\nwait 30\n" +
+                "click TabHotKey\nwait 10\nclick Row1/Controls/HotKey/MainBtn\nwait 5\nEscape\nwait 10\nclick TabGame\nwait 10\nclick Buttons/confirm\nwait 10\n" +
+                "DownArrow\nwait 2\nAlpha1\nwait 2\nLeftArrow\nwait 2\nLeftArrow\nwait 2\nLeftArrow\nwait 2\nclick UIOption/Store\nwait 10\nclick Buttons/confirm\nwait 30");
             Assert.True(File.Exists("Config.json") && File.Exists("Hotkey_Keyboard.json"));
             // the list stays where it was, and the rebound row shows its new key
             Assert.Matches("Row2\\s+HotKeyTitle: \"任務\"\\s+Controls\\s+HotKey\\s+MainBtn\\s+Text: \"Q\"", rebound);
@@ -116,6 +129,7 @@ namespace Fenratro.Tests
                 string.Concat(Enumerable.Repeat("scroll HotKeySetting 6\nwait 2\nscreen\n", 4)));
 
             Assert.Equal(0.8f, GameConfig.MusicVolume, 3);
+            Assert.Equal(0.7f, GameConfig.SoundVolume, 3);
             Assert.True(GameConfig.IsShowNormalGrid);
             Assert.Equal(UnityEngine.KeyCode.I, Game.Input.GetKeyCode(Controller.InputType.Keyboard, Controller.Key.Up));
             Assert.Equal(UnityEngine.KeyCode.Q, Game.Input.GetKeyCode(Controller.InputType.Keyboard, Controller.Key.X));
