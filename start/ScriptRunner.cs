@@ -152,10 +152,17 @@ namespace Fenratro.Start
         {
             GameObject go = Find(path);
             if (go == null) { output.WriteLine("No active object at " + path); return; }
-            UnityEngine.Host.SetMousePosition(go.transform.position);
+            Vector3 position = go.transform.position;
+            // a world object is clicked where the main camera shows it, on the canvas's touch area over it
+            if (go.GetComponentInParent<Canvas>() == null && Camera.main != null && Game.UI?.TouchController != null)
+            {
+                position = Camera.main.WorldToScreenPoint(position);
+                go = Game.UI.TouchController.gameObject;
+            }
+            UnityEngine.Host.SetMousePosition(position);
             UnityEngine.Host.PressKey(button == PointerEventData.InputButton.Right ? KeyCode.Mouse1 : KeyCode.Mouse0);
             EventSystem es = EventSystem.current;
-            var data = new PointerEventData(es) { button = button, position = go.transform.position, clickCount = 1 };
+            var data = new PointerEventData(es) { button = button, position = position, clickCount = 1 };
             if (hovered != go)
             {
                 if (hovered != null) ExecuteEvents.ExecuteHierarchy(hovered, data, ExecuteEvents.pointerExitHandler);

@@ -109,7 +109,10 @@ namespace Fenratro.Components
         private void LateUpdate()
         {
             if (Target != null && mode == CameraMode.Battle)
+            {
                 transform.position = Target.position + battleAnchorPoint;
+                transform.LookAt(Target);
+            }
             else if (Target != null && (mode == CameraMode.Follow || mode == CameraMode.LimitFollow))
             {
                 Vector3 goal = Target.position + anchorPoint;

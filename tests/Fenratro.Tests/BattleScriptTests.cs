@@ -12,10 +12,12 @@ namespace Fenratro.Tests
 {
     /// <summary>
     /// A battle from the program's start (Scripts/battle.txt): the bandits' event cube starts it,
-    /// the hero moves, a target out of reach is refused, the skill chosen with the cursor on the chief
-    /// hits him (its preview shown),
-    /// the companion changes her element by keys, the turn ends, the bandits act, the hero's status shows, then the companion's,
+    /// the companion changes her element from her menu by keys, then the hero moves by keys, a target out of reach is refused,
+    /// the skill chosen with the cursor on the chief hits him (its preview shown),
+    /// the turn ends, the bandits act, the hero's status shows, then the companion's,
     /// she changes back to her first element by keys, and the win's result screen leads back to the map. The rolls are seeded.
+    /// By mouse the cells are clicked: the move (undone by a right click and made again), the aim out of reach cancelled by a
+    /// right click, the strike on the chief, and a click closes the result.
     /// </summary>
     public class BattleScriptTests : ScriptedGame
     {
@@ -25,11 +27,26 @@ namespace Fenratro.Tests
 
         private static int Hp(Faction faction) => Fsm.WuxiaUnits.Where(u => u.faction == faction).Sum(u => u.HP);
 
-        [Fact]
-        public void ScriptedBattleMovesHitsRefusesAndEndsInTheResult()
+        /// <summary>The script's keys and the clicks that do the same by mouse.</summary>
+        private static readonly (string Keys, string Clicks)[] ByMouse =
+        {
+            ("UpArrow\nwait 2\nRightArrow\nwait 2\nRightArrow\nwait 2\nAlpha1\nwait 60\n#moved",
+                "click 1,0,-1 : Cell014\nwait 60\nrightclick 1,0,-1 : Cell014\nwait 10\n#undone\nclick 1,0,-1 : Cell014\nwait 60\n#moved"),
+            ("#refused\nAlpha2", "#refused\nrightclick 0,2,-2 : Cell011"),
+            ("screen\nAlpha1\nwait 200\n#hit", "screen\nclick 2,-1,-1 : Cell017\nwait 200\n#hit"),
+            ("Alpha2\nwait 300\n#map", "click Settlement\nwait 300\n#map"),
+        };
+
+        [Theory]
+        [InlineData(false)]
+        [InlineData(true)]
+        public void ScriptedBattleMovesHitsRefusesAndEndsInTheResult(bool mouse)
         {
             int enemyHp = 0, allyHp = 0, chiefHp = 0, companionHp = 0;
-            string screen = Run(ScriptFile("battle.txt"), new Dictionary<string, Action>
+            string script = ScriptFile("battle.txt").Replace("\r", "");
+            if (mouse)
+                foreach (var (keys, clicks) in ByMouse) script = script.Replace(keys, clicks);
+            string screen = Run(script, new Dictionary<string, Action>
             {
                 ["#seed"] = () => UnityEngine.Random.InitState(1),
                 ["#battle"] = () =>
@@ -38,7 +55,10 @@ namespace Fenratro.Tests
                     Assert.Equal("BeginUnit", Fsm.CurrentState.stateName);
                     Assert.Equal(1, Unit(GameConfig.Player).Cell.CellNumber);
                     enemyHp = Hp(Faction.Enemy);
+                    // The battle camera shows the grid.
+                    Assert.All(Fsm.WuxiaCells.Values, c => Assert.InRange(UnityEngine.Camera.main.WorldToViewportPoint(c.transform.position).y, 0f, 1f));
                 },
+                ["#undone"] = () => Assert.Equal((1, false), (Unit(GameConfig.Player).Cell.CellNumber, Unit(GameConfig.Player).IsMoved)),
                 ["#moved"] = () => Assert.Equal(14, Unit(GameConfig.Player).Cell.CellNumber),
                 ["#refused"] = () =>
                 {

@@ -194,8 +194,8 @@ namespace Fenratro.FSM.Battle
                     break;
                 case Key.LT:
                 case Key.RT:
-                    // The menu input goes on top of this state's input; AfterSkillClick pops it
-                    // again.
+                    // The menu input goes on top of this state's input; AfterSkillClick (and
+                    // ChangeElement) pops it again.
                     Input.Push((StateInput)fsm.UI);
                     fsm.UI.SetMenuInput();
                     break;
@@ -303,6 +303,7 @@ namespace Fenratro.FSM.Battle
         private void ChangeElement(SkillData _skill)
         {
             var unit = SelectedUnit;
+            Input.Pop((StateInput)fsm.UI);
             fsm.UI.CloseMenu();
             fsm.UI.OpenAttributeList(unit.Element, element =>
             {
