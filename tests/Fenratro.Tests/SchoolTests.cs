@@ -126,7 +126,7 @@ namespace Fenratro.Tests
         {
             // The gifts are bought at the shop (the facilities' seventh order, its fifth good), then back up;
             // after her reaction, travel with her plays its cinematic and comes back at the next time (the first gift and travel by keys:
-            // Alpha1 on 贈禮, the first entry, and Down to 遊歷).
+            // Alpha1 on 贈禮, the first entry, on the good, on the confirm and on her reaction, and Down to 遊歷).
             // Three more gifts (exp 20 of 15) and travel plays her rank-up cinematic, which ends the round;
             // back through the dorm's door, her next travel plays the level-2 one. 打工 ends that round; with its pay,
             // three more gifts (the shop's seventh good from round 3) and travel rank her up to level 3.
@@ -136,8 +136,8 @@ namespace Fenratro.Tests
                 $"click shop/Content/Item{item}\nwait 5\nclick Buttons/confirm\nwait 5\nclick Buttons/submit\nwait 5\n", count)) + "Alpha2\nwait 30\nclick Btn0\nwait 30\n";
             int time = 0;
             var favorability = new Func<FavorabilityData>(() => Game.GameData.Community["in0102"].Favorability);
-            string screen = Run("#before\n" + Buy(4, 4) + "click Btn5\nwait 60\nscreen\nAlpha1\nwait 30\nclick UIGiftInvertoryWindow/props/Content/Item0\nwait 30\n" +
-                "screen\nclick Buttons/confirm\nwait 120\nscreen\nclick UITalk/TouchArea\nwait 30\n#gift\nDownArrow\nAlpha1\nwait 400\n#travel\nclick Btn5\nwait 60\n" +
+            string screen = Run("#before\n" + Buy(4, 4) + "click Btn5\nwait 60\nscreen\nAlpha1\nwait 30\nAlpha1\nwait 30\n" +
+                "screen\nAlpha1\nwait 120\nscreen\nAlpha1\nwait 30\n#gift\nDownArrow\nAlpha1\nwait 400\n#travel\nclick Btn5\nwait 60\n" +
                 string.Concat(Enumerable.Repeat(gift + reaction, 3)) + "click Travel\nwait 400\n#rankup\n" +
                 "Alpha1\nwait 300\nAlpha1\nwait 300\nclick Btn5\nwait 60\nscreen\nclick Travel\nwait 400\n#level2\n" +
                 "click Btn3\nwait 400\nAlpha1\nwait 300\nAlpha1\nwait 300\n" + Buy(6, 3) + "click Btn5\nwait 60\n" +
