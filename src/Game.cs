@@ -762,7 +762,7 @@ namespace Fenratro
         /// Writes the header and the game data to the named save file, then calls onFinish; an
         /// auto-save shows its notice.
         /// </summary>
-        public static async void SaveAsync(string fileName, Action onFinish = null)
+        public static void SaveAsync(string fileName, Action onFinish = null)
         {
             var header = new PathOfWuxiaSaveHeader
             {
@@ -780,7 +780,7 @@ namespace Fenratro
             string path = SavePath(fileName);
             Directory.CreateDirectory(Path.GetDirectoryName(path));
             byte[] bytes = SaveFile.Write(header, GameData);
-            await System.Threading.Tasks.Task.Run(() => File.WriteAllBytes(path, bytes));
+            File.WriteAllBytes(path, bytes);
             Logger.Log($"Saved {fileName}", Logger.LogLevel.DEBUG);
             if (fileName.EndsWith(SteamPlatform.Extension(GameSaveType.Auto)))
                 UI.Open<UIAutoSave>();
@@ -791,7 +791,7 @@ namespace Fenratro
         /// Reads the named save file into GameData and sends the main state machine to load its
         /// map; a missing or unreadable file leaves the game as it is.
         /// </summary>
-        public static async void LoadAsync(string fileName, Action onFinish = null)
+        public static void LoadAsync(string fileName, Action onFinish = null)
         {
             string path = SavePath(fileName);
             if (!File.Exists(path))
@@ -799,7 +799,7 @@ namespace Fenratro
                 Logger.Log($"No save file {fileName}", Logger.LogLevel.ERROR);
                 return;
             }
-            byte[] bytes = await System.Threading.Tasks.Task.Run(() => File.ReadAllBytes(path));
+            byte[] bytes = File.ReadAllBytes(path);
             GameData data = SaveFile.ReadData(bytes);
             if (data == null)
                 return;
