@@ -24,6 +24,8 @@ namespace Fenratro.UI
 
         private MantraData mantra;
 
+        private int introductionIndex;
+
         public CtrlMartialArts(UIMartialArts view) : base(view)
         {
             mapping = new CharacterMapping { Id = GameConfig.Player, InfoId = GameConfig.Player, ExteriorId = GameConfig.Player };
@@ -47,13 +49,16 @@ namespace Fenratro.UI
                 view.UpdateMartialArts(i, skill == null ? null : new MartialArtsInfo { Name = skill.Item.Name, Icon = skill.Item.Icon, Level = LevelToString(skill.Level) });
             }
             view.UpdateMartialArts(skillButtons, mantra == null ? null : new MartialArtsInfo { Name = mantra.Item.Name, Icon = mantra.Item.Icon, Level = LevelToString(mantra.Level) });
+            UpdateIntroduction(introductionIndex);
         }
 
         /// <summary>
-        /// Index skillButtons is the mantra; the others are skills.
+        /// Index skillButtons is the mantra; the others are skills. The entry described is
+        /// described anew when the buttons are redrawn.
         /// </summary>
         public void UpdateIntroduction(int index)
         {
+            introductionIndex = index;
             if (index == skillButtons)
                 UpdateMantraIntroduction(mantra);
             else

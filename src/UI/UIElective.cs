@@ -169,6 +169,10 @@ namespace Fenratro.UI
 		public void UpdateCourse(int dataCount, bool isReset)
         {
 			course.UpdateWidget(dataCount, isReset);
+			// A grade with no course left has no entry to select or describe.
+			courseIntroduction.gameObject.SetActive(dataCount > 0);
+			if (dataCount == 0)
+				return;
 			controller.SetFirstSelect();
 			course.IsOn(0);
 		}

@@ -161,5 +161,25 @@ namespace Fenratro.Tests
                 },
             });
         }
+
+        /// <summary>
+        /// The hero of defeat.txt rests beside the bandits turn after turn: their strikes leave him less
+        /// than the 5 HP that the chief's 破綻 takes when his turn begins, so he falls then, and the fight is lost.
+        /// </summary>
+        [Fact]
+        public void HeroBroughtToZeroByABufferFallsAndTheFightIsLost()
+        {
+            string defeat = ScriptFile("defeat.txt"), rest = "click UnitMenu/Rest\nwait 120\nclick UnitMenu/Rest\nwait 1500\n";
+            Run(defeat.Substring(0, defeat.IndexOf("# turn 1")) + "UpArrow\nwait 2\nRightArrow\nwait 2\nRightArrow\nwait 2\nAlpha1\nwait 60\n" +
+                string.Concat(Enumerable.Repeat(rest, 5)) + "#fallen", new Dictionary<string, Action>
+            {
+                ["#seed"] = () => UnityEngine.Random.InitState(45),
+                ["#fallen"] = () =>
+                {
+                    Assert.Equal(WinLoseType.Lose, Fsm.WinLose.Type);
+                    Assert.Null(Unit(GameConfig.Player));
+                },
+            });
+        }
     }
 }

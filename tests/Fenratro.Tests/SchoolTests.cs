@@ -238,9 +238,9 @@ namespace Fenratro.Tests
         }
 
         [Theory]
-        [InlineData("click UIElective/course/Content/Item0", "click UIElective/Submit", "click Buttons/confirm")]
-        [InlineData("Alpha1", "Alpha1", "Alpha1")]
-        public void ElectiveCourseIsChosenForThePeriod(string course, string submit, string confirm)
+        [InlineData("click UIElective/course/Content/Item0", "click UIElective/Submit", "click Buttons/confirm", "rightclick UIElective/TouchArea")]
+        [InlineData("Alpha1", "Alpha1", "Alpha1", "Alpha2")]
+        public void ElectiveCourseIsChosenForThePeriod(string course, string submit, string confirm, string close)
         {
             // A few steps left of the start, the notice of the round's opening stage opens the elective form;
             // once the course is chosen the notice is gone. Round 2 opens in its room, and the notice is back;
@@ -248,9 +248,13 @@ namespace Fenratro.Tests
             string left = string.Concat(Enumerable.Repeat("A\n", 9)), choose = $"Alpha1\nwait 120\n{course}\nwait 10\n" +
                 $"{submit}\nwait 10\nscreen\n{confirm}\nwait 200\n";
             string screen = Run(left + choose + "screen\n" + left + "wait 60\nscreen\n" + string.Concat(Enumerable.Repeat("D\n", 9)) + "Alpha1\nwait 300\n" +
-                "click Btn1\nwait 400\nclick Btn1\nwait 400\n#round2\nAlpha1\nwait 300\n" + left + choose + "screen", new Dictionary<string, Action>
+                "click Btn1\nwait 400\nclick Btn1\nwait 400\n#round2\nAlpha1\nwait 300\n" + left + choose + "screen\n#chosen\n" +
+                // with no course left, the dorm's 選修 (設施, then 選修) opens empty and closes; the menu's Up and Alpha1 open 藏書閣
+                string.Concat(Enumerable.Repeat("D\n", 9)) + "Alpha1\nwait 300\n" + string.Concat(Enumerable.Repeat("DownArrow\nwait 2\n", 4)) +
+                $"Alpha1\nwait 60\nDownArrow\nwait 2\nAlpha1\nwait 60\nscreen\n{close}\nwait 60\nUpArrow\nwait 2\nAlpha1\nwait 60\nscreen", new Dictionary<string, Action>
                 {
                     ["#round2"] = () => Assert.Equal((2, TimeStage.Begin, "S0202"), (Game.GameData.Round.CurrentRound, Game.GameData.Round.CurrentStage, Game.GameData.MapId)),
+                    ["#chosen"] = () => Assert.Equal("InGame", Game.FSM.enabledState.stateName),
                 }, toDorm: false).Replace("\r", "");
 
             Assert.Contains("Message: \"確定要選修《拳法基礎》嗎？\"", screen);
@@ -261,7 +265,10 @@ namespace Fenratro.Tests
             Assert.Contains("Message: \"確定要選修《吐納入門》嗎？\"", screen);
             Assert.DoesNotContain("UIFastMovie", screen.Substring(screen.IndexOf("《吐納入門》")));
             Assert.Equal(new[] { "el0001", "el0002" }, Game.GameData.Elective.Triggered);
-            Assert.Equal("InGame", Game.FSM.enabledState.stateName);
+            string[] dorm = Regex.Split(screen.Substring(screen.LastIndexOf("《吐納入門》")), "^Canvas$", RegexOptions.Multiline);
+            Assert.Contains("UIElective", dorm[2]);
+            Assert.DoesNotContain("courseIntroduction", dorm[2]);
+            Assert.Contains("UIReading", dorm[3]);
         }
 
         [Fact]

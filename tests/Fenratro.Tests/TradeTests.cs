@@ -132,7 +132,7 @@ namespace Fenratro.Tests
         [InlineData(true)]
         public void AlchemyRefinesAnElixir(bool keys)
         {
-            string[] screens = keys ? RunTradeByKeys("alchemy", "click alchemyDeal/Add", "RightArrow", "click alchemyDeal/Deal", "Alpha1") : RunTrade("alchemy");
+            string[] screens = keys ? RunTradeByKeys("alchemy", "click elixir/Content/Item0", "Alpha1", "click alchemyDeal/Add", "RightArrow", "click alchemyDeal/Deal", "Alpha1") : RunTrade("alchemy");
 
             Assert.Contains("Message: \"確定要煉製金創藥×2嗎？\"", screens[0]);
             Assert.Equal(400, Data.Money);
@@ -175,6 +175,7 @@ namespace Fenratro.Tests
             Assert.True(mantras["mt0102"].IsWork);
             Assert.False(mantras["mt0101"].IsWork);
             Assert.Matches("MartialArts4\\s+name\\s+text: \"鐵布衫\"", screens[2]);
+            Assert.Matches("mantraIntroduction\\s+name\\s+text: \"鐵布衫\"", screens[2]);
         }
 
         [Fact]

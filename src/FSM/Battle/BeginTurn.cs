@@ -44,6 +44,18 @@ namespace Fenratro.FSM.Battle
             {
                 item.OnBufferEvent(BufferTiming.BeginTurn);
             }
+            // A unit that its buffers bring to 0 HP falls as a struck one does, and the battle is
+            // checked for a result.
+            foreach (var item in currentFactionUnit.Where(unit => unit.IsDead).ToList())
+            {
+                item.Die();
+                Manager.UnitGenerator.OnUnitDestory(item, true);
+            }
+            if (fsm.WinLose.CheckWinLose(fsm.Time) != WinLoseType.None)
+            {
+                SendEvent("ENDBATTLE");
+                return;
+            }
 
 
             switch (fsm.CurrentFaction)
