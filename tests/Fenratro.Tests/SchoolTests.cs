@@ -245,12 +245,12 @@ namespace Fenratro.Tests
             // A few steps left of the start, the notice of the round's opening stage opens the elective form;
             // once the course is chosen the notice is gone. Round 2 opens in its room, and the notice is back;
             // chosen after its cinematics, nothing of the notice's cinematic is left on screen.
-            string left = string.Concat(Enumerable.Repeat("A\n", 9)), choose = $"Alpha1\nwait 120\n{course}\nwait 10\n" +
+            string left = string.Concat(Enumerable.Repeat("A\n", 9)), back = string.Concat(Enumerable.Repeat("D\n", 9)) + "Alpha1\nwait 300\n", choose = $"Alpha1\nwait 120\n{course}\nwait 10\n" +
                 $"{submit}\nwait 10\nscreen\n{confirm}\nwait 200\n";
-            string screen = Run(left + choose + "screen\n" + left + "wait 60\nscreen\n" + string.Concat(Enumerable.Repeat("D\n", 9)) + "Alpha1\nwait 300\n" +
+            string screen = Run(left + choose + "screen\n" + left + "wait 60\nscreen\n" + back +
                 "click Btn1\nwait 400\nclick Btn1\nwait 400\n#round2\nAlpha1\nwait 300\n" + left + choose + "screen\n#chosen\n" +
                 // with no course left, the dorm's 選修 (設施, then 選修) opens empty and closes; the menu's Up and Alpha1 open 藏書閣
-                string.Concat(Enumerable.Repeat("D\n", 9)) + "Alpha1\nwait 300\n" + string.Concat(Enumerable.Repeat("DownArrow\nwait 2\n", 4)) +
+                back + string.Concat(Enumerable.Repeat("DownArrow\nwait 2\n", 4)) +
                 $"Alpha1\nwait 60\nDownArrow\nwait 2\nAlpha1\nwait 60\nscreen\n{close}\nwait 60\nUpArrow\nwait 2\nAlpha1\nwait 60\nscreen", new Dictionary<string, Action>
                 {
                     ["#round2"] = () => Assert.Equal((2, TimeStage.Begin, "S0202"), (Game.GameData.Round.CurrentRound, Game.GameData.Round.CurrentStage, Game.GameData.MapId)),
