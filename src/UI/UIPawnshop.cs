@@ -59,8 +59,8 @@ namespace Fenratro.UI
         }
 
         /// <summary>
-        /// The controller is created once; tab 0 and the first list item are selected on every
-        /// opening.
+        /// The controller is created once; tab 0 is selected on every opening, which selects its
+        /// first item when it has one.
         /// </summary>
         public override void Show()
         {
@@ -79,7 +79,6 @@ namespace Fenratro.UI
             SetInputSelectable(props.Selectable);
             tabindex = 0;
             tab.IsOn(tabindex);
-            props.IsOn(0);
         }
 
         public override void Hide()

@@ -107,11 +107,15 @@ namespace Fenratro.Tests
         [InlineData(true)]
         public void PawnshopPaysHalfThePriceForEach(bool keys)
         {
-            // the good, the count (up twice, down once) and the deal by clicks, or the same by keys
-            string[] screens = keys ? RunTradeByKeys("pawnshop", "click props/Content/Item0", "Alpha1", "click itemdeal/Add", "RightArrow",
+            // the tab, the good, the count (up twice, down once) and the deal by clicks, or the same by keys
+            string[] screens = keys ? RunTradeByKeys("pawnshop", "click tab/Medicine", "Home\nwait 5\nHome\nwait 5\nHome",
+                "click props/Content/Item0", "Alpha1", "click itemdeal/Add", "RightArrow",
                 "click itemdeal/Sub", "LeftArrow", "click itemdeal/Deal", "Alpha1") : RunTrade("pawnshop");
 
-            Assert.Contains("Message: \"確定要典當當歸×2嗎？\"", screens[0]);
+            // with its first tab empty the pawnshop opens over the facilities, which are hidden
+            Assert.Contains("UIPawnshop", screens[0]);
+            Assert.DoesNotContain("UINurturance", screens[0]);
+            Assert.Contains("Message: \"確定要典當當歸×2嗎？\"", screens[1]);
             Assert.Equal(480, Data.Money);
             Assert.Equal(1, Count("ph0001"));
         }
