@@ -308,12 +308,12 @@ namespace Fenratro.Actor
             Animator.SetTrigger(Params.Custom);
 
             call_back = callback;
+            if (timer != null)
+            {
+                timer.Stop();
+            }
             if (callback != null)
             {
-                if (timer != null)
-                {
-                    timer.Stop();
-                }
                 // With callStop the custom state is left when the clip ends and the callback runs
                 // after that; without it, only the callback runs.
                 if (callStop)
@@ -365,11 +365,12 @@ namespace Fenratro.Actor
             {
                 token.SetResult(false);
             }
-            token = new TaskCompletionSource<bool>();
+            var current = new TaskCompletionSource<bool>();
+            token = current;
             // This is only awaitable when time is positive; with time 0 the task never completes
             // until it is replaced or stopped.
-            PlayCustom(clip, time, () => token.SetResult(true));
-            return token.Task;
+            PlayCustom(clip, time, () => current.TrySetResult(true));
+            return current.Task;
         }
 
         Timer timer = null;

@@ -73,6 +73,17 @@ namespace Fenratro.Tests
         }
 
         [Fact]
+        public void AClipPlayedOverAPendingOneRunsItsFullTime()
+        {
+            var actor = StartBattle().UnitGenerator[GameConfig.Player].Actor;
+            var clip = new AnimationClip { length = 1f };
+            actor.PlayCustomAsync(clip, 1f);
+            var second = actor.PlayCustomAsync(clip, 1f);
+            Assert.False(second.IsCompleted);
+            while (!second.IsCompleted) Host.Step();
+        }
+
+        [Fact]
         public void DamageFollowsElementAndDirection()
         {
             var manager = StartBattle();
