@@ -155,7 +155,7 @@ namespace Fenratro.Animation
 
             // A point left unassigned, or an enum value not listed, falls back to the object's own
             // transform.
-            return attachPoint ?? transform;
+            return attachPoint != null ? attachPoint : transform;
         }
     }
 
