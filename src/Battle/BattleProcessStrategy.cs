@@ -55,10 +55,9 @@ namespace Fenratro.Battle
             if (e.Attacker[BattleProperty.Skill_HP_Expend] > 0 || e.Attacker[BattleProperty.Skill_MP_Expend] > 0)
             {
                 var HP_Request = Mathf.CeilToInt(e.Attacker.MaxHP * BattleComputer.Instantiate.ChangeValueToCoefficient(e.Attacker[BattleProperty.Skill_HP_Expend]));
-                // The MP surcharge is scaled by Skill_HP_Expend, not Skill_MP_Expend, so a unit
-                // with only Skill_MP_Expend above zero pays RequestAP plus a surcharge from its HP
+                // The MP surcharge is scaled by Skill_MP_Expend, so RequestAP is raised by that
                 // value.
-                var MP_Request = e.Skill.Item.RequestAP + Mathf.CeilToInt(e.Skill.Item.RequestAP * BattleComputer.Instantiate.ChangeValueToCoefficient(e.Attacker[BattleProperty.Skill_HP_Expend]));
+                var MP_Request = e.Skill.Item.RequestAP + Mathf.CeilToInt(e.Skill.Item.RequestAP * BattleComputer.Instantiate.ChangeValueToCoefficient(e.Attacker[BattleProperty.Skill_MP_Expend]));
 
                 // Both checks are strict, so the higher cost is taken only when neither HP nor MP
                 // would reach zero; otherwise the plain RequestAP is charged, and MP may go below
@@ -81,7 +80,7 @@ namespace Fenratro.Battle
             if (e.Attacker[BattleProperty.Skill_HP_Expend] > 0 || e.Attacker[BattleProperty.Skill_MP_Expend] > 0)
             {
                 var HP_Request = Mathf.CeilToInt(e.Attacker.MaxHP * BattleComputer.Instantiate.ChangeValueToCoefficient(e.Attacker[BattleProperty.Skill_HP_Expend]));
-                var MP_Request = e.Skill.Item.RequestAP + Mathf.CeilToInt(e.Skill.Item.RequestAP * BattleComputer.Instantiate.ChangeValueToCoefficient(e.Attacker[BattleProperty.Skill_HP_Expend]));
+                var MP_Request = e.Skill.Item.RequestAP + Mathf.CeilToInt(e.Skill.Item.RequestAP * BattleComputer.Instantiate.ChangeValueToCoefficient(e.Attacker[BattleProperty.Skill_MP_Expend]));
 
                 if (e.Attacker.HP > HP_Request && e.Attacker.MP > MP_Request)
                 {
@@ -101,7 +100,7 @@ namespace Fenratro.Battle
             if (e.Attacker[BattleProperty.Skill_HP_Expend] > 0 || e.Attacker[BattleProperty.Skill_MP_Expend] > 0)
             {
                 var HP_Request = Mathf.CeilToInt(e.Attacker.MaxHP * BattleComputer.Instantiate.ChangeValueToCoefficient(e.Attacker[BattleProperty.Skill_HP_Expend]));
-                var MP_Request = e.Skill.Item.RequestAP + Mathf.CeilToInt(e.Skill.Item.RequestAP * BattleComputer.Instantiate.ChangeValueToCoefficient(e.Attacker[BattleProperty.Skill_HP_Expend]));
+                var MP_Request = e.Skill.Item.RequestAP + Mathf.CeilToInt(e.Skill.Item.RequestAP * BattleComputer.Instantiate.ChangeValueToCoefficient(e.Attacker[BattleProperty.Skill_MP_Expend]));
 
                 if (e.Attacker.HP > HP_Request && e.Attacker.MP > MP_Request)
                 {
