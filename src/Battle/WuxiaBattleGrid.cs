@@ -548,13 +548,14 @@ namespace Fenratro.Battle
             return tempCell;
         }
         /// <summary>
-        /// Breadth-first search outward for the nearest unoccupied cell. It keeps no visited set,
-        /// so if every cell is occupied the queue keeps growing and the loop never ends.
+        /// Breadth-first search outward for the nearest unoccupied cell. Each cell is queued at
+        /// most once, so null is returned when every reachable cell is occupied.
         /// </summary>
         public WuxiaCell FindNearCellNoUnit(WuxiaCell cell_)
         {
             WuxiaCell center = cell_;
             Queue<WuxiaCell> tempCells = new Queue<WuxiaCell>();
+            HashSet<string> visited = new HashSet<string> { center.Key };
             tempCells.Enqueue(center);
             while (tempCells.Count != 0)
             {
@@ -571,7 +572,7 @@ namespace Fenratro.Battle
                     {
                         return a;
                     }
-                    tempCells.Enqueue(a);
+                    if (visited.Add(a.Key)) tempCells.Enqueue(a);
                 }
             }
             return null;
@@ -699,7 +700,7 @@ namespace Fenratro.Battle
         /// <summary>
         /// Rejects by hex distance first, then runs a breadth-first search over walkable cells. The
         /// path back from target must have at most maxRange steps. If the search never reaches
-        /// target, the path holds only target and the method returns true.
+        /// target, the path holds only target and the method returns false.
         /// </summary>
         public bool CheckInRingRange(WuxiaCell center, WuxiaCell target, int minRange, int maxRange)
         {
@@ -756,6 +757,7 @@ namespace Fenratro.Battle
                 current = came_from[current.Key];
                 path.Add(current);
             }
+            if (current != center) return false;
             // The path includes both ends, so maxRange steps means maxRange + 1 cells.
             if(path.Count() > maxRange + 1) return false;
             return true;  

@@ -70,6 +70,10 @@ namespace Fenratro.Tests
             var near = manager.GetCellRange(player.Coord, player.faction, 3);
             Assert.True(grid.IsZoc(player.faction, grid.GetWuxiaCellByNumber(4)));
             Assert.True(near.Count < range.Count);
+
+            // With every cell taken, the number lookup finds no free cell and gives null.
+            foreach (var cell in grid.GetAllCellList()) cell.Unit = player;
+            Assert.Null(grid[9]);
         }
 
         [Fact]
