@@ -396,7 +396,7 @@ namespace Fenratro.Controller
                 {
                     mapping = JsonConvert.DeserializeObject<EnumArray<Key, InputEvent>>(
                         text, 
-                        new EnumArrayJsonConverter<Key, InputEvent>());
+                        new EnumArrayJsonConverter<Key, InputEvent>()) ?? new EnumArray<Key, InputEvent>();
                 }
                 catch (Exception e)
                 {
