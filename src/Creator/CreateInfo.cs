@@ -22,8 +22,12 @@ namespace Fenratro.Creator
             try
             {
                 // CreateModel is not awaited, so only exceptions thrown before its first await are
-                // caught here. Later failures leave isDone false.
-                CreateModel();
+                // caught here. Later failures are logged by the continuation, which also sets isDone.
+                CreateModel().ContinueWith(t =>
+                {
+                    Debug.LogError(t.Exception.ToString());
+                    isDone = true;
+                }, TaskContinuationOptions.OnlyOnFaulted);
             }
             catch (System.Exception ex)
             {
