@@ -95,7 +95,7 @@ namespace Fenratro.Data
 		/// <param name="val"></param>
 		public void Add(int val)
 		{
-			_base += val;
+			Base += val;
 		}
 
 		/// <summary>
