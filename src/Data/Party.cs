@@ -80,7 +80,7 @@ namespace Fenratro.Data
 
         public string GetPartyByIndex(int index)
         {
-            if (index < 0 || index >= MaxCount)
+            if (index < 0 || index >= Count)
                 return string.Empty;
 
             var value = this[index];
