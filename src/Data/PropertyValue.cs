@@ -101,7 +101,9 @@ namespace Fenratro.Data
 
 		public PropertyValue Clone()
 		{
-			PropertyValue newProp = new PropertyValue(this.Value);
+			PropertyValue newProp = new PropertyValue(this.Base);
+			newProp._equip_attach = this._equip_attach;
+			newProp._four_attribute_attach = this._four_attribute_attach;
 			return newProp;
 		}
 		private int _four_attribute_attach;
