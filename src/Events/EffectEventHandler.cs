@@ -149,9 +149,9 @@ namespace Fenratro.Events
             Quaternion rotation = Quaternion.Euler(e.Rotation);
 
             // The shared prefab asset itself is posed before cloning, so the clone inherits this
-            // pose. The whole offset position is multiplied by the anchor's x scale; for example,
-            // an anchor at (2,0,0) with scale 0.5 and no offset ends up at (1,0,0).
-            prefab.transform.position = (tg.position + tg.rotation * e.Position) * tg.localScale.x;
+            // pose. The rotated offset is multiplied by the anchor's x scale; for example,
+            // an anchor at (2,0,0) with scale 0.5 and no offset stays at (2,0,0).
+            prefab.transform.position = tg.position + tg.rotation * e.Position * tg.localScale.x;
             prefab.transform.rotation = tg.rotation * rotation;
             prefab.transform.localScale = e.Scale;
             GameObject go = Utility.Extensions.Instantiate(prefab);
@@ -211,9 +211,9 @@ namespace Fenratro.Events
                 float t = time / duration;
                 if (isEmitForward)
                 {
-                    // Forward points away from the target, from the target toward the current
-                    // position.
-                    transform.forward = (transform.position - to.position).normalized;
+                    // Forward points toward the target, from the current position toward the
+                    // target.
+                    transform.forward = (to.position - transform.position).normalized;
                 }
 
                 transform.position = Vector3.Lerp(from.position, to.position, t);

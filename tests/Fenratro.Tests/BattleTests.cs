@@ -178,5 +178,23 @@ namespace Fenratro.Tests
             manager.UnitGenerator.OnUnitDestory(player, true);
             Assert.Equal(WinLoseType.Lose, manager.BattleWinLose.CheckWinLose(BattleEventToggleTime.EndUnit));
         }
+
+        [Fact]
+        public void EmittedEffectStartsAtItsHalfScaleAnchorAndFacesItsTarget()
+        {
+            Host.Reset();
+            var router = new Events.EventRouter(new BuiltinResourceProvider(null), null, null);
+            var source = new GameObject("Source");
+            source.transform.position = new Vector3(2, 0, 0);
+            source.transform.localScale = Vector3.one * 0.5f;
+            var target = new GameObject("Target");
+            target.transform.position = new Vector3(2, 0, 4);
+            router.Send(new Events.EffectEventArgs { Source = source, Target = new List<GameObject> { target }, Duration = 1, ParentPath = "", AttachPointPath = "",
+                PrefabPath = "Effect_Prefab/0_atk_effect_cn/effect_buff", IsOnTarget = true, IsEmitter = true, IsEmitForward = true });
+            var effect = Object.FindObjectOfType<Events.EffectEventHandler.MoveTo>();
+            Assert.Equal(new Vector3(2, 0, 0), effect.transform.position);
+            effect.Update();
+            Assert.Equal(Vector3.forward, effect.transform.forward);
+        }
     }
 }
