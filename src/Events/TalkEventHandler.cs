@@ -69,7 +69,7 @@ namespace Fenratro.Events
                         unitFsm.SendEvent("TURN", new TrunEventArgs()
                         {
                             Direction = -direction,
-                            OnCompleted = () => ui.SetFirstTalk(talk, args.OnViewHide, true),
+                            OnCompleted = () => ui.SetFirstTalk(talk, args.OnViewHide, args.OnUIEnd),
                         });
                         return;
                     }
