@@ -103,5 +103,25 @@ namespace Fenratro.Tests
             Assert.Equal("InGame", Game.FSM.enabledState.stateName);
             Assert.Equal(new Vector3(1.5f, 0, 2), Game.EntityManager.GetComponent<NpcComponent>("n0102").Model.transform.position);
         }
+
+        /// <summary>A battle begun on the back hill loads its own map, and there the fight starts.</summary>
+        [Fact]
+        public void BattleBegunOnAnotherMapStartsAfterItsMapLoads()
+        {
+            RunWorld(Keys("S", 2) + "wait 10\n" + Keys("A", 14) + "wait 10\nAlpha1\nwait 300\n#hill\nwait 600\n#battle\n",
+                new Dictionary<string, Action>
+                {
+                    ["#hill"] = () =>
+                    {
+                        Assert.Equal("S0101", Game.GameData.MapId);
+                        new Flow.Battle.StartBattleAction { battleId = "ba0001" }.GetValue();
+                    },
+                    ["#battle"] = () =>
+                    {
+                        Assert.Equal(("InBattle", "S0605"), (Game.FSM.enabledState.stateName, Game.GameData.MapId));
+                        Assert.NotNull(Game.BattleStateMachine);
+                    },
+                });
+        }
     }
 }

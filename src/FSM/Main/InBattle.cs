@@ -22,6 +22,8 @@ namespace Fenratro.FSM.Main
 
         bool battleEnd;
 
+        bool battleLoading;
+
         protected override void OnEnable()
         {
             GameCamera gameCam = Game.MainCamera;
@@ -109,6 +111,7 @@ namespace Fenratro.FSM.Main
                 LoadingEventArgs arg = new LoadingEventArgs();
                 arg.MapId = battleGrid.MapId;
                 arg.LoadType = LoadType.Default;
+                battleLoading = true;
                 SendEvent("LOADING", arg);
             }
 
@@ -162,6 +165,12 @@ namespace Fenratro.FSM.Main
         /// </summary>
         protected override void OnDisable()
         {
+            if (battleLoading)
+            {
+                battleLoading = false;
+                return;
+            }
+
             if (Game.BattleStateMachine != null &&
                 Game.BattleStateMachine.BattleManager.InBattle)
                 return;
