@@ -176,15 +176,17 @@ namespace Fenratro.FSM.Main
 
         protected override void OnDisable()
         {
-            // When no cinematic was ever created, everything below is skipped, including the
-            // camera write and resetting the time scale and flags.
-            if (cinematic == null) return;
-            // An unfinished cinematic is paused, not discarded, so a later entry without args can
-            // resume it.
-            if (cinematic.IsComplete())
-                cinematic = null;
-            else
-                cinematic.Pause();
+            // When no cinematic was ever created, only the pause step is skipped; the camera
+            // write and resetting the time scale and flags still run.
+            if (cinematic != null)
+            {
+                // An unfinished cinematic is paused, not discarded, so a later entry without args can
+                // resume it.
+                if (cinematic.IsComplete())
+                    cinematic = null;
+                else
+                    cinematic.Pause();
+            }
 
             WriteCameraInfo();
             OpenAllChangeCameraValue();
