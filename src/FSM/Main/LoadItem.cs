@@ -67,9 +67,9 @@ namespace Fenratro.FSM.Main
         public override void StartLoading()
         {
             GameCamera[] gameCam = GameObject.FindObjectsOfType<GameCamera>();
-            // This loop only ends once a GameCamera exists; FindObjectsOfType runs synchronously,
-            // so a scene without one keeps the loop running.
-            while(gameCam.Length == 0)
+            // FindObjectsOfType runs synchronously, so a scene without a GameCamera is searched
+            // once more and then falls through to the camera rig prefab below.
+            if(gameCam.Length == 0)
             {
                 Logger.Log("攝影機沒找到", Logger.LogLevel.ERROR, "white");
                 gameCam = GameObject.FindObjectsOfType<GameCamera>();
