@@ -154,8 +154,9 @@ namespace Fenratro.FSM.Player
 
         public void OnDisabled(Entity e)
         {
-            // The backing field is set directly, so OnPaused does not run (and no input pop or
-            // BUSY event is sent) while the components are being cleared.
+            // The backing field is set directly, so OnPaused does not run (and no BUSY event is
+            // sent) while the components are being cleared. Input is popped if it was pushed.
+            if (!isPause) Input.Pop(this);
             isPause = true;
 
             uiTarget = null;
@@ -324,7 +325,7 @@ namespace Fenratro.FSM.Player
                 }
                 // A ClickType of 0 hides the hint even when an entity was found, but the entity
                 // still becomes nearestEntity.
-                if (support != null && searchedInteractive.ClickType != 0)
+                if (support != null && searchedInteractive.ClickType != 0 && couldBeClicked != null)
                 {
                     uiTarget?.SetTarget(searchedInteractive, couldBeClicked.OnClick);
                     uiTarget?.Show();
