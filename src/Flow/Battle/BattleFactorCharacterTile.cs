@@ -30,9 +30,12 @@ namespace Fenratro.Flow.Battle
                 for (int j = 0; j < tileArray.Length; j++)
                 {
                     int tile;
-                    // An entry that fails to parse becomes tile 0, so a blank or bad entry
-                    // compares against tile 0.
-                    int.TryParse(tileArray[j], out tile);
+                    // An entry that fails to parse is skipped, so a blank or bad entry
+                    // matches no tile.
+                    if (!int.TryParse(tileArray[j], out tile))
+                    {
+                        continue;
+                    }
                     if (WuxiaBattleManager.GetUnitAtTile(IDArray[i]) == tile)
                     {
                         check = true;
