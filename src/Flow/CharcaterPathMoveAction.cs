@@ -102,7 +102,7 @@ namespace Fenratro.Flow
                 var oldAction = InRunnableActionList[id];
                 oldAction.EnforceCompleted();
                 // Clears the id entry so the following Add does not hit a duplicate key.
-                OnComplete();
+                oldAction.OnComplete();
             }
             InRunnableActionList.Add(GetId(), this);
         }

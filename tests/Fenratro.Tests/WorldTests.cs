@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Text.RegularExpressions;
 using Fenratro.Features;
+using Fenratro.Flow;
 using UnityEngine;
 using Xunit;
 
@@ -39,6 +40,11 @@ namespace Fenratro.Tests
                         Assert.Equal("InGame", Game.FSM.enabledState.stateName);
                         Assert.Equal(new Vector3(1.2f, 0, 2.8f), PlayerAt);
                         Assert.Equal(new Vector3(1.5f, 0, 2), Game.EntityManager.GetComponent<TransformComponent>("n0102").Position);
+                        // A move started while one for the same character runs ends the old one, which calls back once, and waits itself.
+                        int done = 0;
+                        new PlayerPathMoveAction { pathId = "p0001", onCompleted = () => done += 1 }.Start();
+                        new PlayerPathMoveAction { pathId = "p0001", onCompleted = () => done += 10 }.Start();
+                        Assert.Equal(1, done);
                     },
                 });
 
