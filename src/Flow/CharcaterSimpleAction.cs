@@ -143,7 +143,8 @@ namespace Fenratro.Flow
         public void EnforceCompleted()
         {
             //把目標停止並設定為定位後的位置
-            Model.transform.position = position;
+            if (isMove)
+                Model.transform.position = position;
             if (isRotate)
                 Model.transform.localEulerAngles = rotation;
             fsm.SendEvent("FINISHED");
@@ -157,7 +158,7 @@ namespace Fenratro.Flow
                 var oldAction = InRunnableActionList[id];
                 oldAction.EnforceCompleted();
                 // Removes the id entry, so the Add below does not throw on a duplicate key.
-                OnComplete();
+                oldAction.OnComplete();
             }
             InRunnableActionList.Add(GetId(), this);
         }

@@ -45,6 +45,12 @@ namespace Fenratro.Tests
                         new PlayerPathMoveAction { pathId = "p0001", onCompleted = () => done += 1 }.Start();
                         new PlayerPathMoveAction { pathId = "p0001", onCompleted = () => done += 10 }.Start();
                         Assert.Equal(1, done);
+                        // A turn ended so leaves the townsperson where she stands; the new action, with nothing to do, is done at once.
+                        done = 0;
+                        new NpcSimpleTransformAction { npcId = "n0102", isMove = false, rotation = new Vector3(0, 90, 0), onCompleted = () => done += 1 }.Start();
+                        new NpcSimpleTransformAction { npcId = "n0102", isMove = false, isRotate = false, onCompleted = () => done += 10 }.Start();
+                        Assert.Equal(11, done);
+                        Assert.Equal(new Vector3(1.5f, 0, 2), Game.EntityManager.GetComponent<NpcComponent>("n0102").Model.transform.position);
                     },
                 });
 
