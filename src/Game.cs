@@ -400,10 +400,10 @@ namespace Fenratro
 
             source.volume = e.SoundVolume* GameConfig.SoundVolume;
 
-            // A delayed sound plays the source's assigned clip, not the loaded clip, which is used
-            // only by PlayOneShot.
+            // A delayed sound assigns the loaded clip to the source; otherwise PlayOneShot plays it.
             if (e.Delay > 0)
             {
+                source.clip = clip;
                 source.PlayDelayed(e.Delay);
             }
             else
