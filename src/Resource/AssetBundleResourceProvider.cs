@@ -99,9 +99,8 @@ namespace Fenratro.Resource
 
             string assetPath = string.Empty;
 
-            // Only the exact "Assets/" prefix is checked here, so "assets/x" becomes
-            // "Assets/assets/x".
-            if (!path.StartsWith("Assets/"))
+            // Both capitalisations of the "Assets/" prefix count as already prefixed.
+            if (!path.StartsWith("Assets/") && !path.StartsWith("assets/"))
             {
                 assetPath = "Assets/" + path;
             }
@@ -123,6 +122,16 @@ namespace Fenratro.Resource
 
             if (task.Result.Contains(assetPath)==false)
                 return null;
+
+            if (assetPath.EndsWith(".prefab")
+                && typeof(MonoBehaviour).IsAssignableFrom(typeof(T)))
+            {
+                var goRequest = task.Result.LoadAssetAsync<GameObject>(assetPath);
+                if (goRequest == null) return null;
+                await goRequest;
+                var go = goRequest.asset as GameObject;
+                return go == null ? null : go.GetComponent<T>();
+            }
 
             var request = task.Result.LoadAssetAsync<T>(assetPath);
 
@@ -211,13 +220,24 @@ namespace Fenratro.Resource
             return str;
         }
 
+        private bool unloading;
+
         /// <summary>
         /// This calls the global resource manager, which walks every provider in the chain, this
         /// one included.
         /// </summary>
         public override void Unload()
         {
-            Game.Resource.Unload();
+            if (unloading) return;
+            unloading = true;
+            try
+            {
+                Game.Resource.Unload();
+            }
+            finally
+            {
+                unloading = false;
+            }
         }
     }
 }
