@@ -41,8 +41,10 @@ namespace Fenratro.Resource
                 return Loaded[path] as T;
             }
 
-            // Unlike Load, the path keeps any extension here.
-            var req = UnityEngine.Resources.LoadAsync<T>(path);
+            // Like Load, the path is loaded without its extension here.
+            var extension = path.LastIndexOf('.');
+            string dir = extension != -1 ? path.Substring(0, extension) : path;
+            var req = UnityEngine.Resources.LoadAsync<T>(dir);
 
             if (req == null)
             {
