@@ -146,9 +146,8 @@ namespace Fenratro.Resource
                 return null;
 
             var dependency = bundleSheet.GetAllDependencies(bundleName);
-            // Dependencies load one after another before the bundle itself; a null dependency
-            // array throws here.
-            for (int count = dependency.Length, i = 0; i < count; ++i)
+            // Dependencies load one after another before the bundle itself.
+            for (int count = dependency == null ? 0 : dependency.Length, i = 0; i < count; ++i)
             {
                 await LoadAsync(dependency[i]);
             }
@@ -195,6 +194,15 @@ namespace Fenratro.Resource
             // Clears the request after the first completion, so later callers read Bundle
             // directly.
             loadedBundleReference.SetBundle();
+
+            if (loadedBundleReference.Bundle == null)
+            {
+                lock (loaded)
+                {
+                    if (loaded.ContainsKey(bundleName) && loaded[bundleName] == loadedBundleReference)
+                        loaded.Remove(bundleName);
+                }
+            }
 
             return loadedBundleReference.Bundle;
         }
@@ -250,7 +258,7 @@ namespace Fenratro.Resource
                 string[] dependency = bundleSheet.GetAllDependencies(bundleName);
                 // Mirrors load order: one reference is released from each dependency, then from
                 // the bundle itself.
-                foreach (var dependencyBundle in dependency)
+                foreach (var dependencyBundle in dependency ?? new string[0])
                 {
                     _unloadBundle(dependencyBundle, unloadAllLoadedObjects);
                 }
