@@ -43,9 +43,9 @@ namespace Fenratro.Resource
                 texture.LoadImage(fileData);
                 if (type == typeof(Sprite))
                 {
-                    // Pivot is given in pixels, e.g. (64,32) for a 128x64 image, where Unity
+                    // Pivot is normalized, so (0.5,0.5) centres it on the image, as Unity
                     // expects normalized pivots.
-                    return Sprite.Create(texture, new Rect(0, 0, texture.width, texture.height), new Vector2(texture.width / 2, texture.height / 2)) as T;
+                    return Sprite.Create(texture, new Rect(0, 0, texture.width, texture.height), new Vector2(0.5f, 0.5f)) as T;
                 }
                 else
                 {
