@@ -211,7 +211,7 @@ namespace Fenratro.UI
 
         /// <summary>
         /// Toggles a community member. If they are already in a slot, that slot is cleared.
-        /// Otherwise they go into the first slot whose Character is null.
+        /// Otherwise they go into the first open slot whose Character is null.
         /// </summary>
         public void UpdateMemberInfo(int index)
         {
@@ -233,7 +233,7 @@ namespace Fenratro.UI
             for (int j = 0; j < AdjustProtraitInfos.Count; j++)
             {
                 var AdjustProtraitInfo2 = AdjustProtraitInfos[j];
-                if (AdjustProtraitInfo2.Character != null)
+                if (AdjustProtraitInfo2.Character != null || !AdjustProtraitInfo2.IsOpen)
                 {
                     continue;
                 }
