@@ -163,7 +163,8 @@ namespace Fenratro.UI
             // and shows the cap tip.
             if (elixirCount + inv_count > maxPropsCount) {
                 data.TipText = Data.Get<StringTable>(propsMaxId).Text;
-                elixirCount = maxPropsCount - inv_count;
+                max_buy_count = Math.Min(max_buy_count, maxPropsCount - inv_count);
+                elixirCount = Math.Max(1, maxPropsCount - inv_count);
             }
             else if (elixirCount > max_buy_count) {
                 data.TipText = Data.Get<StringTable>(pinchedForMoneyId).Text;
