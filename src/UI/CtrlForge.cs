@@ -202,7 +202,7 @@ namespace Fenratro.UI
             }
 
             // 設定金額條件
-            if (GameData.Money < equip.Price)
+            if (GameData.Money < (int)(equip.Price * discount))
             {
                 iterm.IsConditionPass = false;
                 for (int i = 1; i <= 2; i++)
