@@ -84,6 +84,7 @@ namespace Fenratro.UI
         {
             base.ShowForm(index);
             UpdateMoney();
+            if (communityIndex >= characterMapping.Count) communityIndex = characterMapping.Count - 1;
             // Switches on the type name of the opened form, so a form that is renamed silently
             // drops out of its case.
             switch (current.GetType().Name)
@@ -220,8 +221,8 @@ namespace Fenratro.UI
         {
             //如果手放開時  面板的介面剛好是最後一個  就會出錯(原因是 選單 與其UI的連動沒有辦法同步)
             if (communityIndex >= characterMapping.Count) communityIndex = characterMapping.Count-1;
-            // The overview is updated only when the selection is not already the player.
-            if (characterMapping[communityIndex].Id != GameConfig.Player)
+            // The overview is updated when the selection is not already the player or the overview is hidden.
+            if (characterMapping[communityIndex].Id != GameConfig.Player || !status[HomeWidgetType.Overview])
             {
                 view.UpdateOverview(GameConfig.Player);
             }

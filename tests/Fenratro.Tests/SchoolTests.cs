@@ -43,7 +43,7 @@ namespace Fenratro.Tests
             "rightclick UIHome/TouchArea\nwait 60\n", "InNurturance")]
         public void HomeShowsAttributesMoneyAndDate(bool dorm, string open, string nextPage, string close, string state)
         {
-            string[] screens = Regex.Split(Run("screen\n" + open + "#home\nscreen\n" + nextPage + "screen\n" + close + "screen", new Dictionary<string, Action>
+            string[] screens = Regex.Split(Run("screen\n" + open + "#home\nscreen\n" + nextPage + "screen\nclick tab/Inventory\nwait 10\nscreen\n" + close + "screen", new Dictionary<string, Action>
             {
                 ["#home"] = () => Assert.Equal("UIOpen", Game.FSM.enabledState.stateName),
             }, toDorm: dorm).Replace("\r", ""), "^Canvas$", RegexOptions.Multiline).Skip(1).ToArray();
@@ -56,7 +56,9 @@ namespace Fenratro.Tests
             Assert.Contains($"fullName\n          text: \"{exterior.SurName + exterior.Name}\"", home);
             Assert.DoesNotContain("UIMartialArts", home);
             Assert.Contains("UIMartialArts", screens[2]);
-            Assert.DoesNotContain("UIHome", screens[3]);
+            // the inventory's tab shows the player's overview again, which the martial arts hid
+            Assert.Contains("overview", screens[3]);
+            Assert.DoesNotContain("UIHome", screens[4]);
             Assert.Equal(state, Game.FSM.enabledState.stateName);
         }
 
