@@ -155,8 +155,8 @@ namespace Fenratro.UI
             data.daynight = this.Data.Get<StringTable>(header.CurrentTime == 1 ? day : night)?.Text;
             data.savedate = header.SaveTime.ToString("yyyy / MM / dd");          
             data.savetime = header.SaveTime.ToString("HH : mm");
-            // TimeSpan.Hours is the 0–23 hour part. 27 hours of play shows 3.
-            data.totalhour = header.TotalTime.Hours.ToString() +  this.Data.Get<StringTable>(total_hours)?.Text;
+            // Whole hours of play, including full days. 27 hours of play shows 27.
+            data.totalhour = ((int)header.TotalTime.TotalHours).ToString() +  this.Data.Get<StringTable>(total_hours)?.Text;
             data.totalminute = header.TotalTime.Minutes.ToString() + this.Data.Get<StringTable>(total_minutes)?.Text;
 
             if (item == null) {
