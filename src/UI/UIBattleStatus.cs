@@ -227,8 +227,8 @@ namespace Fenratro.UI
 			Hit.Text = (_unit[BattleProperty.Hit] < 0 ? 0 : _unit[BattleProperty.Hit]).ToString();
 
 			var finalHitRate = _unit[BattleProperty.Hit_Rate];
-			// A zero rate hides the line, but nothing turns it back on, so a later nonzero value
-			// on the same widget keeps it hidden.
+			// A zero rate hides the line; a nonzero rate shows it again.
+			FinalHit.gameObject.SetActive(true);
 			if (finalHitRate == 0)
 				FinalHit.gameObject.SetActive(false);
 
@@ -238,6 +238,7 @@ namespace Fenratro.UI
 
 			Dodge.Text = (_unit[BattleProperty.Dodge] < 0 ? 0 : _unit[BattleProperty.Dodge]).ToString();
 			var finalDodgeRate = _unit[BattleProperty.Dodge_Rate];
+			FinalDodge.gameObject.SetActive(true);
 			if (finalDodgeRate == 0)
 				FinalDodge.gameObject.SetActive(false);
 
@@ -247,6 +248,7 @@ namespace Fenratro.UI
 
 			Parry.Text = (_unit[BattleProperty.Parry] < 0 ? 0 : _unit[BattleProperty.Parry]).ToString();
 			var finalParryRate = _unit[BattleProperty.Parry_Rate];
+			FinalParry.gameObject.SetActive(true);
 			if (finalParryRate == 0)
 				FinalParry.gameObject.SetActive(false);
 
@@ -257,6 +259,7 @@ namespace Fenratro.UI
 			Crit.Text = (_unit[BattleProperty.Critical] < 0 ? 0 : _unit[BattleProperty.Critical]).ToString();
 
 			var finalCritRate = _unit[BattleProperty.Critical_Rate];
+			FinalCrit.gameObject.SetActive(true);
 			if (finalCritRate == 0)
 				FinalCrit.gameObject.SetActive(false);
 
@@ -265,6 +268,7 @@ namespace Fenratro.UI
 
 			CounterAttack.Text = (_unit[BattleProperty.Counter] < 0 ? 0 : _unit[BattleProperty.Counter]).ToString();
 			var finalCounterRate = _unit[BattleProperty.Counter_Rate];
+			FinalCounterAttack.gameObject.SetActive(true);
 
 			if (finalCounterRate == 0)
 				FinalCounterAttack.gameObject.SetActive(false);
