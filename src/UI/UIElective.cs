@@ -93,10 +93,10 @@ namespace Fenratro.UI
 		/// </summary>
 		public void SetIsViewMode(bool _isViewMode)
         {
-			// Before the first Show there is no controller, so the flag is not stored there; the
-			// widgets are still switched.
-			if (controller != null)
-				controller.IsViewMode = _isViewMode;
+			// Before the first Show there is no controller yet, so it is created here to hold the flag.
+			if (controller == null)
+				this.controller = new CtrlElective(this);
+			controller.IsViewMode = _isViewMode;
 			if (_isViewMode)
             {
 				SubmitBtn.enabled = false;
