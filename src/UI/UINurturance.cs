@@ -216,6 +216,7 @@ namespace Fenratro.UI
         {
             if (btn == UnityEngine.EventSystems.PointerEventData.InputButton.Right)
             {
+                if (IsBusy) return;
                 // A right-click at the top level does nothing; only keys can open settings there.
                 if (controller.CheckIsTop()) return;
                 if (controller.CheckIsReturnUpPage())

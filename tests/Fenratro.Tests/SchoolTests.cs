@@ -170,13 +170,16 @@ namespace Fenratro.Tests
         [Fact]
         public void GiftWithNothingToGiveIsRefused()
         {
-            // A right click closes the relationship screen.
-            string screen = Run("click Btn5\nwait 60\nclick Gift\nwait 30\nscreen\nclick Buttons/submit\nwait 30\nrightclick UIRelationship/TouchArea\nwait 30\nscreen");
+            // A right click closes the relationship screen; one while 設施's buttons come in is ignored, and the next goes back up.
+            string screen = Run("click Btn5\nwait 60\nclick Gift\nwait 30\nscreen\nclick Buttons/submit\nwait 30\nrightclick UIRelationship/TouchArea\nwait 30\nscreen\n" +
+                "click Btn4\nrightclick UINurturance/TouchArea\nwait 60\nrightclick UINurturance/TouchArea\nwait 60\nscreen");
 
+            int back = screen.LastIndexOf("\nCanvas\n");
             Assert.Contains("Message: \"沒有可以贈送的禮物。\"", screen);
             Assert.Equal(0, Game.GameData.Community["in0102"].Favorability.Exp);
-            Assert.DoesNotContain("UIRelationship", screen.Substring(screen.LastIndexOf("UINurturance")));
+            Assert.DoesNotContain("UIRelationship", screen.Substring(screen.LastIndexOf("UINurturance", back)));
             Assert.Equal("InNurturance", Game.FSM.enabledState.stateName);
+            Assert.Contains("Btn_Name: \"練武\"", screen.Substring(back));
         }
 
         [Theory]
