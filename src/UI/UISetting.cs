@@ -78,8 +78,8 @@ namespace Fenratro.UI
             Input?.Push(this);
             base.Show();
 
-            // This handler is added on every Show and never removed, so each later close sends
-            // UI_END once per earlier Show.
+            // The handler is removed before being added, so each close sends UI_END once.
+            blurFinished -= UI_end;
             blurFinished += UI_end;
 
             Game.FSM.SendEvent("UI");
