@@ -77,8 +77,9 @@ namespace Fenratro.UI {
             // The file name is relative to the StreamingAssets folder.
             VideoPlayer.url = "file://" + Application.streamingAssetsPath + "/" + name;
             VideoPlayer.Play();       
-            // Each call adds another handler, so repeated plays can run OnFinish more than once
+            // The handler is removed before being added, so repeated plays run OnFinish once
             // per end.
+            VideoPlayer.loopPointReached -= CheckOver;
             VideoPlayer.loopPointReached += CheckOver;
             onFinish = callback;
             // The screen is shown a moment after Play so the first texture frame is ready.

@@ -145,6 +145,20 @@ namespace Fenratro.Tests
         }
 
         [Fact]
+        public void EndingPlaysEachVideoThenReturnsToTheTitle()
+        {
+            var played = new List<string>();
+            Run(ToMainMenu + "#end\n" + string.Concat(Enumerable.Repeat("#frame\n", 5)) + "wait 60", new Dictionary<string, Action>
+            {
+                ["#end"] = () => new Flow.ProcessAction { endgameid = "E1.mp4,E2.mp4,E3.mp4" }.GetValue(),
+                ["#frame"] = () => { if (Game.FSM.enabledState.stateName == "InEndGame") played.Add(Game.UI.Get<UI.UITheater>().VideoPlayer.url); },
+            });
+            // Each video runs to its own end: the last is not cut short by the earlier ones' end handlers.
+            Assert.EndsWith("/E3.mp4", played.Last());
+            Assert.Equal("MainMenu", Game.FSM.enabledState.stateName);
+        }
+
+        [Fact]
         public void QuitFromMainMenuThroughConfirmWindow()
         {
             string screen = Run(ToMainMenu + "click btnQuitGame\nwait 30\nscreen\nclick Buttons/cancel\nwait 30\n" +
