@@ -16,12 +16,13 @@ namespace Fenratro.UI
         private WGImage element = null;
 
         /// <summary>
-        /// A null info hides the widget; the portrait field is not updated here.
+        /// A null info hides the widget.
         /// </summary>
         public void UpdateWidget(BasicInfo info)
         {
             if (info != null)
             {
+                protrait.Sprite = info.Protrait;
                 fullName.Text = info.FullName;
                 element.Sprite = info.Element;
                 Show();
