@@ -16,6 +16,7 @@ namespace Fenratro.UI
 
         protected string selectText;
         protected System.Collections.Generic.List<string> dropList;
+        private UnityEngine.Events.UnityAction<int> dropValueListener;
 
         [SerializeField] Animator MenuAnimator;
 
@@ -93,8 +94,12 @@ namespace Fenratro.UI
         {
             dropList = new System.Collections.Generic.List<string>();
             drop.dropDownAni = MenuAnimator;
-            // Each Init adds a further listener, and ShowDropdown calls Init every time.
-            drop.onValueChanged.AddListener((a) => { OnDropValueChange(drop); });
+            // The value listener is added only once, though ShowDropdown calls Init every time.
+            if (dropValueListener == null)
+            {
+                dropValueListener = (a) => { OnDropValueChange(drop); };
+                drop.onValueChanged.AddListener(dropValueListener);
+            }
         }
 
         public void SetTitle(string drop = "")
