@@ -69,17 +69,17 @@ namespace Fenratro.UI
             if (current < afteradd)
             {
                 isAdd = true;
-                formcurrent = current - time;
+                formcurrent = current;
             }
             else
             {
                 formcurrent = afteradd;
-                runcurrent = afteradd - time;
+                runcurrent = current;
             }
 
             float updurationOfMovement = 0.5F;
             float up_start = Time.time;
-            float up_maxTravel = time;
+            float up_maxTravel = afteradd - current;
             float up_current = 0;
 
             do
@@ -95,7 +95,7 @@ namespace Fenratro.UI
                 float value = isAdd ? formcurrent : runcurrent;
                 SetCurrentValue(value + up_current);
                 yield return null;
-            } while (up_current < up_maxTravel);
+            } while ((Time.time - up_start) * 60 < 180f * updurationOfMovement);
 
             SetCurrentValue(afteradd);
 

@@ -97,6 +97,28 @@ namespace Fenratro.Tests
         }
 
         [Fact]
+        public void MoodBarRunsToTheNewValue()
+        {
+            // The nurturance menu's mood bar, run from 50 to 90 of 100, counts up between them and comes to rest on 90.
+            var go = new UnityEngine.GameObject("Emotion");
+            go.SetActive(false);
+            var bar = go.AddComponent<WGEmotionRunBar>();
+            bar.FormValue = (UnityEngine.RectTransform)new UnityEngine.GameObject("FormValue", typeof(UnityEngine.RectTransform), typeof(UnityEngine.UI.Image)).transform;
+            bar.ToValue = (UnityEngine.RectTransform)new UnityEngine.GameObject("ToValue", typeof(UnityEngine.RectTransform), typeof(UnityEngine.UI.Image)).transform;
+            bar.display = new UnityEngine.GameObject("display", typeof(UnityEngine.UI.Text), typeof(WGText)).GetComponent<WGText>();
+            go.SetActive(true);
+            bar.InitValue(50, 100);
+            bar.SetUpValue(50, 90, true);
+            var text = bar.display.GetComponent<UnityEngine.UI.Text>();
+            for (int i = 0; i < 120; i++)
+            {
+                UnityEngine.Host.Step();
+                if (i == 45) Assert.InRange(float.Parse(text.text.Split('/')[0]), 51f, 89f);
+            }
+            Assert.Equal("90 /  100", text.text);
+        }
+
+        [Fact]
         public void ReadingKeepsProgressAndGivesTheGainWhenFinished()
         {
             const string read = "click Btn4\nwait 60\nclick Btn1\nwait 60\nclick Item0\nwait 30\nclick Buttons/confirm\nwait 400\n";
