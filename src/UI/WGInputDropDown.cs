@@ -64,14 +64,14 @@ namespace Fenratro.UI
         }
 
         /// <summary>
-        /// text is the field content before addedChar is added, so the filter lags one character
-        /// behind the display.
+        /// text is the field content before addedChar is added, so the filter uses text with
+        /// addedChar inserted at charIndex.
         /// </summary>
         private char OnDataInput(string text, int charIndex, char addedChar)
         {
-            filterText = text;
+            filterText = text.Insert(charIndex, addedChar.ToString());
             // An empty field clears the filter and restores the full list.
-            if (text.Length == 0)
+            if (filterText.Length == 0)
             {
                 filterList.Clear();
                 UpdateDrop(dropList);
@@ -80,13 +80,13 @@ namespace Fenratro.UI
 
             // Writes the text back into the field before the typed character is returned and
             // added.
-            input.text = filterText;
+            input.text = text;
 
             filterList.Clear();
             for (int i = 0; i < dropList.Count; i++)
             {
                 // Uses an ordinal, case-sensitive substring match.
-                if (dropList[i].Contains(text))
+                if (dropList[i].Contains(filterText))
                 {
                     filterList.Add(dropList[i]);
                 }
@@ -136,6 +136,7 @@ namespace Fenratro.UI
         public override void UpdateDropList(List<string> res)
         {
             dropList.Clear();
+            filterList.Clear();
             if (res.Count == 0) dropList.Add("");
             else dropList.AddRange(res.ToArray());
             selectText = dropList[0];

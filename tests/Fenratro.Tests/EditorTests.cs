@@ -29,9 +29,12 @@ namespace Fenratro.Tests
         public void AppearanceEditorSavesAChangedPartThatReopeningShows()
         {
             // Load the second look (主角（女）, hair Hair_02), give it the first hair and a weapon in
-            // hand, save.
-            Open("UIAppearanceEditor", "click load/drop\nclick Item 2: ap0002\nclick hair/drop\nclick Item 1: Hair_01\n" +
-                "click weapon/drop\nclick Item 1: pw0001\nclick isHandheld\nclick 存檔\n");
+            // hand, save; then its id typed lists it alone, saved again the whole list is offered.
+            string[] saved = Open("UIAppearanceEditor", "click load/drop\nclick Item 2: ap0002\nclick hair/drop\nclick Item 1: Hair_01\n" +
+                "click weapon/drop\nclick Item 1: pw0001\nclick isHandheld\nclick 存檔\n" +
+                "type load ap0002\nclick load/drop\nscreen\nclick Item 0: ap0002\nclick 存檔\nclick load/drop\nclick Item 1: ap0001\nscreen\n").Split("Canvas3D");
+            Assert.Matches("Content\\s+Item 0: ap0002\\s+Item Label: \"ap0002\"\\s+inputTitle", saved[0]);
+            Assert.Contains("input: \"主角（男）\"", saved[1]);
 
             bool handheld = false;
             // The first look of the list loads too; the hair that no saved look wears any more is
