@@ -37,13 +37,19 @@ namespace Fenratro.UI
                         JoyStickList[i].gameObject.SetActive(true);
                         JoyStickList[i].sprite = codeChange.GetJoyStickImage(info.Keys[i], info.currentWayType);
                     }
+                    for (int i = info.JoystickNum; i < JoyStickList.Count; i++)
+                    {
+                        JoyStickList[i].gameObject.SetActive(false);
+                    }
                     break;
                 case InputType.Keyboard:
-                    // Icons and labels are only turned on; any entries past the count shown before
-                    // stay visible from the previous info.
                     for (int i = 0; i < JoyStickList.Count; i++)
                     {
                         JoyStickList[i].gameObject.SetActive(false);
+                    }
+                    for (int i = info.Keys.Count; i < KeyboardList.Count; i++)
+                    {
+                        KeyboardList[i].gameObject.SetActive(false);
                     }
                     for (int i = 0; i < info.Keys.Count; i++)
                     {
