@@ -67,8 +67,8 @@ namespace Fenratro.UI
                     break;
                 case Key.LeftAxisDown:
                     index = selectable.InputNavigations.IndexOf(selectable.CurrentSelected);
-                    // Example: with showCount 3 and index 4, the content moves to 2 item heights.
-                    if (index + 1 > showCount && posCount == showCount) contentPos.anchoredPosition = new Vector2(0, (index + 1 - showCount) * contentItem.sizeDelta.y);
+                    // Example: with showCount 3 and index 4, the content moves to 3 item heights.
+                    if (index + 2 > showCount && posCount == showCount) contentPos.anchoredPosition = new Vector2(0, (index + 2 - showCount) * contentItem.sizeDelta.y);
                     else if (posCount < showCount) posCount++;
                     break;
                 case Key.Submit:
