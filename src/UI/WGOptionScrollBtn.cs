@@ -69,6 +69,11 @@ namespace Fenratro.UI
 		private Action OnPress;
 
 		/// <summary>
+		/// The row's own selectable, kept so that slider and drop-down rows can restore it.
+		/// </summary>
+		private InputSelectable rowSelectable;
+
+		/// <summary>
 		/// Set only by KeySetting rows; SetKeyBtnNormal depends on it.
 		/// </summary>
 		private Action setKeyBtnNormal;
@@ -80,6 +85,8 @@ namespace Fenratro.UI
 			if (obj != null)
 			{
 				OptionItemInfo info = obj[0] as OptionItemInfo;
+				if (rowSelectable == null)
+					rowSelectable = selectable;
 				OptionType mainType = info.Type;
 				// Key binding rows use a separate title whose text is translated from the key
 				// name; all other rows show OptionName as it is.
@@ -112,6 +119,7 @@ namespace Fenratro.UI
 						HotKey.HideHotKey();
                         // Slider and drop-down rows keep the row selectable and put focus on its
                         // first navigation entry, so InputNavigations must not be empty.
+                        selectable = rowSelectable;
                         selectable.SetAllChildToInputNavigations(false);
                         selectable.CurrentSelected = selectable.InputNavigations[0];
 						break;
@@ -123,6 +131,7 @@ namespace Fenratro.UI
 						Dropdown.OnCancel = info.OnCancel;
                         Dropdown.OnPressed = info.Pressed;
 						HotKey.HideHotKey();
+                        selectable = rowSelectable;
                         selectable.SetAllChildToInputNavigations(false);
                         selectable.CurrentSelected = selectable.InputNavigations[0];
 						break;
