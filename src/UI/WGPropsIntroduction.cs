@@ -30,6 +30,7 @@ namespace Fenratro.UI
             if(propsIntroductionInfo != null)
             {
                 Show();
+                if (empty != null) empty.SetActive(false);
                 if(propsName != null)propsName.Text = propsIntroductionInfo.PropsName;
                 if (propsCategory != null)
                 {

@@ -116,6 +116,8 @@ namespace Fenratro.Tests
             Assert.Contains("UIPawnshop", screens[0]);
             Assert.DoesNotContain("UINurturance", screens[0]);
             Assert.Contains("Message: \"確定要典當當歸×2嗎？\"", screens[1]);
+            // the empty tab's placeholder goes once a good is described
+            Assert.DoesNotContain("empty", screens[1]);
             Assert.Equal(480, Data.Money);
             Assert.Equal(1, Count("ph0001"));
         }
