@@ -33,7 +33,7 @@ namespace Fenratro.UI
 		/// </summary>
 		protected override void Awake()
 		{
-			tabBtns = GetComponentsInChildren<WGTabBtn>().ToList();
+			tabBtns = GetComponentsInChildren<WGTabBtn>(true).ToList();
 
 			for (var i = 0; i < tabBtns.Count; i++)
 			{
