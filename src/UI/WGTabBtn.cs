@@ -86,7 +86,7 @@ namespace Fenratro.UI
             // reports itself to its Tab again.
             dynamic.gameObject.SetActive(true);
             base.OnEnable();
-            if (IsOn && IsActive())
+            if (IsOn && IsActive() && Tab != null)
                 Tab.NotifyToggleOn(this);
         }
 
