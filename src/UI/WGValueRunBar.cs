@@ -83,13 +83,13 @@ namespace Fenratro.UI {
 
 
         public void SetCurrentValue(float value) {
-            // Clamping depends on max, so max must be set before this is called. The text and lap
-            // count below use the unclamped parameter, not the clamped field.
+            // Clamping depends on max, so max must be set before this is called. The text below
+            // uses the unclamped parameter; the lap count uses the clamped field.
             this.value = Mathf.Clamp(value, 0, max);
 
             // Value 290 gives lap n 1 and remainder 90, so the second color is used and the
             // previous-lap image is shown.
-            int n = (int)(value / barMax);
+            int n = (int)(this.value / barMax);
             float temp = value % barMax;
             float size = temp * ratio * originalSize;
             display.Text = string.Format("{0} /  {1}", value, max);
