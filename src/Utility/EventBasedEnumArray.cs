@@ -1,5 +1,6 @@
 using EnumsNET.Unsafe;
 using System;
+using System.Collections.Generic;
 using System.ComponentModel;
 
 namespace Fenratro.Utility
@@ -50,6 +51,8 @@ namespace Fenratro.Utility
 		where TEnum : struct, IConvertible, IComparable, IFormattable
 		where TValue : INotifyPropertyChanged
 	{
+		private readonly Dictionary<TEnum, PropertyChangedEventHandler> itemHandlers = new Dictionary<TEnum, PropertyChangedEventHandler>();
+
 		public override TValue this[int index]
 		{
 			get => base[index];
@@ -57,10 +60,10 @@ namespace Fenratro.Utility
 			{
 				var key = UnsafeEnums.ToObject<TEnum>(indexToEnumMapping[index]);
 				if(base[index] != null)
-					base[index].PropertyChanged -= (object sender, PropertyChangedEventArgs args) => OnValueChanged(key, (TValue)sender);
+					base[index].PropertyChanged -= itemHandlers.TryGetValue(key, out var oldHandler) ? oldHandler : null;
 				base[index] = value;
 				if(base[index] != null)
-					base[index].PropertyChanged += (object sender, PropertyChangedEventArgs args) => OnValueChanged(key, (TValue)sender);
+					base[index].PropertyChanged += itemHandlers[key] = (object sender, PropertyChangedEventArgs args) => OnValueChanged(key, (TValue)sender);
 			}
 		}
 
@@ -70,10 +73,10 @@ namespace Fenratro.Utility
 			set
 			{
 				if(base[key] != null)
-					base[key].PropertyChanged -= (object sender, PropertyChangedEventArgs args) => OnValueChanged(key, (TValue)sender);
+					base[key].PropertyChanged -= itemHandlers.TryGetValue(key, out var oldHandler) ? oldHandler : null;
 				base[key] = value;
 				if(base[key] != null)
-					base[key].PropertyChanged += (object sender, PropertyChangedEventArgs args) => OnValueChanged(key, (TValue)sender);
+					base[key].PropertyChanged += itemHandlers[key] = (object sender, PropertyChangedEventArgs args) => OnValueChanged(key, (TValue)sender);
 			}
 		}
 	}
