@@ -13,10 +13,10 @@ namespace Fenratro.Utility
 	{
 		internal static readonly MethodInfo[] Methods = typeof(T).GetMethods().Where((x) => x.Name == "Apply" && x.GetParameters().Length == 1).ToArray();
 		/// <summary>
-		/// ToDictionary throws on duplicate keys, so a T with overloaded public method names makes
-		/// the first access to this cache fail.
+		/// For a T with overloaded public method names, only the first overload returned by
+		/// GetMethods is kept under that name.
 		/// </summary>
-		internal static readonly Dictionary<string, MethodInfo> NamedMethods = typeof(T).GetMethods().ToDictionary((method) => method.Name);
+		internal static readonly Dictionary<string, MethodInfo> NamedMethods = typeof(T).GetMethods().GroupBy((method) => method.Name).ToDictionary((group) => group.Key, (group) => group.First());
 	}
 
 	static class GenericPropertyCacheFor<T> where T : class
