@@ -8,7 +8,7 @@ namespace Fenratro.Utility
 {
 /// <summary>
 /// Positions are flattened to the XZ plane by zeroing y, so Boundary must span y = 0. A leaf holds
-/// one item; adding a second one splits it into four.
+/// one item, or several sharing one flattened position; adding one elsewhere splits it into four.
 /// </summary>
 public class QuadTree<T> : ICollection<T>, IEnumerable<T>
 {
@@ -38,7 +38,7 @@ public class QuadTree<T> : ICollection<T>, IEnumerable<T>
 
         if (Child[0] == null)
         {
-            if (list.Count < 1)
+            if (list.Count < 1 || Vector3.Scale(positionEvaluator.Invoke(list[0]), new Vector3(1f, 0f, 1f)) == pos)
             {
                 list.Add(item);
                 return true;
