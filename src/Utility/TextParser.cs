@@ -20,7 +20,7 @@ namespace Fenratro.Utility
 
 		private string OnReplace(Match match)
 		{
-			return func.Invoke(match.Value);
+			return func != null ? func.Invoke(match.Value) : match.Value;
 		}
 
 		private void AddEvaluator()
