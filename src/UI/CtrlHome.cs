@@ -198,6 +198,7 @@ namespace Fenratro.UI
             CharacterInfoData character = GameData.Character[mapper.InfoId];
             BasicInfo info = new BasicInfo();
             info.FullName = exterior.SurName + exterior.Name;
+            info.Protrait = Resource.Load<Sprite>(string.Format(GameConfig.HeadProtraitPath, exterior.Protrait));
             info.Element = Resource.Load<Sprite>(string.Format(GameConfig.ElementPath, (int)character.Element));
             view.UpdateBasicInfo(info);
             status[HomeWidgetType.BasicInfo] = true;
