@@ -9,7 +9,7 @@ using Xunit;
 namespace Fenratro.Tests
 {
     /// <summary>
-    /// Issue 9's jobs, each a script of Scripts/Trade run from the program's start: a new game
+    /// The trade jobs, each a script of Scripts/Trade run from the program's start: a new game
     /// (for the medicine, with the fight of battle.txt), the walk to the dorm (whose enrolment
     /// gives money, the facilities, a forge drawing and an alchemy recipe), then the job. A line
     /// of the script named in the hooks runs code in the test at that point. Returns what each
