@@ -15,7 +15,7 @@ namespace Fenratro.UI
 		[SerializeField]
 		protected WGTab tab;
 
-		protected CtrlFormTab blh;
+		protected CtrlFormTab ctrlFormTab;
 
 		public override void Show()
 		{
@@ -32,7 +32,7 @@ namespace Fenratro.UI
 		public override void Hide()
 		{
 			tab.Hide();
-			blh.HideForm();
+			ctrlFormTab.HideForm();
 			base.Hide();
 			Game.MainCamera.Blur(true, 0.1f);
 			Game.FSM.SendEvent("UI_END");
@@ -46,7 +46,7 @@ namespace Fenratro.UI
 
 		public void OnTabBtnIsOn(int index, bool isOn)
 		{
-			if (isOn) blh.ShowForm(index);
+			if (isOn) ctrlFormTab.ShowForm(index);
 		}
 
 		//當鍵盤輸入事件有按下按鍵
@@ -65,17 +65,17 @@ namespace Fenratro.UI
 					break;
 				default:
 					// Keys other than triggers and Cancel go to the controller.
-					blh?.OnKeyDown(key);
+					ctrlFormTab?.OnKeyDown(key);
 					break;
 			}
 		}
 
-		public override void OnKeyUp(Key key) => blh.OnKeyUp(key);
-		public override void OnKeyHeld(Key key) => blh.OnKeyHeld(key);
-		public override void OnRightAxisMove(Vector2 axis) => blh.OnRightAxisMove(axis);
-		public override void OnLeftAxisMove(Vector2 axis) => blh.OnLeftAxisMove(axis);
-		public override void OnDPadAxisMove(Vector2 axis) => blh.OnDPadAxisMove(axis);
-		public override void OnThirdAxisMove(float axis) => blh.OnThirdAxisMove(axis);
+		public override void OnKeyUp(Key key) => ctrlFormTab.OnKeyUp(key);
+		public override void OnKeyHeld(Key key) => ctrlFormTab.OnKeyHeld(key);
+		public override void OnRightAxisMove(Vector2 axis) => ctrlFormTab.OnRightAxisMove(axis);
+		public override void OnLeftAxisMove(Vector2 axis) => ctrlFormTab.OnLeftAxisMove(axis);
+		public override void OnDPadAxisMove(Vector2 axis) => ctrlFormTab.OnDPadAxisMove(axis);
+		public override void OnThirdAxisMove(float axis) => ctrlFormTab.OnThirdAxisMove(axis);
 		public void UpdateView(object sender, string name)
 		{
 		}

@@ -64,10 +64,10 @@ namespace Fenratro.UI
 
         protected CtrlHome controller
 		{
-			// The controller is stored in the base class field blh; reading it gives null when
+			// The controller is stored in the base class field ctrlFormTab; reading it gives null when
 			// that field holds a different type.
-			get { return blh as CtrlHome; }
-			set { blh = value; }
+			get { return ctrlFormTab as CtrlHome; }
+			set { ctrlFormTab = value; }
 		}
 
 		#region Overrides
