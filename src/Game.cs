@@ -185,7 +185,7 @@ namespace Fenratro
                     // With no fade, the new source starts at once and the old one is cut.
                     AudioSource source = get_free_source();
                     source.clip = next_music;
-                    source.volume = (float)GameConfig.MusicVolume * _volumePercent;
+                    source.volume = GameConfig.MusicVolume * _volumePercent;
                     source.loop = _isloop;
                     // Continuous mode starts the new clip at the old clip's playback position, so
                     // both tracks should share a timeline.
@@ -227,10 +227,10 @@ namespace Fenratro
             // dropped.
             ischanging = true;
             float _count = 0.0f;
-            float _currentMusicVolume = (float)GameConfig.MusicVolume;
+            float _currentMusicVolume = GameConfig.MusicVolume;
             // Stored so that later SetVolume and preview calls keep this track's percent.
             current_volume_percent = _volume_percent;
-            float _nextMusicVolume = (float)GameConfig.MusicVolume * current_volume_percent;
+            float _nextMusicVolume = GameConfig.MusicVolume * current_volume_percent;
             AudioSource source = get_free_source();
             source.clip = _clip;
             source.volume = 0.0f;

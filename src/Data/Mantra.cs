@@ -309,7 +309,7 @@ namespace Fenratro.Data
                 // MaxValue is a percentage of the current value. For example, MaxValue 20 with
                 // current 150 gives (int)(150 * 0.2) = 30. Truncation happens toward zero.
                 case Method.Multiply:
-                    return (int)(_current * ((float)_value / 100));
+                    return (int)(_current * (_value / 100));
 
                 // An unknown Method returns the current value unchanged.
                 default:return (int)_current;

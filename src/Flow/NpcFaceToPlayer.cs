@@ -42,7 +42,7 @@ namespace Fenratro.Flow
             //取得目標位置
             GameObject playerModel = Game.EntityManager.GetPlayerEntity().GetBaseComponent<ObjectComponent>().Model;
             //轉向角度
-            int angle = (int)type == (int)FaceType.FaceTo ? 1 : -1;
+            int angle = type == FaceType.FaceTo ? 1 : -1;
             // 轉向方向
             Vector3 direction = (playerModel.transform.localPosition - model.transform.localPosition) * angle;
 
