@@ -258,8 +258,8 @@ namespace Fenratro.Controller
 
         /// <summary>
         /// Sets the lock before changing the stack so this frame's axes are not sent to the new
-        /// top. If the same instance is already on the stack, it is removed first and pushed again,
-        /// which moves it to the top.
+        /// top. A receiver of the same type already on the stack is removed first, so pushing the
+        /// same instance again moves it to the top.
         /// </summary>
         public void Push(IControllable controllable)
         {
@@ -289,7 +289,7 @@ namespace Fenratro.Controller
             if (find == null)
                 return;
             
-            controllables.Remove(controllable);
+            controllables.Remove(find);
             Logger.Log($"Pop Controllable : {controllable.GetType()}", Logger.LogLevel.DEBUG);
         }
         
