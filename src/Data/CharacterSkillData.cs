@@ -261,8 +261,8 @@ namespace Fenratro.Data
 			}
 		}
 		/// <summary>
-		/// Matching uses string.Contains, so any entry whose id contains oldid is replaced. Only
-		/// columns 0–3 are checked, and a null map is left alone.
+		/// Every entry equal to oldid is replaced. Only columns 0–3 are checked, and a null map is
+		/// left alone.
 		/// </summary>
 		public void ReplaceEquipSkill(ref Dictionary<SkillColumn, string> dict, string oldid, string newid)
 		{
@@ -271,7 +271,7 @@ namespace Fenratro.Data
 			{
 				if (dict.ContainsKey((SkillColumn)i))
 				{
-					if (dict[(SkillColumn)i] != null && dict[(SkillColumn)i].Contains(oldid))
+					if (dict[(SkillColumn)i] != null && dict[(SkillColumn)i] == oldid)
 					{
 						dict[(SkillColumn)i] = newid;
 					}
