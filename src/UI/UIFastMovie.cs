@@ -75,6 +75,7 @@ namespace Fenratro.UI
         /// </summary>
         public override void Hide()
         {
+            Input.Pop(this);
             base.Hide();
             ResetAll();
         }

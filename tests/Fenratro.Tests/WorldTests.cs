@@ -1,7 +1,9 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Reflection;
 using System.Text.RegularExpressions;
+using Fenratro.Controller;
 using Fenratro.Features;
 using Fenratro.Flow;
 using UnityEngine;
@@ -40,6 +42,9 @@ namespace Fenratro.Tests
                         Assert.Equal("InGame", Game.FSM.enabledState.stateName);
                         Assert.Equal(new Vector3(1.2f, 0, 2.8f), PlayerAt);
                         Assert.Equal(new Vector3(1.5f, 0, 2), Game.EntityManager.GetComponent<TransformComponent>("n0102").Position);
+                        // The fast-movie prompt, hidden when the cinematic ended, no longer takes keys.
+                        var receivers = (List<IControllable>)typeof(InputManager).GetField("controllables", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(Game.Input);
+                        Assert.DoesNotContain(receivers, receiver => receiver is UI.UIFastMovie);
                         // A move started while one for the same character runs ends the old one, which calls back once, and waits itself.
                         int done = 0;
                         new PlayerPathMoveAction { pathId = "p0001", onCompleted = () => done += 1 }.Start();
