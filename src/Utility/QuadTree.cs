@@ -318,14 +318,17 @@ public class QuadTree<T> : ICollection<T>, IEnumerable<T>
     }
 
     /// <summary>
-    /// This only tests whether the item's flattened position lies within Boundary; it does not
-    /// search the stored items.
+    /// Only nodes whose Boundary holds the item's flattened position are searched.
     /// </summary>
     public bool Contains(T item)
     {
         Vector3 pos = positionEvaluator.Invoke(item);
         pos.y = 0;
-        return Boundary.Contains(pos);
+        if (!Boundary.Contains(pos))
+            return false;
+        if (Child[0] != null)
+            return Child[0].Contains(item) || Child[1].Contains(item) || Child[2].Contains(item) || Child[3].Contains(item);
+        return list.Contains(item);
     }
 
     /// <summary>
