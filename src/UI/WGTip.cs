@@ -43,7 +43,7 @@ namespace Fenratro.UI
             if (Values == null)
             {
                 Values = new List<WGTitleValue>();
-                var temp = GetComponentsInChildren<WGTitleValue>();
+                var temp = GetComponentsInChildren<WGTitleValue>(true);
                 Values.AddRange(temp);
             }
             for (int i = 0; i < Values.Count; i++)
@@ -117,11 +117,9 @@ namespace Fenratro.UI
                     titlevalue.SetHihgt((int)titlevalue.Title.preferredHeight);
                     break;
                 case TipType.FacilityContext:
-                    // Unlike Context, height here is read before the new title is applied, so it
-                    // reflects the previous text.
-                    titlevalue.SetHihgt((int)titlevalue.Title.preferredHeight);
                     titlevalue.TitleFormat(title, true, new Vector2(0, 0), new Color32(255, 244, 225, 255), TextAnchor.MiddleCenter, 24);
                     titlevalue.ValueFromat(value, true, new Vector2(60, 0), Color.white);
+                    titlevalue.SetHihgt((int)titlevalue.Title.preferredHeight);
                     break;
                 case TipType.LevelUP:
                     titlevalue.SetHihgt(36);

@@ -161,7 +161,7 @@ namespace Fenratro.Tests
             int time = 0;
             var favorability = new Func<FavorabilityData>(() => Game.GameData.Community["in0102"].Favorability);
             string screen = Run("#before\n" + Buy(4, 4) + "click Btn5\nwait 60\nscreen\nAlpha1\nwait 30\nAlpha1\nwait 30\n" +
-                "screen\nAlpha1\nwait 120\nscreen\nAlpha1\nwait 30\n#gift\nDownArrow\nAlpha1\nwait 400\n#travel\nclick Btn5\nwait 60\n" +
+                "screen\nAlpha1\nwait 120\nscreen\nAlpha1\nwait 30\n#gift\nDownArrow\nwait 2\nscreen\nAlpha1\nwait 400\n#travel\nclick Btn5\nwait 60\n" +
                 string.Concat(Enumerable.Repeat(gift + reaction, 3)) + "click Travel\nwait 400\n#rankup\n" +
                 "Alpha1\nwait 300\nAlpha1\nwait 300\nclick Btn5\nwait 60\nscreen\nclick Travel\nwait 400\n#level2\n" +
                 "click Btn3\nwait 400\nAlpha1\nwait 300\nAlpha1\nwait 300\n" + Buy(6, 3) + "click Btn5\nwait 60\n" +
@@ -182,6 +182,8 @@ namespace Fenratro.Tests
             Assert.Contains("Message: \"要讓林若雪使用胭脂嗎？\"", screen);
             // Her reaction to a gift of its value.
             Assert.Contains("message\n          text: \"真是好東西，謝謝你！\"", screen);
+            // 遊歷 chosen, its tip tells what travel does.
+            Assert.Contains("travel_tip\n        V0\n          Title: \"同遊\"\n        V1\n          Title: \"一同出遊，消磨半天。\"", screen);
             Assert.Contains("Level2\n          title: \"朋友\"\n          content: \"願意與你談心的師姐。\"", screen);
             Assert.Contains("Level3\n          title: \"好友\"\n          content: \"常與你結伴同行的師姐。\"", screen);
             Assert.Equal((3, 0), (favorability().Level, favorability().Exp));
